@@ -1,0 +1,13 @@
+namespace SmartCallMonitorApplication.GUI.Controls
+{
+   /// <summary>
+   /// Interaction logic for MainWindowDialogContainer.xaml
+   /// </summary>
+   public partial class MainWindowDialogContainer
+   {
+      public MainWindowDialogContainer()
+      {
+         InitializeComponent();
+      }
+   }
+}
