@@ -32,6 +32,7 @@ using Jam.Utils;
 using Address = SmartCallMonitorApplication.Models.ContactData.Address;
 using CallStatus = SmartCallMonitorApplication.Models.CallInfo.CallStatus;
 using Phone = SmartCallMonitorApplication.Models.ContactData.PhoneNumber;
+using NewCallEventArgs = SmartCallMonitorApplication.Core.ApplicationEventArgs.NewCallEventArgs;
 using SmartCallMonitorApplication.Core.Helper;
 
 namespace SmartCallMonitorApplication.CallMonitorControl

@@ -11,6 +11,7 @@ using SmartCallMonitorApplication.Models;
 using SmartCallMonitorApplication.Models.ContactData;
 using SmartCallMonitorApplication.CallMonitorControl.Helper;
 using SmartCallMonitorApplication.Localization;
+using Country = JulMar.Atapi.Country;
 
 #endregion
 namespace SmartCallMonitorApplication.CallMonitorControl.CallPluginNumberParser

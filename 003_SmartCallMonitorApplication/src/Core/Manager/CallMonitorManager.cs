@@ -27,6 +27,7 @@ using SmartCallMonitorApplication.Models;
 using SmartCallMonitorApplication.Models.CallInfo;
 using SmartCallMonitorApplication.Properties;
 using TAPICallWrapper = CallMonitorControl.CallPluginWrapper.TAPICallWrapper;
+using NewCallEventArgs = SmartCallMonitorApplication.Core.ApplicationEventArgs.NewCallEventArgs;
 
 namespace SmartCallMonitorApplication.Core.Manager
 {
