@@ -7,7 +7,7 @@ using Jam.UI.StartupModes;
 using Jam.UI.TaskDialogs;
 using Jam.UI.Views;
 using Jam.Utils;
-using JamUtilsCore;
+using Jam.JamUtilsCore;
 using Microsoft.Win32;
 using System;
 using System.ComponentModel;

@@ -7,7 +7,7 @@ using System.Windows.Interop;
 using System.Diagnostics;
 using System.IO;
 using Jam.IO;
-using JamUtilsCore;
+using Jam.JamUtilsCore;
 
 namespace Jam.UI.Presentation
 {
