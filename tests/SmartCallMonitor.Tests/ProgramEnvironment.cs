@@ -1,7 +1,5 @@
 using System;
 using System.IO;
-using Jam.TemplateEngine;
-using SmartCallMonitorApplication.Adapter;
 using SmartCallMonitorApplication.Core;
 using Xunit;
 
@@ -28,8 +26,8 @@ namespace SmartCallMonitor.Tests
 
         /// <summary>
         /// Points the application data folder (read through Environment.GetFolderPath, which Mono
-        /// takes from XDG_CONFIG_HOME) at a temp folder of this test run, names the product and
-        /// registers the template sources, as App does at start. Runs once a process.
+        /// takes from XDG_CONFIG_HOME) at a temp folder of this test run and names the product, as
+        /// App does at start. Runs once a process.
         /// </summary>
         /// <returns>The redirected application data folder.</returns>
         public static string Prepare()
@@ -44,8 +42,6 @@ namespace SmartCallMonitor.Tests
                     AppDomain.CurrentDomain.ProcessExit += (pSender, pArgs) => DeleteFolder(m_ApplicationDataPath);
 
                     global::JamUtilsCore.CoreObject.Product = ProductInfo.ProductName;
-                    TemplateEngineProcessor.Default.AddType(typeof(CallAdapter));
-                    TemplateEngineProcessor.Default.AddType(typeof(ContactAdapter));
                 }
 
                 return m_ApplicationDataPath;

@@ -3,6 +3,8 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
+using Jam.TemplateEngine;
+using SmartCallMonitorApplication.Adapter;
 using SmartCallMonitorApplication.CallMonitorControl.CallPluginJournal;
 using SmartCallMonitorApplication.CallMonitorPlugInSetting.Journal.TextFile;
 using SmartCallMonitorApplication.Models;
@@ -29,6 +31,9 @@ namespace SmartCallMonitor.Tests
         public TextCallJournalTests()
         {
             ProgramEnvironment.Prepare();
+            // The template sources, as App registers them at start.
+            TemplateEngineProcessor.Default.AddType(typeof(CallAdapter));
+            TemplateEngineProcessor.Default.AddType(typeof(ContactAdapter));
             m_Folder = ProgramEnvironment.NewTempFolder();
             m_JournalPath = Path.Combine(m_Folder, "SCM_LogFile.txt");
         }
