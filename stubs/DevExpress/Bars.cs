@@ -5,6 +5,7 @@ namespace DevExpress.Xpf.Bars
     using System.Collections.ObjectModel;
     using System.ComponentModel;
     using System.Globalization;
+    using System.Linq;
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Controls.Primitives;
@@ -433,6 +434,18 @@ namespace DevExpress.Xpf.Bars
 
         #endregion
 
+        #region Constructors
+
+        /// <summary>
+        /// Creates an empty sub-item; its items become its logical children, so they share its data context.
+        /// </summary>
+        public BarSubItem()
+        {
+            this.m_Items.CollectionChanged += (pSender, pEventArgs) => BarItemConverter.AdoptItems(pEventArgs, this.AddLogicalChild, this.RemoveLogicalChild);
+        }
+
+        #endregion
+
         #region Properties
 
         /// <summary>
@@ -457,9 +470,8 @@ namespace DevExpress.Xpf.Bars
         internal override Control CreateMenuItem()
         {
             MenuItem lMenuItem = (MenuItem)base.CreateMenuItem();
-            lMenuItem.Command = null;
+            BindingOperations.ClearBinding(lMenuItem, MenuItem.CommandProperty);
             BarItemConverter.Fill(lMenuItem.Items, this.m_Items);
-            this.m_Items.CollectionChanged += delegate { BarItemConverter.Fill(lMenuItem.Items, this.m_Items); };
             return lMenuItem;
         }
 
@@ -470,7 +482,10 @@ namespace DevExpress.Xpf.Bars
         internal override Control CreateButton()
         {
             Menu lMenu = new Menu();
-            lMenu.Items.Add(this.CreateMenuItem());
+            MenuItem lMenuItem = (MenuItem)this.CreateMenuItem();
+            // The button stays on the ribbon, so it follows later changes of the items.
+            this.m_Items.CollectionChanged += delegate { BarItemConverter.Fill(lMenuItem.Items, this.m_Items); };
+            lMenu.Items.Add(lMenuItem);
             return lMenu;
         }
 
@@ -624,6 +639,18 @@ namespace DevExpress.Xpf.Bars
         #region Fields
 
         private readonly CommonBarItemCollection m_Items = new CommonBarItemCollection();
+
+        #endregion
+
+        #region Constructors
+
+        /// <summary>
+        /// Creates an empty menu; its items become its logical children, so they share its data context.
+        /// </summary>
+        public PopupMenu()
+        {
+            this.m_Items.CollectionChanged += (pSender, pEventArgs) => BarItemConverter.AdoptItems(pEventArgs, this.AddLogicalChild, this.RemoveLogicalChild);
+        }
 
         #endregion
 
@@ -785,6 +812,31 @@ namespace DevExpress.Xpf.Bars
     /// </summary>
     internal static class BarItemConverter
     {
+        /// <summary>
+        /// Makes added bar items that have no parent logical children of a collection's owner, and releases removed ones.
+        /// </summary>
+        /// <param name="pEventArgs">The change of the collection.</param>
+        /// <param name="pAdd">Adds a logical child to the owner.</param>
+        /// <param name="pRemove">Removes a logical child from the owner.</param>
+        public static void AdoptItems(System.Collections.Specialized.NotifyCollectionChangedEventArgs pEventArgs, Action<object> pAdd, Action<object> pRemove)
+        {
+            if (pEventArgs.OldItems != null)
+            {
+                foreach (BarItem lItem in pEventArgs.OldItems.OfType<BarItem>())
+                {
+                    pRemove(lItem);
+                }
+            }
+
+            if (pEventArgs.NewItems != null)
+            {
+                foreach (BarItem lItem in pEventArgs.NewItems.OfType<BarItem>().Where(x => x.Parent == null))
+                {
+                    pAdd(lItem);
+                }
+            }
+        }
+
         /// <summary>
         /// Replaces the entries of a menu with entries for the bar items.
         /// </summary>

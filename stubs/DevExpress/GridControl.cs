@@ -345,6 +345,7 @@ namespace DevExpress.Xpf.Grid
     /// A grid of rows and columns. Data row handles are the indexes of the rows in the items source; group rows
     /// have the handles -1, -2, ... in the order they are shown.
     /// </summary>
+    [System.Windows.Markup.ContentProperty("Columns")]
     public class GridControl : DataControlBase
     {
         #region Fields
@@ -473,6 +474,24 @@ namespace DevExpress.Xpf.Grid
             get
             {
                 return this.m_VisibleRows.Count;
+            }
+        }
+
+        /// <summary>
+        /// Gets the logical children: the view and the columns.
+        /// </summary>
+        protected override IEnumerator LogicalChildren
+        {
+            get
+            {
+                List<object> lChildren = new List<object>();
+                if (this.View != null)
+                {
+                    lChildren.Add(this.View);
+                }
+
+                lChildren.AddRange(this.m_Columns.Where(x => x.Parent == this));
+                return lChildren.GetEnumerator();
             }
         }
 

@@ -46,6 +46,13 @@ namespace DevExpress.Xpf.Ribbon
             pChildRibbon.Items.Clear();
             foreach (object lPage in lPages)
             {
+                // A merged page keeps the data context of the ribbon it comes from.
+                FrameworkElement lElement = lPage as FrameworkElement;
+                if (lElement != null)
+                {
+                    lElement.SetBinding(DataContextProperty, new Binding { Source = pChildRibbon, Path = new PropertyPath(DataContextProperty) });
+                }
+
                 this.Items.Add(lPage);
             }
 
@@ -71,6 +78,12 @@ namespace DevExpress.Xpf.Ribbon
 
             foreach (object lPage in lPages)
             {
+                FrameworkElement lElement = lPage as FrameworkElement;
+                if (lElement != null)
+                {
+                    BindingOperations.ClearBinding(lElement, DataContextProperty);
+                }
+
                 pChildRibbon.Items.Add(lPage);
             }
 

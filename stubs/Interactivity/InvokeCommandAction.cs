@@ -20,6 +20,11 @@ namespace System.Windows.Interactivity
         /// </summary>
         public static readonly DependencyProperty CommandParameterProperty = DependencyProperty.Register("CommandParameter", typeof(object), typeof(InvokeCommandAction), null);
 
+        /// <summary>
+        /// Identifies the <see cref="PassEventArgsToCommand"/> property.
+        /// </summary>
+        public static readonly DependencyProperty PassEventArgsToCommandProperty = DependencyProperty.Register("PassEventArgsToCommand", typeof(bool), typeof(InvokeCommandAction), null);
+
         #endregion
 
         #region Properties
@@ -56,6 +61,23 @@ namespace System.Windows.Interactivity
             }
         }
 
+        /// <summary>
+        /// Gets or sets whether the command gets the trigger's parameter (for event triggers, the event arguments)
+        /// when no <see cref="CommandParameter"/> is set.
+        /// </summary>
+        public bool PassEventArgsToCommand
+        {
+            get
+            {
+                return (bool)this.GetValue(PassEventArgsToCommandProperty);
+            }
+
+            set
+            {
+                this.SetValue(PassEventArgsToCommandProperty, value);
+            }
+        }
+
         #endregion
 
         #region Methods
@@ -63,11 +85,11 @@ namespace System.Windows.Interactivity
         /// <summary>
         /// Executes the command with the command parameter if it can execute.
         /// </summary>
-        /// <param name="pParameter">The parameter from the trigger (not used).</param>
+        /// <param name="pParameter">The parameter from the trigger; passed on only with <see cref="PassEventArgsToCommand"/>.</param>
         protected override void Invoke(object pParameter)
         {
             ICommand lCommand = this.Command;
-            object lParameter = this.CommandParameter;
+            object lParameter = this.PassEventArgsToCommand && this.ReadLocalValue(CommandParameterProperty) == DependencyProperty.UnsetValue ? pParameter : this.CommandParameter;
             if (lCommand != null && lCommand.CanExecute(lParameter))
             {
                 lCommand.Execute(lParameter);
