@@ -363,7 +363,6 @@ namespace DevExpress.Xpf.Grid
         private ListCollectionView m_CollectionView;
         private bool m_IsUpdatingColumns;
         private int m_DataUpdateCount;
-        private IDisposable m_DeferRefresh;
         private int m_SelectionLockCount;
         private bool m_SelectionChangedWhileLocked;
 
@@ -671,14 +670,11 @@ namespace DevExpress.Xpf.Grid
         }
 
         /// <summary>
-        /// Stops updating the rows until <see cref="EndDataUpdate"/>.
+        /// Stops rebuilding the row handles until <see cref="EndDataUpdate"/>, while many rows change.
         /// </summary>
         public void BeginDataUpdate()
         {
-            if (this.m_DataUpdateCount++ == 0 && this.m_CollectionView != null)
-            {
-                this.m_DeferRefresh = this.m_CollectionView.DeferRefresh();
-            }
+            this.m_DataUpdateCount++;
         }
 
         /// <summary>
@@ -693,12 +689,6 @@ namespace DevExpress.Xpf.Grid
 
             if (--this.m_DataUpdateCount == 0)
             {
-                if (this.m_DeferRefresh != null)
-                {
-                    this.m_DeferRefresh.Dispose();
-                    this.m_DeferRefresh = null;
-                }
-
                 this.RebuildRows();
             }
         }
@@ -1384,7 +1374,7 @@ namespace DevExpress.Xpf.Grid
                 this.m_SortInfo.Add(new GridSortInfo(lColumn.FieldName, lColumn.SortOrder));
             }
 
-            if (this.m_CollectionView != null && this.m_DataUpdateCount == 0)
+            if (this.m_CollectionView != null)
             {
                 using (this.m_CollectionView.DeferRefresh())
                 {
@@ -1434,6 +1424,11 @@ namespace DevExpress.Xpf.Grid
         private void RebuildRows()
         {
             this.RebuildIndex();
+            if (this.m_DataUpdateCount > 0)
+            {
+                return;
+            }
+
             this.m_GroupRows.Clear();
             if (this.m_CollectionView != null && this.m_CollectionView.Groups != null)
             {
@@ -1560,6 +1555,7 @@ namespace DevExpress.Xpf.Grid
             this.OnColumnsLayoutChanged();
             if (this.m_Columns.Any(x => x.IsGrouped || x.IsSorted))
             {
+                this.UpdateColumns(this.NormalizeIndexes);
                 this.ApplySortingAndGrouping(false, false);
             }
         }
