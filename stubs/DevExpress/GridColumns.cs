@@ -101,7 +101,7 @@ namespace DevExpress.Xpf.Grid
             BaseColumn lColumn = (BaseColumn)pDependencyObject;
             if (lColumn.Owner != null)
             {
-                lColumn.Owner.OnColumnsLayoutChanged();
+                lColumn.Owner.OnColumnsLayoutChanged(lColumn as GridColumn);
             }
         }
 

@@ -944,19 +944,54 @@ namespace DevExpress.Xpf.Grid
         }
 
         /// <summary>
-        /// Rebuilds the shown columns after a column's visibility, position or template changed.
+        /// Numbers the shown columns again and rebuilds them after a column's visibility, position or template changed.
         /// </summary>
-        internal void OnColumnsLayoutChanged()
+        /// <param name="pChangedColumn">The changed column: a shown column takes the position its visible index names; or null.</param>
+        internal void OnColumnsLayoutChanged(GridColumn pChangedColumn)
         {
             if (this.m_IsUpdatingColumns)
             {
                 return;
             }
 
+            this.UpdateColumns(() =>
+            {
+                List<GridColumn> lShown = this.m_Columns.Where(x => x.Visible && x != pChangedColumn).OrderBy(x => x.VisibleIndex < 0 ? int.MaxValue : x.VisibleIndex).ToList();
+                if (pChangedColumn != null && pChangedColumn.Visible && this.m_Columns.Contains(pChangedColumn))
+                {
+                    int lIndex = pChangedColumn.VisibleIndex < 0 ? lShown.Count : Math.Min(pChangedColumn.VisibleIndex, lShown.Count);
+                    lShown.Insert(lIndex, pChangedColumn);
+                }
+
+                for (int i = 0; i < lShown.Count; i++)
+                {
+                    lShown[i].VisibleIndex = i;
+                }
+
+                foreach (GridColumn lColumn in this.m_Columns.Where(x => !x.Visible))
+                {
+                    lColumn.VisibleIndex = -1;
+                }
+            });
             if (this.View != null)
             {
                 this.View.RebuildColumns(this);
             }
+        }
+
+        /// <summary>
+        /// Takes over the column order the user made by dragging the headers.
+        /// </summary>
+        /// <param name="pVisibleIndexes">The new visible index of each shown column.</param>
+        internal void SetVisibleIndexes(IDictionary<GridColumn, int> pVisibleIndexes)
+        {
+            this.UpdateColumns(() =>
+            {
+                foreach (KeyValuePair<GridColumn, int> lPair in pVisibleIndexes)
+                {
+                    lPair.Key.VisibleIndex = lPair.Value;
+                }
+            });
         }
 
         /// <summary>
@@ -996,7 +1031,7 @@ namespace DevExpress.Xpf.Grid
         {
             if (this.View != null)
             {
-                this.View.ReadColumnWidths();
+                this.UpdateColumns(this.View.ReadColumnWidths);
             }
 
             XElement lColumns = new XElement("Columns");
@@ -1552,10 +1587,18 @@ namespace DevExpress.Xpf.Grid
                 }
             }
 
-            this.OnColumnsLayoutChanged();
+            this.OnColumnsLayoutChanged(null);
             if (this.m_Columns.Any(x => x.IsGrouped || x.IsSorted))
             {
-                this.UpdateColumns(this.NormalizeIndexes);
+                this.UpdateColumns(() =>
+                {
+                    foreach (GridColumn lColumn in this.m_Columns.Where(x => x.IsGrouped && x.SortOrder == ColumnSortOrder.None))
+                    {
+                        lColumn.SortOrder = ColumnSortOrder.Ascending;
+                    }
+
+                    this.NormalizeIndexes();
+                });
                 this.ApplySortingAndGrouping(false, false);
             }
         }

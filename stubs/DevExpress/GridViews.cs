@@ -396,9 +396,9 @@ namespace DevExpress.Xpf.Grid
         /// <param name="pEventArgs">The event arguments.</param>
         private void OnDataGridColumnReordered(object pSender, DataGridColumnEventArgs pEventArgs)
         {
-            foreach (KeyValuePair<DataGridColumn, GridColumn> lPair in this.m_ColumnByDataGridColumn)
+            if (this.Grid != null)
             {
-                lPair.Value.SetCurrentValue(GridColumn.VisibleIndexProperty, lPair.Key.DisplayIndex);
+                this.Grid.SetVisibleIndexes(this.m_ColumnByDataGridColumn.ToDictionary(x => x.Value, x => x.Key.DisplayIndex));
             }
         }
 
