@@ -1,0 +1,149 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using Jam.Observables;
+using SmartCallMonitorApplication.GUI.MainWindow.Misc;
+
+namespace SmartCallMonitorApplication.Core.Settings
+{
+    /// <summary>
+    /// Saved state of the contact grid: columns, filter, group state, search panel and layout.
+    /// Every browsable property is a grid column.
+    /// </summary>
+    [Serializable]
+    public class ContactGridSettings : ObservableObject
+    {
+        #region Fields
+
+        private readonly List<string> m_ColumnHeaderNames = new List<string>();
+
+        #endregion
+
+        #region Grid settings
+
+        /// <summary>
+        /// Names of the grid's columns, filled on the first start from the column properties
+        /// below.
+        /// </summary>
+        public List<string> ColumnHeaderNames
+        {
+            get { return m_ColumnHeaderNames; }
+        }
+
+        /// <summary>
+        /// The filter applied to the grid.
+        /// </summary>
+        [Browsable(false)]
+        public string FilterString { get; set; }
+
+        /// <summary>
+        /// Whether the columns are fitted to the window width.
+        /// </summary>
+        [Browsable(false)]
+        public bool AdaptToWindow { get; set; }
+
+        /// <summary>
+        /// The expanded state of the grid's groups.
+        /// </summary>
+        [Browsable(false)]
+        public List<GridControlGroupInfo> GroupInfoList { get; set; }
+
+        /// <summary>
+        /// Whether the search panel of the grid is shown.
+        /// </summary>
+        [Browsable(false)]
+        public bool IsSearchPanelVisible { get; set; }
+
+        /// <summary>
+        /// The saved layout of the contact grid (XML).
+        /// </summary>
+        [Browsable(false)]
+        public string ContactGridLayout { get; set; }
+
+        #endregion
+
+        #region Columns
+
+        /// <summary>
+        /// Column Id; its name becomes a column header name on the first start.
+        /// </summary>
+        public bool Id { get; set; }
+
+        /// <summary>
+        /// Column FullName; its name becomes a column header name on the first start.
+        /// </summary>
+        public bool FullName { get; set; }
+
+        /// <summary>
+        /// Column CompanyName; its name becomes a column header name on the first start.
+        /// </summary>
+        public bool CompanyName { get; set; }
+
+        /// <summary>
+        /// Column FirstName; its name becomes a column header name on the first start.
+        /// </summary>
+        public bool FirstName { get; set; }
+
+        /// <summary>
+        /// Column LastName; its name becomes a column header name on the first start.
+        /// </summary>
+        public bool LastName { get; set; }
+
+        /// <summary>
+        /// Column Picture; its name becomes a column header name on the first start.
+        /// </summary>
+        public bool Picture { get; set; }
+
+        /// <summary>
+        /// Column Addresses; its name becomes a column header name on the first start.
+        /// </summary>
+        public bool Addresses { get; set; }
+
+        /// <summary>
+        /// Column Country; its name becomes a column header name on the first start.
+        /// </summary>
+        public bool Country { get; set; }
+
+        /// <summary>
+        /// Column Contact; its name becomes a column header name on the first start.
+        /// </summary>
+        public bool Contact { get; set; }
+
+        /// <summary>
+        /// Column EmailAddresses; its name becomes a column header name on the first start.
+        /// </summary>
+        public bool EmailAddresses { get; set; }
+
+        /// <summary>
+        /// Column LookedUpBy; its name becomes a column header name on the first start.
+        /// </summary>
+        public bool LookedUpBy { get; set; }
+
+        /// <summary>
+        /// Column Notes; its name becomes a column header name on the first start.
+        /// </summary>
+        public bool Notes { get; set; }
+
+        /// <summary>
+        /// Column PhoneNumbers; its name becomes a column header name on the first start.
+        /// </summary>
+        public bool PhoneNumbers { get; set; }
+
+        /// <summary>
+        /// Column PrimaryAddress; its name becomes a column header name on the first start.
+        /// </summary>
+        public bool PrimaryAddress { get; set; }
+
+        /// <summary>
+        /// Column PrimaryEmailAddress; its name becomes a column header name on the first start.
+        /// </summary>
+        public bool PrimaryEmailAddress { get; set; }
+
+        /// <summary>
+        /// Column PrimaryPhoneNumber; its name becomes a column header name on the first start.
+        /// </summary>
+        public bool PrimaryPhoneNumber { get; set; }
+
+        #endregion
+    }
+}
