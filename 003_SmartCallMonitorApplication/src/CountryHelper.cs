@@ -6,6 +6,7 @@ using System.Text;
 using Jam.ExtensionMethods;
 using SmartCallMonitorApplication.Models;
 using SmartCallMonitorApplication.Models.ContactData;
+using SmartCallMonitorApplication.CallMonitorControl.Helper;
 
 namespace SmartCallMonitorApplication {
   public class CountryHelper {

@@ -3,7 +3,7 @@ using SmartCallMonitorApplication.CallMonitorControl.CallPluginJournal;
 using SmartCallMonitorApplication.CallMonitorControl.Helper;
 using SmartCallMonitorApplication.DataAccess;
 using SmartCallMonitorApplication.Models;
-using SmartCallMonitorApplication.Models.CallInfo;
+using static SmartCallMonitorApplication.Models.CallInfo;
 using SmartCallMonitorApplication.Utils.Helper;
 using System;
 
@@ -34,14 +34,14 @@ namespace SmartCallMonitorApplication.CallMonitorControl.CallPluginJournal
          this.Active = false;
       }
 
-      [Jam.Utils.PlugIn.Serialization.MigrateSettings(Jam.Utils.Data.MigrationBehaviour.Migrate)]
+      [MigrateSettings(MigrationBehaviour.Migrate)]
       public bool AddOutlookContacts
       {
          get { return m_AddOutlookContacts; }
          set { m_AddOutlookContacts = value; }
       }
 
-      [Jam.Utils.PlugIn.Serialization.MigrateSettings(Jam.Utils.Data.MigrationBehaviour.Migrate)]
+      [MigrateSettings(MigrationBehaviour.Migrate)]
       public bool AddGoogleContacts
       {
          get { return m_AddGoogleContacts; }

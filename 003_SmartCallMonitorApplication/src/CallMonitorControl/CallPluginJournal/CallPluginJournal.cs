@@ -6,7 +6,7 @@ using SmartCallMonitorApplication.CallMonitorControl.Helper;
 using Jam.Utils.PlugIn;
 using System.ComponentModel;
 using System.Drawing;
-using SmartCallMonitorApplication.Models.CallInfo;
+using static SmartCallMonitorApplication.Models.CallInfo;
 using SmartCallMonitorApplication.DataAccess;
 
 namespace SmartCallMonitorApplication.CallMonitorControl.CallPluginJournal
@@ -38,7 +38,7 @@ namespace SmartCallMonitorApplication.CallMonitorControl.CallPluginJournal
       /// <summary>
       /// The enabled state carries the migrate-settings attribute, unlike the other flags here.
       /// </summary>
-      [Jam.Utils.PlugIn.Serialization.MigrateSettings(Jam.Utils.Data.MigrationBehaviour.Migrate)]
+      [MigrateSettings(MigrationBehaviour.Migrate)]
       public bool Enabled
       {
          get { return m_Enabled; }

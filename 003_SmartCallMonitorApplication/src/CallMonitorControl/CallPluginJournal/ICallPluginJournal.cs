@@ -1,5 +1,5 @@
 using SmartCallMonitorApplication.Models;
-using SmartCallMonitorApplication.Models.CallInfo;
+using static SmartCallMonitorApplication.Models.CallInfo;
 
 namespace SmartCallMonitorApplication.CallMonitorControl.CallPluginJournal
 {

@@ -4,7 +4,7 @@ using SmartCallMonitorApplication.CallMonitorControl.Helper;
 using SmartCallMonitorApplication.Models;
 using SmartCallMonitorApplication.CallMonitorControl.CallPluginJournal;
 using SmartCallMonitorApplication.Adapter;
-using SmartCallMonitorApplication.Models.CallInfo;
+using static SmartCallMonitorApplication.Models.CallInfo;
 using SmartCallMonitorApplication.Utils.Helper;
 
 namespace SmartCallMonitorApplication.CallMonitorControl.CallPluginJournal

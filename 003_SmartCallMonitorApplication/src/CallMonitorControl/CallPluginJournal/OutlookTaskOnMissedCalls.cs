@@ -1,7 +1,7 @@
 using SmartCallMonitorApplication.CallMonitorControl;
 using SmartCallMonitorApplication.CallMonitorControl.CallPluginJournal;
 using SmartCallMonitorApplication.CallMonitorControl.Helper;
-using SmartCallMonitorApplication.Models.CallInfo;
+using static SmartCallMonitorApplication.Models.CallInfo;
 using System;
 using SmartCallMonitorApplication.Models;
 using SmartCallMonitorApplication.Adapter;

@@ -2,7 +2,7 @@ using System;
 using SmartCallMonitorApplication.CallMonitorControl;
 using SmartCallMonitorApplication.CallMonitorControl.CallPluginJournal;
 using SmartCallMonitorApplication.Models;
-using SmartCallMonitorApplication.Models.CallInfo;
+using static SmartCallMonitorApplication.Models.CallInfo;
 using SmartCallMonitorApplication.Core.Helper;
 using SmartCallMonitorApplication.Adapter;
 

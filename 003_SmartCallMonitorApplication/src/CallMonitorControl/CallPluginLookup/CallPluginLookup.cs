@@ -35,7 +35,7 @@ namespace SmartCallMonitorApplication.CallMonitorControl.CallPluginLookup
          set { m_Priority = value; }
       }
 
-      [Jam.Utils.PlugIn.Serialization.MigrateSettings(Jam.Utils.Data.MigrationBehaviour.Migrate)]
+      [MigrateSettings(MigrationBehaviour.Migrate)]
       public bool Enabled
       {
          get { return m_Enabled; }

@@ -24,7 +24,7 @@ using SmartCallMonitorApplication.DataAccess;
 using SmartCallMonitorApplication.GUI.MainWindow;
 using SmartCallMonitorApplication.GUI.PopUp;
 using SmartCallMonitorApplication.Models;
-using SmartCallMonitorApplication.Models.CallInfo;
+using static SmartCallMonitorApplication.Models.CallInfo;
 using SmartCallMonitorApplication.Properties;
 using TAPICallWrapper = CallMonitorControl.CallPluginWrapper.TAPICallWrapper;
 

@@ -754,7 +754,7 @@ namespace SmartCallMonitorApplication.GUI.MainWindow.Contacts
     {
       get
       {
-        if (GoogleHelper.CurrentStatus == GoogleHelper.GoogleStatus.NotAuthorized)
+        if (GoogleHelper.CurrentStatus == GoogleHelper.GoogleStatus.Unauthorized)
           return Properties.Resources.Google_NotAuthorized;
         if (GoogleHelper.CurrentStatus == GoogleHelper.GoogleStatus.AuthorizedNotParsed)
           return Properties.Resources.Google_NotSynchronized;

@@ -1282,7 +1282,7 @@ namespace SmartCallMonitorApplication.GUI.MainWindow.Journal
             // applies it when the journal becomes visible.
             if (SelectMostRecentCall)
             {
-                if (VisibilityManager.CurrentView != VisibilityManager.ViewType.JournalView)
+                if (VisibilityManager.CurrentView != VisibilityManager.ViewType.JOURNAL)
                 {
                     m_UpdateMostRecentCallPending = true;
                     return;
@@ -1301,7 +1301,7 @@ namespace SmartCallMonitorApplication.GUI.MainWindow.Journal
 
         public void OnViewChanged(VisibilityManager.ViewType pViewType)
         {
-            if (pViewType == VisibilityManager.ViewType.JournalView)
+            if (pViewType == VisibilityManager.ViewType.JOURNAL)
             {
                 if (m_UpdateMostRecentCallPending && MostRecentCall != null)
                 {

@@ -14,7 +14,7 @@ using SmartCallMonitorApplication.Core.Manager;
 using SmartCallMonitorApplication.DataAccess;
 using SmartCallMonitorApplication.Models;
 using SmartCallMonitorApplication.GUI.MainWindow.Switchboard;
-using SmartCallMonitorApplication.Models.CallInfo;
+using static SmartCallMonitorApplication.Models.CallInfo;
 using SmartCallMonitorApplication.Properties;
 using DevExpress.Xpf.Charts;
 

@@ -4,7 +4,7 @@ using SmartCallMonitorApplication.Adapter;
 using SmartCallMonitorApplication.Core.ApplicationEventArgs;
 using SmartCallMonitorApplication.Core.ViewModelBase;
 using SmartCallMonitorApplication.DataAccess.DataEventArgs;
-using SmartCallMonitorApplication.Models.CallInfo;
+using static SmartCallMonitorApplication.Models.CallInfo;
 using System;
 using System.Text.RegularExpressions;
 using System.Windows.Input;
