@@ -71,25 +71,6 @@ namespace SmartCallMonitorApplication.Core.ViewModelAdapterBase
 			}
 		}
 
-		/// <summary>
-		/// Raises PropertyChanged for one property; public so that list view models can refresh a
-		/// single value of an adapter.
-		/// </summary>
-		/// <param name="pPropertyName">Name of the changed property.</param>
-		public new void OnPropertyChanged(string pPropertyName)
-		{
-			base.OnPropertyChanged(pPropertyName);
-		}
-
-		/// <summary>
-		/// Raises PropertyChanged with an empty property name, which tells bound views that every
-		/// property of the adapter changed.
-		/// </summary>
-		public void OnAllPropertiesChanged()
-		{
-			base.OnPropertyChanged(string.Empty);
-		}
-
 		protected AdapterBase(TModel pModel)
 		{
 			m_Model = pModel;
