@@ -1,5 +1,4 @@
 using System;
-using Jam.ExtensionMethods;
 using SmartCallMonitorApplication.Core.ModelBase;
 
 namespace SmartCallMonitorApplication.Models.ContactData
@@ -93,7 +92,7 @@ namespace SmartCallMonitorApplication.Models.ContactData
         {
             get
             {
-                if (!InternationalCode.IsNullOrEmpty() && !AreaCode.IsNullOrEmpty() && !LocalNumber.IsNullOrEmpty())
+                if (!string.IsNullOrEmpty(InternationalCode) && !string.IsNullOrEmpty(AreaCode) && !string.IsNullOrEmpty(LocalNumber))
                 {
                     if (InternationalCode == Core.Manager.CallMonitorManager.CurrentRegionInternationalPrefix)
                     {
