@@ -84,9 +84,8 @@ namespace SmartCallMonitorApplication.Models.ContactData
         }
 
         /// <summary>
-        /// The number for display, formatted like the journal's numbers: "089/12345" in the
-        /// current region, "+44 20/12345" abroad. Falls back to Number until international code,
-        /// area code and local number are all known.
+        /// The number for display in international form, e.g. "+49 89/12345". Falls back to Number
+        /// until international code, area code and local number are all known.
         /// </summary>
         public string FormattedNumber
         {
@@ -94,11 +93,6 @@ namespace SmartCallMonitorApplication.Models.ContactData
             {
                 if (!string.IsNullOrEmpty(InternationalCode) && !string.IsNullOrEmpty(AreaCode) && !string.IsNullOrEmpty(LocalNumber))
                 {
-                    if (InternationalCode == Core.Manager.CallMonitorManager.CurrentRegionInternationalPrefix)
-                    {
-                        return "0" + AreaCode + "/" + LocalNumber;
-                    }
-
                     return string.Concat("+", InternationalCode, " ", AreaCode, "/", LocalNumber);
                 }
 
