@@ -1,7 +1,8 @@
 using System;
-using System.Collections.Generic;
 using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
+using System.Linq;
+using System.Reflection;
 using Jam.Observables;
 
 namespace SmartCallMonitorApplication.Core.ModelBase
@@ -19,16 +20,31 @@ namespace SmartCallMonitorApplication.Core.ModelBase
 
         /// <summary>
         /// True when a public property of the model breaks one of its validation attributes
-        /// (Required, Range, RegularExpression, ...). Evaluated anew on every read.
+        /// (Required, Range, RegularExpression, ...). Evaluated anew on every read. The attributes
+        /// are checked one by one, because the models' hash codes may depend on the very values
+        /// being checked (Contact hashes its Id), so nothing here may put the model in a hash table.
         /// </summary>
         [Browsable(false)]
         public bool HasErrors
         {
             get
             {
-                List<ValidationResult> results = new List<ValidationResult>();
+                foreach (PropertyInfo property in GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
+                {
+                    ValidationAttribute[] attributes = (ValidationAttribute[])property.GetCustomAttributes(typeof(ValidationAttribute), true);
 
-                return !Validator.TryValidateObject(this, new ValidationContext(this, null, null), results, true);
+                    if (attributes.Length > 0)
+                    {
+                        object value = property.GetValue(this, null);
+
+                        if (attributes.Any(attribute => !attribute.IsValid(value)))
+                        {
+                            return true;
+                        }
+                    }
+                }
+
+                return false;
             }
         }
 
