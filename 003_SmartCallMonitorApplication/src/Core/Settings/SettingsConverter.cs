@@ -367,14 +367,6 @@ namespace SmartCallMonitorApplication.Core.Settings
                 }
             }
 
-            if (pType == typeof(bool))
-            {
-                // Written as "true" / "false".
-                bool flag;
-
-                return bool.TryParse(pElement.Value.Trim(), out flag) ? (object)flag : null;
-            }
-
             if (pType == typeof(string) || pType.IsPrimitive || pType == typeof(decimal) || pType == typeof(DateTime))
             {
                 try
