@@ -819,6 +819,7 @@ namespace DevExpress.Xpf.Grid
 
                 pColumn.SortIndex = -1;
                 pColumn.SortOrder = pSortOrder == ColumnSortOrder.None ? ColumnSortOrder.Ascending : pSortOrder;
+                this.NormalizeIndexes();
             });
             this.ApplySortingAndGrouping(true, true);
         }
@@ -902,6 +903,13 @@ namespace DevExpress.Xpf.Grid
         {
             if (this.m_IsUpdatingColumns)
             {
+                return;
+            }
+
+            if (pColumn.IsGrouped)
+            {
+                // The groups are ordered by the column, so they are built again.
+                this.ApplySortingAndGrouping(true, true);
                 return;
             }
 
@@ -1401,6 +1409,7 @@ namespace DevExpress.Xpf.Grid
         /// <param name="pRaiseEndGrouping">True to raise <see cref="EndGrouping"/>.</param>
         private void ApplySortingAndGrouping(bool pRaiseEndSorting, bool pRaiseEndGrouping)
         {
+            this.m_SelectedGroupRows.Clear();
             List<GridColumn> lGroupColumns = this.m_Columns.Where(x => x.IsGrouped).OrderBy(x => x.GroupIndex).ToList();
             List<GridColumn> lSortColumns = lGroupColumns.Concat(this.m_Columns.Where(x => !x.IsGrouped && x.IsSorted).OrderBy(x => x.SortIndex)).ToList();
             this.m_SortInfo.Clear();
