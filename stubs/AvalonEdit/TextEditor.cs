@@ -45,6 +45,8 @@ namespace ICSharpCode.AvalonEdit
         {
             this.m_TextArea = new TextArea();
             this.m_TextArea.TextBox.TextChanged += this.OnTextBoxTextChanged;
+            // The text box shows the editor's background; without one it keeps the window colour.
+            this.m_TextArea.TextBox.SetBinding(BackgroundProperty, new System.Windows.Data.Binding { Source = this, Path = new PropertyPath(BackgroundProperty), TargetNullValue = SystemColors.WindowBrush });
             this.AddVisualChild(this.m_TextArea);
         }
 
