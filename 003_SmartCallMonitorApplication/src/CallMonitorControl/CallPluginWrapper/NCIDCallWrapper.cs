@@ -15,7 +15,7 @@ namespace SmartCallMonitorApplication.CallMonitorControl.CallPluginWrapper
     /// <summary>
     /// NCIDCallWrapper.
     /// </summary>
-    public class NCIDCallWrapper : CallPluginWrapper
+    public class NCIDCallWrapper : CallPluginWrapper, ICallPluginWrapper
     {
         /// <summary>
         /// Gets the ncid port.

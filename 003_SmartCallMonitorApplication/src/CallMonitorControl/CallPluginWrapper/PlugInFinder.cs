@@ -10,7 +10,7 @@ using SmartCallMonitorApplication.Core;
 
 namespace SmartCallMonitorApplication.CallMonitorControl.CallPluginWrapper
 {
-    public class COMModemCallWrapper : CallPluginWrapper
+    public class COMModemCallWrapper : CallPluginWrapper, ICallPluginWrapper
     {
         /// <summary>
         /// Matches a ring block that carries caller details: RING, optional DATE and TIME, then a

@@ -470,7 +470,7 @@ namespace SmartCallMonitorApplication.Core.Manager
         {
             get
             {
-                return m_SendTapiInitRequestCommand ?? (m_SendTapiInitRequestCommand = new DelegateCommand(delegate
+                return m_SendTapiInitRequestCommand ?? (m_SendTapiInitRequestCommand = new DelegateCommand(delegate()
                 {
                     if (RetryTapiInitUserRequest == null)
                         return;

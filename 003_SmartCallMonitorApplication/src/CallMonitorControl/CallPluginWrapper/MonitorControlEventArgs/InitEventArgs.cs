@@ -14,6 +14,7 @@ namespace SmartCallMonitorApplication.CallMonitorControl.CallPluginWrapper.Monit
 
         public System.Boolean Success { get; set; }
         public List<String> FailedLines { get; set; }
+        public String Message { get; set; }
 
         #endregion
 
@@ -28,6 +29,18 @@ namespace SmartCallMonitorApplication.CallMonitorControl.CallPluginWrapper.Monit
         {
             this.Success = pSuccess;
             this.FailedLines = pFailedLines;
+        }
+
+        /// <summary>
+        /// Carries a message that tells why the init succeeded or failed. pFailedLines is optional,
+        /// so a call with a literal null as second argument still takes the constructor above.
+        /// </summary>
+        public InitEventArgs(Boolean pSuccess,
+                             String pMessage,
+                             List<String> pFailedLines = null)
+            : this(pSuccess, pFailedLines)
+        {
+            this.Message = pMessage;
         }
 
         #endregion
