@@ -13,5 +13,14 @@ namespace SmartCallMonitorApplication.GUI
       {
          InitializeComponent();
       }
+
+      /// <summary>
+      /// Creates the feedback e-mail and closes the dialog.
+      /// </summary>
+      private void SendMailButton_OnClick(object pSender, RoutedEventArgs pArgs)
+      {
+         ((FeedbackDialogViewModel)this.DataContext).ExecuteCreateEmail();
+         this.Close();
+      }
    }
 }
