@@ -24,9 +24,10 @@ using SmartCallMonitorApplication.DataAccess;
 using SmartCallMonitorApplication.GUI.MainWindow;
 using SmartCallMonitorApplication.GUI.PopUp;
 using SmartCallMonitorApplication.Models;
-using SmartCallMonitorApplication.Models.CallInfo;
+using static SmartCallMonitorApplication.Models.CallInfo;
 using SmartCallMonitorApplication.Properties;
 using TAPICallWrapper = CallMonitorControl.CallPluginWrapper.TAPICallWrapper;
+using NewCallEventArgs = SmartCallMonitorApplication.Core.ApplicationEventArgs.NewCallEventArgs;
 
 namespace SmartCallMonitorApplication.Core.Manager
 {
@@ -470,7 +471,7 @@ namespace SmartCallMonitorApplication.Core.Manager
         {
             get
             {
-                return m_SendTapiInitRequestCommand ?? (m_SendTapiInitRequestCommand = new DelegateCommand(delegate
+                return m_SendTapiInitRequestCommand ?? (m_SendTapiInitRequestCommand = new DelegateCommand(delegate()
                 {
                     if (RetryTapiInitUserRequest == null)
                         return;
