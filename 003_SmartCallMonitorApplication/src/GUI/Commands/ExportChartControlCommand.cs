@@ -65,16 +65,16 @@ namespace SmartCallMonitorApplication.GUI.Commands
 			}
 			switch (ExportFormat)
 			{
-				case ChartExportFormats.Xlsx:
+				case ChartExportFormats.XLSX:
 					ExecuteExport(Jam.IO.FileFilter.GetFilterString(FileFilters.Excel), path => this.ChartControl.ExportToXlsx(path));
 					break;
-				case ChartExportFormats.Pdf:
+				case ChartExportFormats.PDF:
 					ExecuteExport(Jam.IO.FileFilter.GetFilterString(FileFilters.PDF), path => this.ChartControl.ExportToPdf(path));
 					break;
-				case ChartExportFormats.Html:
+				case ChartExportFormats.HTML:
 					ExecuteExport(Jam.IO.FileFilter.GetFilterString(FileFilters.HTML), path => this.ChartControl.ExportToHtml(path));
 					break;
-				case ChartExportFormats.Image:
+				case ChartExportFormats.BMP:
 					ExecuteExport(Jam.IO.FileFilter.GetFilterString(FileFilters.BMP), path => this.ChartControl.ExportToImage(path));
 					break;
 				// Any other enum value, including an undefined numeric one, is rejected.

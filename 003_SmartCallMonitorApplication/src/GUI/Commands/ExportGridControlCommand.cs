@@ -63,22 +63,22 @@ namespace SmartCallMonitorApplication.GUI.Commands
 
             switch (exportFormat)
             {
-                case GridExportFormats.Csv:
+                case GridExportFormats.CSV:
                 // Text shares the CSV path and writes a CSV file.
-                case GridExportFormats.Text:
+                case GridExportFormats.TXT:
                     ExecuteExport(FileFilter.GetFilterString(FileFilters.Csv), path => tableView.ExportToCsv(path));
                     return;
 
-                case GridExportFormats.Xlsx:
+                case GridExportFormats.XLSX:
                     ExecuteExport(FileFilter.GetFilterString(FileFilters.Xlsx), path => tableView.ExportToXlsx(path));
                     return;
 
-                case GridExportFormats.Html:
+                case GridExportFormats.HTML:
                     tableView.Grid.Columns["Picture"].AllowPrinting = true;
                     ExecuteExport(FileFilter.GetFilterString(FileFilters.Html), path => tableView.ExportToHtml(path));
                     return;
 
-                case GridExportFormats.Pdf:
+                case GridExportFormats.PDF:
                 {
                     tableView.Grid.Columns["Picture"].AllowPrinting = true;
 
