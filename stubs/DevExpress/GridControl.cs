@@ -345,6 +345,7 @@ namespace DevExpress.Xpf.Grid
     /// A grid of rows and columns. Data row handles are the indexes of the rows in the items source; group rows
     /// have the handles -1, -2, ... in the order they are shown.
     /// </summary>
+    [System.Windows.Markup.ContentProperty("Columns")]
     public class GridControl : DataControlBase
     {
         #region Fields
@@ -362,7 +363,6 @@ namespace DevExpress.Xpf.Grid
         private ListCollectionView m_CollectionView;
         private bool m_IsUpdatingColumns;
         private int m_DataUpdateCount;
-        private IDisposable m_DeferRefresh;
         private int m_SelectionLockCount;
         private bool m_SelectionChangedWhileLocked;
 
@@ -473,6 +473,24 @@ namespace DevExpress.Xpf.Grid
             get
             {
                 return this.m_VisibleRows.Count;
+            }
+        }
+
+        /// <summary>
+        /// Gets the logical children: the view and the columns.
+        /// </summary>
+        protected override IEnumerator LogicalChildren
+        {
+            get
+            {
+                List<object> lChildren = new List<object>();
+                if (this.View != null)
+                {
+                    lChildren.Add(this.View);
+                }
+
+                lChildren.AddRange(this.m_Columns.Where(x => x.Parent == this));
+                return lChildren.GetEnumerator();
             }
         }
 
@@ -652,14 +670,11 @@ namespace DevExpress.Xpf.Grid
         }
 
         /// <summary>
-        /// Stops updating the rows until <see cref="EndDataUpdate"/>.
+        /// Stops rebuilding the row handles until <see cref="EndDataUpdate"/>, while many rows change.
         /// </summary>
         public void BeginDataUpdate()
         {
-            if (this.m_DataUpdateCount++ == 0 && this.m_CollectionView != null)
-            {
-                this.m_DeferRefresh = this.m_CollectionView.DeferRefresh();
-            }
+            this.m_DataUpdateCount++;
         }
 
         /// <summary>
@@ -674,12 +689,6 @@ namespace DevExpress.Xpf.Grid
 
             if (--this.m_DataUpdateCount == 0)
             {
-                if (this.m_DeferRefresh != null)
-                {
-                    this.m_DeferRefresh.Dispose();
-                    this.m_DeferRefresh = null;
-                }
-
                 this.RebuildRows();
             }
         }
@@ -810,6 +819,7 @@ namespace DevExpress.Xpf.Grid
 
                 pColumn.SortIndex = -1;
                 pColumn.SortOrder = pSortOrder == ColumnSortOrder.None ? ColumnSortOrder.Ascending : pSortOrder;
+                this.NormalizeIndexes();
             });
             this.ApplySortingAndGrouping(true, true);
         }
@@ -896,6 +906,13 @@ namespace DevExpress.Xpf.Grid
                 return;
             }
 
+            if (pColumn.IsGrouped)
+            {
+                // The groups are ordered by the column, so they are built again.
+                this.ApplySortingAndGrouping(true, true);
+                return;
+            }
+
             this.SortBy(pColumn, pColumn.SortOrder);
         }
 
@@ -935,19 +952,54 @@ namespace DevExpress.Xpf.Grid
         }
 
         /// <summary>
-        /// Rebuilds the shown columns after a column's visibility, position or template changed.
+        /// Numbers the shown columns again and rebuilds them after a column's visibility, position or template changed.
         /// </summary>
-        internal void OnColumnsLayoutChanged()
+        /// <param name="pChangedColumn">The changed column: a shown column takes the position its visible index names; or null.</param>
+        internal void OnColumnsLayoutChanged(GridColumn pChangedColumn)
         {
             if (this.m_IsUpdatingColumns)
             {
                 return;
             }
 
+            this.UpdateColumns(() =>
+            {
+                List<GridColumn> lShown = this.m_Columns.Where(x => x.Visible && x != pChangedColumn).OrderBy(x => x.VisibleIndex < 0 ? int.MaxValue : x.VisibleIndex).ToList();
+                if (pChangedColumn != null && pChangedColumn.Visible && this.m_Columns.Contains(pChangedColumn))
+                {
+                    int lIndex = pChangedColumn.VisibleIndex < 0 ? lShown.Count : Math.Min(pChangedColumn.VisibleIndex, lShown.Count);
+                    lShown.Insert(lIndex, pChangedColumn);
+                }
+
+                for (int i = 0; i < lShown.Count; i++)
+                {
+                    lShown[i].VisibleIndex = i;
+                }
+
+                foreach (GridColumn lColumn in this.m_Columns.Where(x => !x.Visible))
+                {
+                    lColumn.VisibleIndex = -1;
+                }
+            });
             if (this.View != null)
             {
                 this.View.RebuildColumns(this);
             }
+        }
+
+        /// <summary>
+        /// Takes over the column order the user made by dragging the headers.
+        /// </summary>
+        /// <param name="pVisibleIndexes">The new visible index of each shown column.</param>
+        internal void SetVisibleIndexes(IDictionary<GridColumn, int> pVisibleIndexes)
+        {
+            this.UpdateColumns(() =>
+            {
+                foreach (KeyValuePair<GridColumn, int> lPair in pVisibleIndexes)
+                {
+                    lPair.Key.VisibleIndex = lPair.Value;
+                }
+            });
         }
 
         /// <summary>
@@ -987,7 +1039,7 @@ namespace DevExpress.Xpf.Grid
         {
             if (this.View != null)
             {
-                this.View.ReadColumnWidths();
+                this.UpdateColumns(this.View.ReadColumnWidths);
             }
 
             XElement lColumns = new XElement("Columns");
@@ -1357,6 +1409,7 @@ namespace DevExpress.Xpf.Grid
         /// <param name="pRaiseEndGrouping">True to raise <see cref="EndGrouping"/>.</param>
         private void ApplySortingAndGrouping(bool pRaiseEndSorting, bool pRaiseEndGrouping)
         {
+            this.m_SelectedGroupRows.Clear();
             List<GridColumn> lGroupColumns = this.m_Columns.Where(x => x.IsGrouped).OrderBy(x => x.GroupIndex).ToList();
             List<GridColumn> lSortColumns = lGroupColumns.Concat(this.m_Columns.Where(x => !x.IsGrouped && x.IsSorted).OrderBy(x => x.SortIndex)).ToList();
             this.m_SortInfo.Clear();
@@ -1365,7 +1418,7 @@ namespace DevExpress.Xpf.Grid
                 this.m_SortInfo.Add(new GridSortInfo(lColumn.FieldName, lColumn.SortOrder));
             }
 
-            if (this.m_CollectionView != null && this.m_DataUpdateCount == 0)
+            if (this.m_CollectionView != null)
             {
                 using (this.m_CollectionView.DeferRefresh())
                 {
@@ -1415,6 +1468,11 @@ namespace DevExpress.Xpf.Grid
         private void RebuildRows()
         {
             this.RebuildIndex();
+            if (this.m_DataUpdateCount > 0)
+            {
+                return;
+            }
+
             this.m_GroupRows.Clear();
             if (this.m_CollectionView != null && this.m_CollectionView.Groups != null)
             {
@@ -1538,9 +1596,18 @@ namespace DevExpress.Xpf.Grid
                 }
             }
 
-            this.OnColumnsLayoutChanged();
+            this.OnColumnsLayoutChanged(null);
             if (this.m_Columns.Any(x => x.IsGrouped || x.IsSorted))
             {
+                this.UpdateColumns(() =>
+                {
+                    foreach (GridColumn lColumn in this.m_Columns.Where(x => x.IsGrouped && x.SortOrder == ColumnSortOrder.None))
+                    {
+                        lColumn.SortOrder = ColumnSortOrder.Ascending;
+                    }
+
+                    this.NormalizeIndexes();
+                });
                 this.ApplySortingAndGrouping(false, false);
             }
         }
