@@ -1,11 +1,10 @@
 using System.Windows;
-using System.Windows.Media.Animation;
 
 namespace Jam.UI.Controls
 {
     /// <summary>
-    /// A notification window for the desktop: it shows in the bottom right corner of the work area, stays on top,
-    /// has no taskbar button and fades in when shown.
+    /// A notification window for the desktop: it shows in the bottom right corner of the work area, stays on top
+    /// and has no taskbar button.
     /// </summary>
     public class DesktopPopUp : Window
     {
@@ -30,7 +29,7 @@ namespace Jam.UI.Controls
 
         #region Methods
         /// <summary>
-        /// Places the window and fades it in each time it becomes visible.
+        /// Places the window each time it becomes visible.
         /// </summary>
         /// <param name="pSender">This window.</param>
         /// <param name="pEventArgs">The old and new visibility.</param>
@@ -42,7 +41,6 @@ namespace Jam.UI.Controls
             }
 
             PlaceInCorner();
-            BeginAnimation(OpacityProperty, new DoubleAnimation(0, 1, new Duration(System.TimeSpan.FromMilliseconds(300))));
         }
 
         /// <summary>
