@@ -3,19 +3,19 @@ using System;
 
 namespace Jam.UI.TaskDialogs
 {
-	public partial class TaskDialogCommand
-	{
-		/// <summary>
-		/// Creates a command link of a task dialog.
-		/// </summary>
-		/// <param name="pCaption">The caption of the link.</param>
-		/// <param name="pDescription">The text under the caption; may be null or empty.</param>
-		/// <param name="pAction">Runs when the link is clicked.</param>
-		public TaskDialogCommand(string pCaption, string pDescription, Action pAction)
-			: base(pAction)
-		{
-			Caption = pCaption;
-			Description = pDescription;
-		}
-	}
+    public partial class TaskDialogCommand
+    {
+        /// <summary>
+        /// Creates a command link of a task dialog.
+        /// </summary>
+        /// <param name="pCaption">The caption of the link.</param>
+        /// <param name="pDescription">The text under the caption; may be null or empty.</param>
+        /// <param name="pAction">Runs when the link is clicked.</param>
+        public TaskDialogCommand(string pCaption, string pDescription, Action pAction)
+            : base(pAction)
+        {
+            Caption = pCaption;
+            Description = pDescription;
+        }
+    }
 }
