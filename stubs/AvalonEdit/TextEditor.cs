@@ -192,6 +192,26 @@ namespace ICSharpCode.AvalonEdit
         #region Methods
 
         /// <summary>
+        /// Selects the text from an offset on, and puts the caret at the end of the selection.
+        /// </summary>
+        /// <param name="pStart">The offset of the first selected character.</param>
+        /// <param name="pLength">The number of selected characters.</param>
+        public void Select(int pStart, int pLength)
+        {
+            this.m_TextArea.TextBox.Select(pStart, pLength);
+        }
+
+        /// <summary>
+        /// Scrolls so that a line is visible.
+        /// </summary>
+        /// <param name="pLine">The line, counted from 1.</param>
+        /// <param name="pColumn">The column, counted from 1 (the text box scrolls by lines only).</param>
+        public void ScrollTo(int pLine, int pColumn)
+        {
+            this.m_TextArea.TextBox.ScrollToLine(System.Math.Max(pLine - 1, 0));
+        }
+
+        /// <summary>
         /// Raises <see cref="TextChanged"/>.
         /// </summary>
         /// <param name="pEventArgs">The event arguments.</param>
