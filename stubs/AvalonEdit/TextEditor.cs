@@ -208,7 +208,12 @@ namespace ICSharpCode.AvalonEdit
         /// <param name="pColumn">The column, counted from 1 (the text box scrolls by lines only).</param>
         public void ScrollTo(int pLine, int pColumn)
         {
-            this.m_TextArea.TextBox.ScrollToLine(System.Math.Max(pLine - 1, 0));
+            // LineCount is -1 until the text box is laid out; then there is nothing to scroll.
+            int lLineIndex = System.Math.Max(pLine - 1, 0);
+            if (lLineIndex < this.m_TextArea.TextBox.LineCount)
+            {
+                this.m_TextArea.TextBox.ScrollToLine(lLineIndex);
+            }
         }
 
         /// <summary>
