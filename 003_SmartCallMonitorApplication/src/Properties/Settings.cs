@@ -55,6 +55,7 @@ namespace SmartCallMonitorApplication.Properties
         /// Position, size and state of the main window; null until the main window creates it.
         /// </summary>
         [UserScopedSetting]
+        [SettingsSerializeAs(SettingsSerializeAs.Xml)]
         public MainWindowSettings MainWindowSettings
         {
             get { return (MainWindowSettings)this["MainWindowSettings"]; }
