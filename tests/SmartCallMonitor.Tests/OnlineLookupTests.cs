@@ -133,12 +133,17 @@ namespace SmartCallMonitor.Tests
             Call internalCall = GermanCall("123");
             Call swissCall = GermanCall("0301234567");
             swissCall.CallInfo.InternationalPrefix = "41";
-            Call zeroPrefixedGermanCall = GermanCall("0301234567");
-            zeroPrefixedGermanCall.CallInfo.InternationalPrefix = "0049";
 
             Assert.False(lookup.ReverseLookup(internalCall));
             Assert.False(lookup.ReverseLookup(swissCall));
-            Assert.True(lookup.ReverseLookup(zeroPrefixedGermanCall));
+        }
+
+        [Fact]
+        public void PrefixSettingWithLeadingZerosAlsoAcceptsTheCountryCodeWithout()
+        {
+            LookupOnline lookup = CreateLookup(pSettings => pSettings.Plugin_Online_InternationalPrefix = "0049");
+
+            Assert.True(lookup.ReverseLookup(GermanCall("0301234567")));
         }
 
         [Fact]

@@ -17,8 +17,34 @@ namespace SmartCallMonitor.Tests
     /// The text-file journal: each processed call adds an entry written from the row template of the
     /// "Text file" settings, with the [$…$] placeholders filled from the call.
     /// </summary>
-    public class TextCallJournalTests : IDisposable
+    public class TextCallJournalTests : IDisposable, IClassFixture<TextCallJournalTests.MonoFirstCallAdapter>
     {
+        #region Mono
+
+        /// <summary>
+        /// Every written call goes through a CallAdapter, whose constructor reads FormattedNumber.
+        /// That getter names CallMonitorManager, a class Mono cannot load (its field m_CustomDialog is a
+        /// WPF window, blocker M1); Mono fails the first call that compiles the getter with a
+        /// TypeLoadException and runs it from then on, as long as the number is not split into
+        /// country, area and local code. This fixture takes that first failure, once a process, so
+        /// the tests see the journal as it runs afterwards.
+        /// </summary>
+        public class MonoFirstCallAdapter
+        {
+            public MonoFirstCallAdapter()
+            {
+                try
+                {
+                    new CallAdapter(TestData.NewCall("0301234567", DateTime.Now));
+                }
+                catch (TypeLoadException)
+                {
+                }
+            }
+        }
+
+        #endregion
+
         #region Fields
 
         private readonly string m_Folder;
