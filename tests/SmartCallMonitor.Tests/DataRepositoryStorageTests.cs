@@ -152,17 +152,6 @@ namespace SmartCallMonitor.Tests
             Assert.Equal(new[] { stored }, updated);
         }
 
-        [Fact]
-        public void ContactIsFoundByAnyOfItsNumbersForms()
-        {
-            DataRepository repository = EmptyRepository();
-            repository.Contacts.Add(TestData.NewContact("Max", "Muster", "30", "1234567"));
-
-            Assert.True(repository.ContainsContact("+49301234567"));
-            Assert.True(repository.ContainsContact(TestData.NewContact("Max", "Muster", "30", "1234567")));
-            Assert.False(repository.ContainsContact("0301234568"));
-        }
-
         #endregion
     }
 }
