@@ -16,31 +16,12 @@ namespace SmartCallMonitor.Tests
     /// </summary>
     public class DataRepositoryStorageTests
     {
-        #region Helpers
-
-        /// <summary>
-        /// A repository whose storage was emptied by a previous run.
-        /// </summary>
-        private static DataRepository EmptyRepository()
-        {
-            ProgramEnvironment.Prepare();
-            var previousRun = new DataRepository();
-            previousRun.Calls.Clear();
-            previousRun.Contacts.Clear();
-            previousRun.SaveCallsPersistent();
-            previousRun.SaveContactsPersistent();
-
-            return new DataRepository();
-        }
-
-        #endregion
-
         #region Job
 
         [Fact]
         public void JournalAndContactsSavedInOneRunAreLoadedInTheNextWithCallsJoinedToTheirContacts()
         {
-            DataRepository firstRun = EmptyRepository();
+            DataRepository firstRun = TestData.EmptyRepository();
             var start = new DateTime(2024, 3, 5, 14, 7, 9);
             firstRun.Contacts.Add(TestData.NewContact("Max", "Muster", "30", "1234567"));
             firstRun.Calls.Add(TestData.NewCall("0301234567", start));
@@ -68,7 +49,7 @@ namespace SmartCallMonitor.Tests
         [Fact]
         public void LoadedCallsCarryNoTransientCallFlags()
         {
-            DataRepository firstRun = EmptyRepository();
+            DataRepository firstRun = TestData.EmptyRepository();
             Call call = TestData.NewCall("0301234567", DateTime.Now);
             call.Flags.CanAnswer = true;
             call.Flags.CanDrop = true;
@@ -84,7 +65,7 @@ namespace SmartCallMonitor.Tests
         [Fact]
         public void RemovingACallSavesAtOnceOutsideABatchAndOnlyAtTheBatchEndInsideOne()
         {
-            DataRepository repository = EmptyRepository();
+            DataRepository repository = TestData.EmptyRepository();
             Call first = TestData.NewCall("0301234567", DateTime.Now);
             Call second = TestData.NewCall("0897654321", DateTime.Now);
             repository.Calls.Add(first);
@@ -110,7 +91,7 @@ namespace SmartCallMonitor.Tests
         [Fact]
         public void RemovingNothingOrACallThatIsNotInTheJournalFails()
         {
-            DataRepository repository = EmptyRepository();
+            DataRepository repository = TestData.EmptyRepository();
 
             Assert.False(repository.RemoveCall((Call)null));
             Assert.False(repository.RemoveCall(TestData.NewCall("0301234567", DateTime.Now)));
@@ -119,7 +100,7 @@ namespace SmartCallMonitor.Tests
         [Fact]
         public void RemovedContactIsGoneInTheNextRunAndAContactWithAnUnknownNumberIsNotRemoved()
         {
-            DataRepository repository = EmptyRepository();
+            DataRepository repository = TestData.EmptyRepository();
             Contact stored = TestData.NewContact("Max", "Muster", "30", "1234567");
             repository.Contacts.Add(stored);
             repository.SaveContactsPersistent();
@@ -133,7 +114,7 @@ namespace SmartCallMonitor.Tests
         [Fact]
         public void UpdatedContactKeepsStoredValuesTheUpdateLeavesEmptyAndIsSaved()
         {
-            DataRepository repository = EmptyRepository();
+            DataRepository repository = TestData.EmptyRepository();
             Contact stored = TestData.NewContact("Max", "Muster", "30", "1234567");
             stored.CompanyName = "Muster GmbH";
             repository.Contacts.Add(stored);

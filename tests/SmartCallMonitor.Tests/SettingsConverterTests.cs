@@ -57,18 +57,6 @@ namespace SmartCallMonitor.Tests
             return new SettingPlugInRepository();
         }
 
-        /// <summary>
-        /// A repository whose storage was emptied by a previous run.
-        /// </summary>
-        private static DataRepository EmptyRepository()
-        {
-            var previousRun = new DataRepository();
-            previousRun.Calls.Clear();
-            previousRun.Contacts.Clear();
-            previousRun.SaveCallsPersistent();
-            previousRun.SaveContactsPersistent();
-            return new DataRepository();
-        }
 
         #endregion
 
@@ -86,7 +74,7 @@ namespace SmartCallMonitor.Tests
             string oldJournalPlugIns = OldFile("journal_plugins.xml",
                 "<ArrayOfCallPluginJournal><TextCallJournal><Enabled>true</Enabled><FileName>/tmp/old-journal.txt</FileName>"
                 + "<Content>[$CalledNumber$]</Content></TextCallJournal></ArrayOfCallPluginJournal>");
-            DataRepository repository = EmptyRepository();
+            DataRepository repository = TestData.EmptyRepository();
             SettingPlugInRepository plugIns = RepositoryOnFirstStart();
 
             // As App.ConvertOldJournalAndContacts does it on the first start.

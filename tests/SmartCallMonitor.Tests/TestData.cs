@@ -1,4 +1,5 @@
 using System;
+using SmartCallMonitorApplication.DataAccess;
 using SmartCallMonitorApplication.Models;
 using SmartCallMonitorApplication.Models.ContactData;
 
@@ -51,6 +52,20 @@ namespace SmartCallMonitor.Tests
             call.CallInfo.LineName = "Line 1";
             call.CallInfo.CallingLinePermanentId = 7;
             return call;
+        }
+
+        /// <summary>
+        /// A repository whose storage was emptied by a previous run.
+        /// </summary>
+        public static DataRepository EmptyRepository()
+        {
+            ProgramEnvironment.Prepare();
+            var previousRun = new DataRepository();
+            previousRun.Calls.Clear();
+            previousRun.Contacts.Clear();
+            previousRun.SaveCallsPersistent();
+            previousRun.SaveContactsPersistent();
+            return new DataRepository();
         }
     }
 }
