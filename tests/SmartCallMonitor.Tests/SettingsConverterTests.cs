@@ -57,7 +57,6 @@ namespace SmartCallMonitor.Tests
             return new SettingPlugInRepository();
         }
 
-
         #endregion
 
         #region Job
