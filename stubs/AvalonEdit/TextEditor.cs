@@ -27,6 +27,16 @@ namespace ICSharpCode.AvalonEdit
         /// </summary>
         public static readonly DependencyProperty IsReadOnlyProperty = DependencyProperty.Register("IsReadOnly", typeof(bool), typeof(TextEditor), new FrameworkPropertyMetadata(false, OnIsReadOnlyChanged));
 
+        /// <summary>
+        /// Identifies the <see cref="WordWrap"/> property.
+        /// </summary>
+        public static readonly DependencyProperty WordWrapProperty = DependencyProperty.Register("WordWrap", typeof(bool), typeof(TextEditor), new FrameworkPropertyMetadata(false, OnWordWrapChanged));
+
+        /// <summary>
+        /// Identifies the <see cref="ShowLineNumbers"/> property.
+        /// </summary>
+        public static readonly DependencyProperty ShowLineNumbersProperty = DependencyProperty.Register("ShowLineNumbers", typeof(bool), typeof(TextEditor));
+
         #endregion
 
         #region Fields
@@ -140,6 +150,38 @@ namespace ICSharpCode.AvalonEdit
             set
             {
                 this.SetValue(IsReadOnlyProperty, value);
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets whether long lines wrap at the editor's width.
+        /// </summary>
+        public bool WordWrap
+        {
+            get
+            {
+                return (bool)this.GetValue(WordWrapProperty);
+            }
+
+            set
+            {
+                this.SetValue(WordWrapProperty, value);
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets whether line numbers are shown (the stand-in keeps the setting but draws no margin).
+        /// </summary>
+        public bool ShowLineNumbers
+        {
+            get
+            {
+                return (bool)this.GetValue(ShowLineNumbersProperty);
+            }
+
+            set
+            {
+                this.SetValue(ShowLineNumbersProperty, value);
             }
         }
 
@@ -281,6 +323,16 @@ namespace ICSharpCode.AvalonEdit
             ((TextEditor)pDependencyObject).m_TextArea.TextBox.IsReadOnly = (bool)pEventArgs.NewValue;
         }
 
+        /// <summary>
+        /// Passes the wrapping to the text box.
+        /// </summary>
+        /// <param name="pDependencyObject">The editor.</param>
+        /// <param name="pEventArgs">The change.</param>
+        private static void OnWordWrapChanged(DependencyObject pDependencyObject, DependencyPropertyChangedEventArgs pEventArgs)
+        {
+            ((TextEditor)pDependencyObject).m_TextArea.TextBox.TextWrapping = (bool)pEventArgs.NewValue ? TextWrapping.Wrap : TextWrapping.NoWrap;
+        }
+
         #endregion
     }
 
@@ -298,5 +350,10 @@ namespace ICSharpCode.AvalonEdit
         /// Gets or sets whether e-mail addresses in the text are shown as links.
         /// </summary>
         public bool EnableEmailHyperlinks { get; set; }
+
+        /// <summary>
+        /// Gets or sets whether line ends are marked (the stand-in keeps the setting but draws no marks).
+        /// </summary>
+        public bool ShowEndOfLine { get; set; }
     }
 }
