@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
+using System.Threading;
 using System.Threading.Tasks;
 using Jam.TemplateEngine;
 using Redemption;
@@ -16,6 +17,7 @@ namespace SmartCallMonitorApplication.CallMonitorControl.Helper
     /// The one gateway to Outlook (items, folders) and Redemption (MAPI session, contact folders).
     /// It keeps the Outlook contacts in a cache for lookups and imports. Where Outlook cannot be
     /// started, IsAvailable stays false, the cache stays empty and the actions do nothing.
+    /// The contact folders read are watched: a change in one of them reads the contacts again.
     /// </summary>
     public class OutlookHelper
     {
@@ -37,6 +39,11 @@ namespace SmartCallMonitorApplication.CallMonitorControl.Helper
         private static List<Contact> m_OutlookContacts = new List<Contact>();
         private static bool m_SearchAllFolders = true;
         private static OutlookItemReference m_ContactFolder;
+        private static readonly ManualResetEvent m_Connected = new ManualResetEvent(true);
+        private static readonly IRDOFolderEvents_OnModifiedEventHandler m_FolderModifiedHandler = OnContactFolderModified;
+        private static readonly IRDOItemsEvents_ItemChangeEventHandler m_ItemChangeHandler = OnContactItemChange;
+        private static readonly List<object> m_WatchedFolders = new List<object>();
+        private static readonly List<object> m_WatchedItems = new List<object>();
 
         #endregion
 
@@ -164,11 +171,16 @@ namespace SmartCallMonitorApplication.CallMonitorControl.Helper
         }
 
         /// <summary>
-        /// Gets the Redemption session, or null while Outlook is not available.
+        /// Gets the Redemption session, or null while Outlook is not available. While the
+        /// background init connects (the stored settings are applied at start meanwhile), it waits.
         /// </summary>
         public static RDOSession Session
         {
-            get { return m_Session; }
+            get
+            {
+                m_Connected.WaitOne();
+                return m_Session;
+            }
         }
 
         #endregion
@@ -212,6 +224,7 @@ namespace SmartCallMonitorApplication.CallMonitorControl.Helper
                     IsAvailable = false;
                 }
                 Initializing = false;
+                m_Connected.Set();
             }
 
             Instance.OnOutlookInitialized(IsAvailable);
@@ -230,6 +243,8 @@ namespace SmartCallMonitorApplication.CallMonitorControl.Helper
         /// <returns>The running init.</returns>
         public static Task InitAsync(bool pSearchAllFolders, OutlookItemReference pFolder)
         {
+            // Session and Reinit wait from now until the init has connected.
+            m_Connected.Reset();
             return Task.Run(() => Init(pSearchAllFolders, pFolder));
         }
 
@@ -241,6 +256,9 @@ namespace SmartCallMonitorApplication.CallMonitorControl.Helper
         /// <param name="pWait">True to wait until the contacts are read, false to read them in the background.</param>
         public static void Reinit(bool pSearchAllFolders, OutlookItemReference pFolder, bool pWait)
         {
+            // A Reinit during the background init sets its folder choice after the init's own,
+            // so the choice of the last Reinit stands.
+            m_Connected.WaitOne();
             m_SearchAllFolders = pSearchAllFolders;
             m_ContactFolder = pFolder;
 
@@ -264,7 +282,9 @@ namespace SmartCallMonitorApplication.CallMonitorControl.Helper
         #region Contacts
 
         /// <summary>
-        /// Reads the contacts of the chosen folders into <see cref="OutlookContacts"/>.
+        /// Reads the contacts of the chosen folders into <see cref="OutlookContacts"/>; with all
+        /// folders chosen, those of the contact folders of every store. The folders read before are
+        /// no longer watched, the folders read now are.
         /// </summary>
         private static void ParseContacts()
         {
@@ -277,7 +297,15 @@ namespace SmartCallMonitorApplication.CallMonitorControl.Helper
                 var contacts = new List<Contact>();
                 try
                 {
-                    if (m_SearchAllFolders || m_ContactFolder == null || String.IsNullOrEmpty(m_ContactFolder.EntryID))
+                    UnwatchContactFolders();
+                    if (m_SearchAllFolders)
+                    {
+                        foreach (dynamic store in (dynamic)m_Session.Stores)
+                        {
+                            ReadContactSubfolders(store.IPMRootFolder, contacts);
+                        }
+                    }
+                    else if (m_ContactFolder == null || String.IsNullOrEmpty(m_ContactFolder.EntryID))
                     {
                         ReadContactFolder(m_Session.GetDefaultFolder(rdoDefaultFolders.olFolderContacts), true, contacts);
                     }
@@ -300,12 +328,14 @@ namespace SmartCallMonitorApplication.CallMonitorControl.Helper
         }
 
         /// <summary>
-        /// Adds the contacts of a folder, and with pWithSubfolders those of its contact subfolders.
+        /// Adds the contacts of a folder, and with pWithSubfolders those of its contact subfolders,
+        /// and watches the folder and its items for changes.
         /// </summary>
         private static void ReadContactFolder(dynamic pFolder, bool pWithSubfolders, List<Contact> pContacts)
         {
             string storeId = pFolder.StoreID;
-            foreach (dynamic item in pFolder.Items)
+            dynamic items = pFolder.Items;
+            foreach (dynamic item in items)
             {
                 try
                 {
@@ -321,16 +351,64 @@ namespace SmartCallMonitorApplication.CallMonitorControl.Helper
                 }
             }
 
+            pFolder.OnModified += m_FolderModifiedHandler;
+            items.ItemChange += m_ItemChangeHandler;
+            m_WatchedFolders.Add(pFolder);
+            m_WatchedItems.Add(items);
+
             if (pWithSubfolders)
             {
-                foreach (dynamic folder in pFolder.Folders)
+                ReadContactSubfolders(pFolder, pContacts);
+            }
+        }
+
+        /// <summary>
+        /// Adds the contacts of the contact subfolders of a folder, with their subfolders.
+        /// </summary>
+        private static void ReadContactSubfolders(dynamic pFolder, List<Contact> pContacts)
+        {
+            foreach (dynamic folder in pFolder.Folders)
+            {
+                if ((int)folder.DefaultItemType == cContactItemType)
                 {
-                    if ((int)folder.DefaultItemType == cContactItemType)
-                    {
-                        ReadContactFolder(folder, true, pContacts);
-                    }
+                    ReadContactFolder(folder, true, pContacts);
                 }
             }
+        }
+
+        /// <summary>
+        /// Stops watching the contact folders read last.
+        /// </summary>
+        private static void UnwatchContactFolders()
+        {
+            foreach (dynamic folder in m_WatchedFolders)
+            {
+                folder.OnModified -= m_FolderModifiedHandler;
+            }
+            foreach (dynamic items in m_WatchedItems)
+            {
+                items.ItemChange -= m_ItemChangeHandler;
+            }
+            m_WatchedFolders.Clear();
+            m_WatchedItems.Clear();
+        }
+
+        /// <summary>
+        /// A watched contact folder was modified: the contacts are read again in the background,
+        /// marked as caused by an item change, and OutlookParsed is raised when they are read.
+        /// </summary>
+        private static void OnContactFolderModified()
+        {
+            ItemsChangeTriggered = true;
+            Task.Run(() => ParseContacts());
+        }
+
+        /// <summary>
+        /// An item of a watched contact folder changed: as <see cref="OnContactFolderModified"/>.
+        /// </summary>
+        private static void OnContactItemChange(RDOMail pItem)
+        {
+            OnContactFolderModified();
         }
 
         /// <summary>
