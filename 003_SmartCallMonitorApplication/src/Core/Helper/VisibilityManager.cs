@@ -1,6 +1,7 @@
 using System;
 using System.Linq.Expressions;
 using Jam.Observables;
+using SmartCallMonitorApplication.Core.Manager;
 using SmartCallMonitorApplication.Core.Settings;
 using SmartCallMonitorApplication.Properties;
 
@@ -401,6 +402,13 @@ namespace SmartCallMonitorApplication.Core.Helper
             if (Properties.Settings.Default.MainMenuSettings == null)
             {
                 Properties.Settings.Default.MainMenuSettings = new MainMenuSettings { Journal = true };
+            }
+            // The statistics may have been the last screen of an edition that offers them; an
+            // edition without them starts with the journal.
+            if (Statistics && !VersionManager.IsStatisticsAvailable)
+            {
+                Statistics = false;
+                Journal = true;
             }
             Properties.Settings.Default.Save();
 

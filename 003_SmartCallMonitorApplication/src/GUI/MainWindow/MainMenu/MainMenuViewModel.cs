@@ -2,6 +2,7 @@ using System;
 using System.Windows.Input;
 using Jam.UI.Commands;
 using SmartCallMonitorApplication.Core.Helper;
+using SmartCallMonitorApplication.Core.Manager;
 using SmartCallMonitorApplication.Core.ViewModelBase;
 
 namespace SmartCallMonitorApplication.GUI.MainWindow.MainMenu
@@ -59,11 +60,12 @@ namespace SmartCallMonitorApplication.GUI.MainWindow.MainMenu
         {
             get
             {
+                // Offered only in an edition with the statistics; otherwise the entry is disabled.
                 return new DelegateCommand(param =>
                 {
                      ExecuteChangeToStatisticsCommand();
 
-                });
+                }, param => VersionManager.IsStatisticsAvailable);
             }
         }
 
