@@ -1,9 +1,11 @@
 namespace SmartCallMonitorApplication.Core.Manager
 {
+    using System;
     using System.Windows;
     using System.Windows.Input;
     using DevExpress.Xpf.Charts;
     using DevExpress.Xpf.Grid;
+    using Jam.UI.Commands;
     using SmartCallMonitorApplication.GUI.PopUp;
     using SmartCallMonitorApplication.Core.Settings;
     using SmartCallMonitorApplication.Properties;
@@ -14,7 +16,8 @@ namespace SmartCallMonitorApplication.Core.Manager
     /// Holds the export commands of the journal grid, the contact grid and the statistics chart.
     /// The views name their grid or chart through the attached properties below; after an export
     /// the export task dialog is shown, or the action remembered in the export dialog settings is
-    /// run.
+    /// run. Each command runs only while the edition offers its export (<see cref="VersionManager"/>);
+    /// otherwise the buttons and menu items bound to it are disabled.
     /// </summary>
     public static class ExportManager
     {
@@ -148,7 +151,7 @@ namespace SmartCallMonitorApplication.Core.Manager
         {
             if ((bool)pArgs.NewValue && pElement is GridControl)
             {
-                ExportJournalGridControlCommand = new ExportGridCommand((GridControl)pElement);
+                ExportJournalGridControlCommand = OfferedOnlyWhile(() => VersionManager.IsJournalExportAvailable, new ExportGridCommand((GridControl)pElement));
             }
         }
 
@@ -159,7 +162,7 @@ namespace SmartCallMonitorApplication.Core.Manager
         {
             if ((bool)pArgs.NewValue && pElement is GridControl)
             {
-                ExportContactsGridControlCommand = new ExportGridCommand((GridControl)pElement);
+                ExportContactsGridControlCommand = OfferedOnlyWhile(() => VersionManager.IsContactsExportAvailable, new ExportGridCommand((GridControl)pElement));
             }
         }
 
@@ -170,8 +173,19 @@ namespace SmartCallMonitorApplication.Core.Manager
         {
             if ((bool)pArgs.NewValue && pElement is ChartControl)
             {
-                ExportChartControlCommand = new ExportChartCommand((ChartControl)pElement);
+                ExportChartControlCommand = OfferedOnlyWhile(() => VersionManager.IsStatisticsAvailable, new ExportChartCommand((ChartControl)pElement));
             }
+        }
+
+        /// <summary>
+        /// Wraps an export command so that it can run only while the edition's flag is set.
+        /// </summary>
+        /// <param name="pIsAvailable">Reads the edition's flag of the export.</param>
+        /// <param name="pCommand">The export command.</param>
+        /// <returns>The command the views bind.</returns>
+        private static ICommand OfferedOnlyWhile(Func<bool> pIsAvailable, ICommand pCommand)
+        {
+            return new DelegateCommand(pParameter => pCommand.Execute(pParameter), pParameter => pIsAvailable() && pCommand.CanExecute(pParameter));
         }
 
         /// <summary>
