@@ -20,12 +20,6 @@ namespace ICSharpCode.AvalonEdit.Highlighting
     /// </summary>
     public interface IHighlightingDefinitionReferenceResolver
     {
-        /// <summary>
-        /// Gets the definition with the given name.
-        /// </summary>
-        /// <param name="pName">The name.</param>
-        /// <returns>The definition, or null.</returns>
-        IHighlightingDefinition GetDefinition(string pName);
     }
 
     /// <summary>

@@ -524,7 +524,7 @@ namespace DevExpress.Xpf.Bars
         #region Dependency properties
 
         /// <summary>
-        /// Identifies the <see cref="EditValue"/> property.
+        /// Identifies the EditValue property.
         /// </summary>
         public static readonly DependencyProperty EditValueProperty = DependencyProperty.Register("EditValue", typeof(object), typeof(BarEditItem), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
 
@@ -541,22 +541,6 @@ namespace DevExpress.Xpf.Bars
         #endregion
 
         #region Properties
-
-        /// <summary>
-        /// Gets or sets the value of the editor.
-        /// </summary>
-        public object EditValue
-        {
-            get
-            {
-                return this.GetValue(EditValueProperty);
-            }
-
-            set
-            {
-                this.SetValue(EditValueProperty, value);
-            }
-        }
 
         /// <summary>
         /// Gets or sets the horizontal alignment of the editor.
@@ -615,7 +599,7 @@ namespace DevExpress.Xpf.Bars
         }
 
         /// <summary>
-        /// Creates the editor described by the edit settings, bound to <see cref="EditValue"/>.
+        /// Creates the editor described by the edit settings, bound to <see cref="EditValueProperty"/>.
         /// </summary>
         /// <returns>The editor.</returns>
         private Control CreateEditor()
@@ -739,16 +723,6 @@ namespace DevExpress.Xpf.Bars
         #endregion
 
         #region Methods
-
-        /// <summary>
-        /// Gets the pop-up menu of an element.
-        /// </summary>
-        /// <param name="pElement">The element.</param>
-        /// <returns>The menu, or null.</returns>
-        public static PopupMenu GetDXContextMenu(UIElement pElement)
-        {
-            return (PopupMenu)pElement.GetValue(DXContextMenuProperty);
-        }
 
         /// <summary>
         /// Sets the pop-up menu that opens on a right click of the element.

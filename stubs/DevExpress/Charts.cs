@@ -21,15 +21,6 @@ namespace DevExpress.Xpf.Charts
     /// </summary>
     public enum PrintSizeMode
     {
-        /// <summary>At its own size.</summary>
-        None,
-
-        /// <summary>Stretched to the page.</summary>
-        Stretch,
-
-        /// <summary>Zoomed to the page.</summary>
-        Zoom,
-
         /// <summary>Zoomed to the page, keeping its proportions.</summary>
         ProportionalZoom
     }
@@ -697,19 +688,6 @@ namespace DevExpress.Xpf.Charts
     public class SeriesPoint
     {
         /// <summary>
-        /// Creates a point.
-        /// </summary>
-        /// <param name="pSeries">The series.</param>
-        /// <param name="pDateTimeArgument">The argument.</param>
-        /// <param name="pValue">The value.</param>
-        public SeriesPoint(Series pSeries, DateTime pDateTimeArgument, double pValue)
-        {
-            this.Series = pSeries;
-            this.DateTimeArgument = pDateTimeArgument;
-            this.Value = pValue;
-        }
-
-        /// <summary>
         /// Gets the value.
         /// </summary>
         public double Value { get; private set; }
@@ -731,17 +709,6 @@ namespace DevExpress.Xpf.Charts
     public class CustomDrawSeriesPointEventArgs : EventArgs
     {
         /// <summary>
-        /// Creates the arguments.
-        /// </summary>
-        /// <param name="pSeriesPoint">The point.</param>
-        /// <param name="pLabelText">The label text.</param>
-        public CustomDrawSeriesPointEventArgs(SeriesPoint pSeriesPoint, string pLabelText)
-        {
-            this.SeriesPoint = pSeriesPoint;
-            this.LabelText = pLabelText;
-        }
-
-        /// <summary>
         /// Gets the point being drawn.
         /// </summary>
         public SeriesPoint SeriesPoint { get; private set; }
@@ -757,15 +724,6 @@ namespace DevExpress.Xpf.Charts
     /// </summary>
     public class CustomDrawCrosshairEventArgs : EventArgs
     {
-        /// <summary>
-        /// Creates the arguments.
-        /// </summary>
-        /// <param name="pCrosshairElementGroups">The groups of crosshair elements.</param>
-        public CustomDrawCrosshairEventArgs(List<CrosshairElementGroup> pCrosshairElementGroups)
-        {
-            this.CrosshairElementGroups = pCrosshairElementGroups;
-        }
-
         /// <summary>
         /// Gets the groups of crosshair elements.
         /// </summary>
@@ -793,15 +751,6 @@ namespace DevExpress.Xpf.Charts
     /// </summary>
     public class CrosshairElement
     {
-        /// <summary>
-        /// Creates the element of a point.
-        /// </summary>
-        /// <param name="pSeriesPoint">The point.</param>
-        public CrosshairElement(SeriesPoint pSeriesPoint)
-        {
-            this.SeriesPoint = pSeriesPoint;
-        }
-
         /// <summary>
         /// Gets the axis label.
         /// </summary>
@@ -905,18 +854,6 @@ namespace DevExpress.Charts.Native
     /// </summary>
     public enum NavigationType
     {
-        /// <summary>One step left.</summary>
-        LeftSmall,
-
-        /// <summary>One step right.</summary>
-        RightSmall,
-
-        /// <summary>One step up.</summary>
-        UpSmall,
-
-        /// <summary>One step down.</summary>
-        DownSmall,
-
         /// <summary>One page up.</summary>
         PageUp,
 

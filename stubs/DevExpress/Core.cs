@@ -1,4 +1,4 @@
-// Stand-in for DevExpress.Xpf.Core: DXWindow (a plain Window), ThemeManager and the SuperTip tooltip items.
+// Stand-in for DevExpress.Xpf.Core (DXWindow, a plain Window; ThemeManager; the SuperTip tooltip items), DevExpress.Xpf.Core.Serialization (DXSerializer), DevExpress.Xpf.Utils (DependencyPropertyManager), DevExpress.Data (ColumnSortOrder), DevExpress.XtraGrid (ColumnGroupInterval) and DevExpress.Mvvm (DelegateCommand, BindableObject).
 namespace DevExpress.Xpf.Core
 {
     using System.Collections.ObjectModel;
@@ -59,29 +59,9 @@ namespace DevExpress.Xpf.Core
         #region Dependency properties
 
         /// <summary>
-        /// Identifies the <see cref="Content"/> property.
+        /// Identifies the Content property.
         /// </summary>
         public static readonly DependencyProperty ContentProperty = DependencyProperty.Register("Content", typeof(object), typeof(SuperTipItem));
-
-        #endregion
-
-        #region Properties
-
-        /// <summary>
-        /// Gets or sets the content of the item.
-        /// </summary>
-        public object Content
-        {
-            get
-            {
-                return this.GetValue(ContentProperty);
-            }
-
-            set
-            {
-                this.SetValue(ContentProperty, value);
-            }
-        }
 
         #endregion
     }
@@ -219,28 +199,7 @@ namespace DevExpress.XtraGrid
     public enum ColumnGroupInterval
     {
         /// <summary>The default interval of the column type.</summary>
-        Default,
-
-        /// <summary>By value.</summary>
-        Value,
-
-        /// <summary>By date.</summary>
-        Date,
-
-        /// <summary>By month.</summary>
-        DateMonth,
-
-        /// <summary>By year.</summary>
-        DateYear,
-
-        /// <summary>By date range.</summary>
-        DateRange,
-
-        /// <summary>By first letter.</summary>
-        Alphabetical,
-
-        /// <summary>By display text.</summary>
-        DisplayText
+        Default
     }
 }
 

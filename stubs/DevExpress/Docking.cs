@@ -23,7 +23,7 @@ namespace DevExpress.Xpf.Docking
         #region Dependency properties
 
         /// <summary>
-        /// Identifies the <see cref="Caption"/> property.
+        /// Identifies the Caption property.
         /// </summary>
         public static readonly DependencyProperty CaptionProperty = DependencyProperty.Register("Caption", typeof(object), typeof(BaseLayoutItem));
 
@@ -40,22 +40,6 @@ namespace DevExpress.Xpf.Docking
         #endregion
 
         #region Properties
-
-        /// <summary>
-        /// Gets or sets the caption.
-        /// </summary>
-        public object Caption
-        {
-            get
-            {
-                return this.GetValue(CaptionProperty);
-            }
-
-            set
-            {
-                this.SetValue(CaptionProperty, value);
-            }
-        }
 
         /// <summary>
         /// Gets or sets the width of the item within a horizontal group.
@@ -370,19 +354,6 @@ namespace DevExpress.Xpf.Docking
         }
 
         /// <summary>
-        /// Raises <see cref="ShowingDockHints"/>.
-        /// </summary>
-        /// <param name="pEventArgs">The event arguments.</param>
-        protected virtual void OnShowingDockHints(ShowingDockHintsEventArgs pEventArgs)
-        {
-            ShowingDockHintsEventHandler lHandler = this.ShowingDockHints;
-            if (lHandler != null)
-            {
-                lHandler(this, pEventArgs);
-            }
-        }
-
-        /// <summary>
         /// Asks the <see cref="DXSerializer.AllowPropertyEvent"/> handlers whether a property is saved and restored.
         /// </summary>
         /// <param name="pItem">The item.</param>
@@ -425,15 +396,6 @@ namespace DevExpress.Xpf.Docking.Base
     /// </summary>
     public class ShowingDockHintsEventArgs : EventArgs
     {
-        /// <summary>
-        /// Creates the arguments.
-        /// </summary>
-        /// <param name="pDraggingTarget">The item under the dragged item.</param>
-        public ShowingDockHintsEventArgs(BaseLayoutItem pDraggingTarget)
-        {
-            this.DraggingTarget = pDraggingTarget;
-        }
-
         /// <summary>
         /// Gets the item under the dragged item.
         /// </summary>

@@ -116,9 +116,6 @@ namespace DevExpress.Xpf.Grid
         /// <summary>By value.</summary>
         Default,
 
-        /// <summary>By value.</summary>
-        Value,
-
         /// <summary>By display text.</summary>
         DisplayText,
 
@@ -496,13 +493,6 @@ namespace DevExpress.Xpf.Grid
     /// </summary>
     public class GridSortInfo
     {
-        /// <summary>
-        /// Creates the sort info.
-        /// </summary>
-        public GridSortInfo()
-        {
-        }
-
         /// <summary>
         /// Creates the sort info for a field.
         /// </summary>

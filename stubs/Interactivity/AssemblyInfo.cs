@@ -2,4 +2,3 @@
 using System.Windows.Markup;
 
 [assembly: XmlnsDefinition("http://schemas.microsoft.com/expression/2010/interactivity", "System.Windows.Interactivity")]
-[assembly: XmlnsPrefix("http://schemas.microsoft.com/expression/2010/interactivity", "i")]

@@ -34,17 +34,6 @@ namespace System.Windows.Interactivity
         /// <summary>
         /// Gets the object that owns the collection.
         /// </summary>
-        protected DependencyObject AssociatedObject
-        {
-            get
-            {
-                return this.m_AssociatedObject;
-            }
-        }
-
-        /// <summary>
-        /// Gets the object that owns the collection.
-        /// </summary>
         DependencyObject IAttachedObject.AssociatedObject
         {
             get

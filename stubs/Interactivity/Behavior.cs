@@ -42,17 +42,6 @@ namespace System.Windows.Interactivity
         }
 
         /// <summary>
-        /// Gets the type of object the behaviour attaches to.
-        /// </summary>
-        protected Type AssociatedType
-        {
-            get
-            {
-                return this.m_AssociatedType;
-            }
-        }
-
-        /// <summary>
         /// Gets the object this behaviour is attached to.
         /// </summary>
         DependencyObject IAttachedObject.AssociatedObject

@@ -42,15 +42,6 @@ namespace System.Windows.Interactivity
         {
         }
 
-        /// <summary>
-        /// Creates a trigger for the named event.
-        /// </summary>
-        /// <param name="pEventName">The name of the event.</param>
-        public EventTrigger(string pEventName)
-        {
-            this.EventName = pEventName;
-        }
-
         #endregion
 
         #region Properties

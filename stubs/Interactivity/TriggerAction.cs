@@ -58,17 +58,6 @@ namespace System.Windows.Interactivity
         /// <summary>
         /// Gets the object this action is attached to.
         /// </summary>
-        protected DependencyObject AssociatedObject
-        {
-            get
-            {
-                return this.m_AssociatedObject;
-            }
-        }
-
-        /// <summary>
-        /// Gets the object this action is attached to.
-        /// </summary>
         DependencyObject IAttachedObject.AssociatedObject
         {
             get
@@ -171,17 +160,6 @@ namespace System.Windows.Interactivity
         protected TriggerAction()
             : base(typeof(T))
         {
-        }
-
-        /// <summary>
-        /// Gets the object this action is attached to.
-        /// </summary>
-        protected new T AssociatedObject
-        {
-            get
-            {
-                return (T)base.AssociatedObject;
-            }
         }
     }
 }
