@@ -255,11 +255,6 @@ namespace JulMar.Atapi
             CallInfoChanged?.Invoke(this, pArgs);
         }
 
-        internal void RaiseChanged(LineInfoChangeEventArgs pArgs)
-        {
-            Changed?.Invoke(this, pArgs);
-        }
-
         internal SimulatedLine Definition
         {
             get { return m_Definition; }

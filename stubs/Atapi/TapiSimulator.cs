@@ -1,6 +1,6 @@
 // Stand-in for the telephony device behind JulMar.Atapi (Windows TAPI): the simulated device's state. A caller (a test)
-// defines lines, countries and calling locations, rings a line, changes a call's state or info, or hangs up; the lines
-// that the program has opened then raise the events a TAPI line raises. The state is static and addressed by permanent
+// defines lines, rings a line, changes a call's state or info, or hangs up; the lines that the program has opened then
+// raise the events a TAPI line raises. The device has no countries or calling locations. The state is static and addressed by permanent
 // line id, since the program builds a new TapiManager and new line objects on every init pass.
 
 using System;
@@ -55,26 +55,22 @@ namespace JulMar.Atapi
     }
 
     /// <summary>
-    /// The simulated telephony device: its lines, countries and calling locations, and what happens on its lines.
+    /// The simulated telephony device: its lines and what happens on them.
     /// </summary>
     public static class TapiSimulator
     {
         private static readonly object m_Lock = new object();
         private static readonly List<SimulatedLine> m_Lines = new List<SimulatedLine>();
-        private static readonly List<Country> m_Countries = new List<Country>();
-        private static readonly List<CallingLocation> m_CallingLocations = new List<CallingLocation>();
         private static int m_NextCallId = 1;
 
         /// <summary>
-        /// Removes every line, call, country and calling location.
+        /// Removes every line and call.
         /// </summary>
         public static void Reset()
         {
             lock (m_Lock)
             {
                 m_Lines.Clear();
-                m_Countries.Clear();
-                m_CallingLocations.Clear();
             }
         }
 
@@ -89,37 +85,6 @@ namespace JulMar.Atapi
                 m_Lines.Add(line);
             }
             return line;
-        }
-
-        /// <summary>
-        /// Adds a country with its calling code.
-        /// </summary>
-        public static Country AddCountry(int pCountryCode, string pName)
-        {
-            var country = new Country(pCountryCode, pName);
-            lock (m_Lock)
-            {
-                m_Countries.Add(country);
-            }
-            return country;
-        }
-
-        /// <summary>
-        /// Adds a calling location in the country with the given code (added first when unknown) and area code.
-        /// The first location added is the current one.
-        /// </summary>
-        public static void AddCallingLocation(int pCountryCode, string pCityCode)
-        {
-            lock (m_Lock)
-            {
-                var country = m_Countries.Find(c => c.CountryCode == pCountryCode);
-                if (country == null)
-                {
-                    country = new Country(pCountryCode, pCountryCode.ToString());
-                    m_Countries.Add(country);
-                }
-                m_CallingLocations.Add(new CallingLocation(country, pCityCode));
-            }
         }
 
         /// <summary>
@@ -209,33 +174,12 @@ namespace JulMar.Atapi
         }
 
         /// <summary>
-        /// Changes where the call comes from.
-        /// </summary>
-        public static void SetOrigin(TapiCall pCall, CallOrigins pOrigin)
-        {
-            pCall.CallOrigin = pOrigin;
-            RaiseInfoChanged(pCall, CallInfoChangeTypes.Origin);
-        }
-
-        /// <summary>
         /// The other party hangs up: the call goes Disconnected, then Idle, and leaves the line.
         /// </summary>
         public static void Hangup(TapiCall pCall)
         {
             SetState(pCall, CallState.Disconnected);
             SetState(pCall, CallState.Idle);
-        }
-
-        /// <summary>
-        /// Raises a line change on the open line objects of the line.
-        /// </summary>
-        public static void ChangeLine(int pPermanentId, LineInfoChangeTypes pChange)
-        {
-            SimulatedLine line = GetLine(pPermanentId);
-            foreach (TapiLine openLine in OpenLines(line, null))
-            {
-                openLine.RaiseChanged(new LineInfoChangeEventArgs(openLine, pChange));
-            }
         }
 
         #region Device internals
@@ -255,14 +199,11 @@ namespace JulMar.Atapi
         }
 
         /// <summary>
-        /// The countries and calling locations as they are now.
+        /// The countries and calling locations: none.
         /// </summary>
         internal static LocationInformation GetLocationInformation()
         {
-            lock (m_Lock)
-            {
-                return new LocationInformation(m_Countries.ToArray(), m_CallingLocations.ToArray());
-            }
+            return new LocationInformation(new Country[0], new CallingLocation[0]);
         }
 
         /// <summary>
