@@ -34,16 +34,6 @@ namespace Jam.ExtensionMethods
         }
 
         /// <summary>
-        /// Converts a bitmap to a WPF bitmap source.
-        /// </summary>
-        /// <param name="pBitmap">The bitmap.</param>
-        /// <returns>The WPF image.</returns>
-        public static BitmapSource ToBitmapSource(this Bitmap pBitmap)
-        {
-            return pBitmap.ToBitmapImage();
-        }
-
-        /// <summary>
         /// Converts an icon to a WPF bitmap source.
         /// </summary>
         /// <param name="pIcon">The icon.</param>
