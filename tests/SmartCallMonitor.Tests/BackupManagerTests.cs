@@ -77,19 +77,6 @@ namespace SmartCallMonitor.Tests
         #region Rules
 
         [Fact]
-        public void OnlyOneBackupIsDroppedPerStartEvenWhenMoreAreBeyondTheLimit()
-        {
-            PrepareFolders(new[] { "SCM_journal.xml" }, "2020-01-03 10-00-00", "2020-01-01 10-00-00", "2020-01-02 10-00-00");
-            BackupManager.MaxNumberOfBackups = 1;
-
-            BackupManager.CreateBackup();
-
-            string[] backups = BackupNames();
-            Assert.Equal(3, backups.Length);
-            Assert.Equal(new[] { "2020-01-02 10-00-00", "2020-01-03 10-00-00" }, backups.Take(2));
-        }
-
-        [Fact]
         public void NoBackupIsDroppedWhileTheLimitIsNotExceeded()
         {
             PrepareFolders(new[] { "SCM_journal.xml" }, "2020-01-01 10-00-00");

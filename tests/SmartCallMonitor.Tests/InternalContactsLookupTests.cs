@@ -54,10 +54,13 @@ namespace SmartCallMonitor.Tests
         [Fact]
         public void NumberMatchesInEachOfItsStoredForms()
         {
-            DataRepository repository = RepositoryWithStoredContacts(TestData.NewContact("Max", "Muster", "30", "1234567"));
+            // Stored as the user typed it, so that each form matches only through its own field.
+            var contact = new Contact { FirstName = "Max", LastName = "Muster" };
+            contact.AddPhoneNumber(TestData.NewNumber("030 1234567", "30", "1234567"));
+            DataRepository repository = RepositoryWithStoredContacts(contact);
             var lookup = new LookupInternalContacts(repository);
 
-            foreach (string form in new[] { "0301234567", "301234567", "+49301234567", "0049301234567" })
+            foreach (string form in new[] { "030 1234567", "0301234567", "301234567", "+49301234567", "0049301234567" })
             {
                 Call call = TestData.NewCall(form, DateTime.Now);
                 Assert.True(lookup.ReverseLookup(call), form);

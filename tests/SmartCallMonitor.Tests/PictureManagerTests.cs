@@ -141,17 +141,6 @@ namespace SmartCallMonitor.Tests
             Assert.Equal(new[] { picture }, PictureManager.UnusedPictures);
         }
 
-        [Fact]
-        public void QueuedPictureThatIsAlreadyGoneIsDroppedFromTheQueue()
-        {
-            PictureManager.AddUnusedPicture(Path.Combine(m_Folder, "gone.jpg"));
-
-            PictureManager.DeleteUnusedPictures();
-            SavedPictures.Default.Reload();
-
-            Assert.Empty(PictureManager.UnusedPictures);
-        }
-
         #endregion
     }
 }

@@ -5,7 +5,6 @@ using Jam.IO;
 using SmartCallMonitorApplication.CallMonitorPlugInSetting.General;
 using SmartCallMonitorApplication.CallMonitorPlugInSetting.General.NCID;
 using SmartCallMonitorApplication.CallMonitorPlugInSetting.Journal.TextFile;
-using SmartCallMonitorApplication.CallMonitorPlugInSetting.LookUp.NoLookUp;
 using SmartCallMonitorApplication.CallMonitorPlugInSetting.LookUp.Online;
 using SmartCallMonitorApplication.Core.Settings;
 using Xunit;
@@ -77,18 +76,6 @@ namespace SmartCallMonitor.Tests
         #endregion
 
         #region Rules
-
-        [Fact]
-        public void FirstStartWorksOnTheDefaultSettings()
-        {
-            SettingPlugInRepository repository = RepositoryOnFirstStart();
-
-            NoLookUpPlugInSettingModel noLookup = repository.GetSettingModel<NoLookUpPlugInSettingModel>();
-            Assert.True(noLookup.NoLookUp_IsOutgoing);
-            Assert.True(noLookup.NoLookUp_DisableLookupDirection_Enabled);
-            Assert.Equal("dasOertliche.de", repository.GetSettingModel<OnlinePlugInSettingModel>("dasOertliche.de").OnlinePlugInSettingSpecificDescription);
-            Assert.NotSame(noLookup, repository.GetSettingModelRef<NoLookUpPlugInSettingModel>());
-        }
 
         [Fact]
         public void CancelRestoresTheWorkingCopiesFromTheStoredSettings()

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using Jam.IO;
+using SmartCallMonitorApplication.CallMonitorPlugInSetting;
 using SmartCallMonitorApplication.CallMonitorPlugInSetting.General.Application;
 using SmartCallMonitorApplication.CallMonitorPlugInSetting.General.TAPI;
 using SmartCallMonitorApplication.CallMonitorPlugInSetting.Journal.TextFile;
@@ -55,6 +56,15 @@ namespace SmartCallMonitor.Tests
                 File.Delete(Path.Combine(Paths.GetProductPath(Environment.SpecialFolder.ApplicationData), file));
             }
             return new SettingPlugInRepository();
+        }
+
+        /// <summary>
+        /// Each journal and missed-call plug-in setting with its activation.
+        /// </summary>
+        private static string[] JournalAndMissedCallsPlugIns(SettingPlugInRepository pRepository)
+        {
+            return pRepository.JournalPlugInSettingListRef.Concat<CallMonitorPlugInSettingModelBase>(pRepository.MissedCallsPlugInSettingListRef)
+                .Select(pModel => pModel.GetType().Name + " " + pModel.IsPlugInSettingActivated).ToArray();
         }
 
         #endregion
@@ -129,14 +139,15 @@ namespace SmartCallMonitor.Tests
             SettingPlugInRepository plugIns = RepositoryOnFirstStart();
             string oldSettings = OldFile("config.settings",
                 "<settings><setting name=\"Common_PhonePrefix\">0</setting><setting name=\"Main_RunInSystemTray\">True</setting>"
-                + "<setting name=\"TapiInternalNumbersLength\">not a number</setting><setting name=\"NoSuchSetting\">1</setting></settings>");
+                + "<setting name=\"MaxTapiInitRetries\">not a number</setting><setting name=\"NoSuchSetting\">1</setting></settings>");
 
             SettingsConverter.ConvertMiscSettings(oldSettings, plugIns);
 
             var stored = new SettingPlugInRepository();
             Assert.Equal("0", stored.GetSettingModel<TapiMonitorPlugInSettingModel>().Common_PhonePrefix);
             Assert.True(stored.GetSettingModel<ApplicationSettingsPlugInSettingModel>().Main_RunInSystemTray);
-            Assert.Equal(3, stored.GetSettingModel<TapiMonitorPlugInSettingModel>().TapiInternalNumbersLength);
+            // The default of ten retries stays.
+            Assert.Equal(10, stored.GetSettingModel<TapiMonitorPlugInSettingModel>().MaxTapiInitRetries);
         }
 
         [Fact]
@@ -147,12 +158,15 @@ namespace SmartCallMonitor.Tests
             SettingPlugInRepository plugIns = RepositoryOnFirstStart();
             string oldJournalPlugIns = OldFile("journal_plugins.xml",
                 "<ArrayOfCallPluginJournal><PrinterJournal><Enabled>true</Enabled></PrinterJournal></ArrayOfCallPluginJournal>");
+            string[] journalPlugInsBefore = JournalAndMissedCallsPlugIns(plugIns);
 
             var contacts = SettingsConverter.ConvertOldContacts(oldContacts).ToList();
             SettingsConverter.ConvertJournalSettings(oldJournalPlugIns, plugIns);
 
             Assert.Equal(new[] { "Muster", null }, contacts.Select(pContact => pContact.LastName));
             Assert.Equal("Anna", contacts[1].FirstName);
+            // The printer journal has no counterpart: no journal or missed-call plug-in is added or switched on.
+            Assert.Equal(journalPlugInsBefore, JournalAndMissedCallsPlugIns(new SettingPlugInRepository()));
         }
 
         #endregion
