@@ -270,7 +270,7 @@ namespace SmartCallMonitorApplication.Core.Helper
         {
             if (pMessage == WM_HOTKEY)
             {
-                if (HotkeyPressed != null)
+                if (HotkeyPressed != null && HotkeyManager.Instance.HotkeyEnabled)
                 {
                     HotkeyPressed(new HotkeyPressedEventArgs(HotkeyManager.Instance.RegisteredHotkey));
                 }
