@@ -310,6 +310,10 @@ namespace SmartCallMonitorApplication.Core.Manager
             // match.
             COMModemCallWrapper plugin = (COMModemCallWrapper)CallMonitorManager.Instance.MonitorControl.WrapperPluginList.Find(wrapper => wrapper is COMModemCallWrapper);
 
+            // Update basic stuff
+            plugin.COMPort = pModel.COM_Port;
+            plugin.InitString = pModel.COM_InitalisationString;
+
             // Shutdown control
             if (plugin.Active == true && pModel.IsPlugInSettingActivated == false)
             {
@@ -323,10 +327,6 @@ namespace SmartCallMonitorApplication.Core.Manager
                 plugin.InitMonitorOnAllLines();
                 plugin.Active = true;
             }
-
-            // Update basic stuff
-            plugin.COMPort = pModel.COM_Port;
-            plugin.InitString = pModel.COM_InitalisationString;
         }
 
         private void UpdateNcidMonitorSettings(NcidMonitorPlugInSettingModel pModel)
