@@ -56,6 +56,8 @@ namespace SmartCallMonitorApplication.CallMonitorControl
         private List<ICallPluginLookup> m_LookupPluginList;
         private List<ICallPluginJournal> m_JournalPluginList;
         private List<ICallPluginWrapper> m_WrapperPluginList;
+        // Journals that StopCallMonitor stopped; StartCallMonitor starts them again.
+        private List<ICallPluginJournal> m_StoppedJournalList = new List<ICallPluginJournal>();
 
         private List<ICallerInformationHandler> m_CallerInformationHandlerList;
 
@@ -604,7 +606,7 @@ namespace SmartCallMonitorApplication.CallMonitorControl
 
             foreach (ICallPluginJournal journalPlugin in m_JournalPluginList)
             {
-                if (journalPlugin.Active)
+                if (journalPlugin.Active || m_StoppedJournalList.Contains(journalPlugin))
                 {
                     try
                     {
@@ -616,6 +618,7 @@ namespace SmartCallMonitorApplication.CallMonitorControl
                     }
                 }
             }
+            m_StoppedJournalList.Clear();
         }
 
         /// <summary>
@@ -635,6 +638,7 @@ namespace SmartCallMonitorApplication.CallMonitorControl
                 if (journalPlugin.Active)
                 {
                     journalPlugin.StopJournal();
+                    m_StoppedJournalList.Add(journalPlugin);
                 }
             }
 
