@@ -359,13 +359,15 @@ namespace DevExpress.Xpf.Bars
         #region Methods
 
         /// <summary>
-        /// Creates a menu entry that shows the checked state; clicking it runs the command.
+        /// Creates a menu entry that shows the checked state; clicking it switches the state (a bound source follows
+        /// through a two-way binding) and runs the command.
         /// </summary>
         /// <returns>The menu entry.</returns>
         internal override Control CreateMenuItem()
         {
             MenuItem lMenuItem = (MenuItem)base.CreateMenuItem();
             lMenuItem.SetBinding(MenuItem.IsCheckedProperty, new Binding { Source = this, Path = new PropertyPath(IsCheckedProperty), Mode = BindingMode.OneWay, Converter = new NullableBooleanConverter() });
+            lMenuItem.Click += delegate { this.SetCurrentValue(IsCheckedProperty, this.IsChecked != true); };
             return lMenuItem;
         }
 

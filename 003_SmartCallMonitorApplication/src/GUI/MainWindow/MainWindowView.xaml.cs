@@ -2,8 +2,10 @@ namespace SmartCallMonitorApplication.GUI.MainWindow
 {
     using System.Windows;
     using System.Windows.Controls;
+    using System.Windows.Interactivity;
     using System.Windows.Threading;
     using DevExpress.Xpf.Ribbon;
+    using Jam.DevExpressComponents.Behaviors;
     using Jam.UI.Behaviors;
 
     /// <summary>
@@ -21,6 +23,10 @@ namespace SmartCallMonitorApplication.GUI.MainWindow
             // Builds the ribbon window's content from XAML. Touching named elements before this
             // call would find their fields still null.
             this.InitializeComponent();
+
+            // The ribbon's "Columns" menus get a check item per column of the journal and contact grids.
+            Interaction.GetBehaviors(this.RibbonBar.JournalColumnsRibbonMenuButton).Add(new GridControlColumnManager { GridControl = this.JournalList.JournalGridControl });
+            Interaction.GetBehaviors(this.RibbonBar.ContactColumnsRibbonMenuButton).Add(new GridControlColumnManager { GridControl = this.ContactList.ContactGridControl });
         }
 
         #endregion

@@ -1020,6 +1020,28 @@ namespace SmartCallMonitorApplication.GUI.MainWindow
       this.ContactEditorGridViewModel.EditEventTriggered -= this.OnEditFinish;
     }
 
+    /// <summary>
+    /// Shows the contact of the call selected in the journal in the contact editor, while the journal is shown.
+    /// </summary>
+    private void OnJournalSelectionChanged(CallAdapter pCall)
+    {
+      if (this.VisibilityManager.Journal)
+      {
+        this.SetContactSliderItemFromCode(pCall != null ? pCall.ContactAdapter : null);
+      }
+    }
+
+    /// <summary>
+    /// Shows the contact selected in the contact list in the contact editor, while the list is shown.
+    /// </summary>
+    private void OnContactSelectionChanged(ContactAdapter pContact)
+    {
+      if (this.VisibilityManager.Contacts)
+      {
+        this.SetContactSliderItemFromCode(pContact);
+      }
+    }
+
     #region Set state methods
 
     private void SetContactSliderItemFromCode(ContactAdapter pNewSliderValue)
@@ -1064,6 +1086,11 @@ namespace SmartCallMonitorApplication.GUI.MainWindow
       this.CallSwitchboardViewModel.CurrentCallViewModel.SelectionChanged += this.PhoneSideBarViewModel.OnCurrentCallSelectionChanged;
       this.JournalListViewModel.SelectionChanged += this.PhoneSideBarViewModel.OnJournalSelectionChanged;
       this.ContactListViewModel.SelectionChanged += this.PhoneSideBarViewModel.OnContactSelectionChanged;
+      this.JournalListViewModel.SelectionChanged += this.OnJournalSelectionChanged;
+      this.ContactListViewModel.SelectionChanged += this.OnContactSelectionChanged;
+      // The editor starts with the contact of the row already selected in the shown list.
+      this.OnJournalSelectionChanged(this.JournalListViewModel.SelectedListItem);
+      this.OnContactSelectionChanged(this.ContactListViewModel.SelectedListItem);
 
       this.CallSwitchboardViewModel.LineListViewModel.SelectionChanged += this.PhoneSideBarViewModel.OnLineSelectionChanged;
 
