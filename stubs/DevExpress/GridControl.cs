@@ -24,13 +24,7 @@ namespace DevExpress.Xpf.Grid
         None,
 
         /// <summary>Several rows.</summary>
-        Row,
-
-        /// <summary>Several rows.</summary>
-        MultipleRow,
-
-        /// <summary>Several rows (cells are not selected on their own by the stand-in).</summary>
-        Cell
+        Row
     }
 
     /// <summary>
@@ -73,6 +67,11 @@ namespace DevExpress.Xpf.Grid
         /// Identifies the <see cref="SelectionMode"/> property.
         /// </summary>
         public static readonly DependencyProperty SelectionModeProperty = DependencyProperty.Register("SelectionMode", typeof(MultiSelectMode), typeof(DataControlBase), new FrameworkPropertyMetadata(MultiSelectMode.None, (d, e) => ((DataControlBase)d).OnSelectionModeChanged()));
+
+        /// <summary>
+        /// Identifies the <see cref="SelectedItems"/> property.
+        /// </summary>
+        public static readonly DependencyProperty SelectedItemsProperty = DependencyProperty.Register("SelectedItems", typeof(IList), typeof(DataControlBase), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, (d, e) => ((DataControlBase)d).CopySelectedItems()));
 
         #endregion
 
@@ -168,14 +167,19 @@ namespace DevExpress.Xpf.Grid
         }
 
         /// <summary>
-        /// Gets the selected row objects.
+        /// Gets or sets the list that holds the selected row objects; the grid keeps a list set here equal to its selection.
         /// </summary>
         public IList SelectedItems
         {
             get
             {
                 DataViewBase lView = this.View;
-                return lView != null ? lView.DataGrid.SelectedItems : (IList)new object[0];
+                return (IList)this.GetValue(SelectedItemsProperty) ?? (lView != null ? lView.DataGrid.SelectedItems : (IList)new object[0]);
+            }
+
+            set
+            {
+                this.SetValue(SelectedItemsProperty, value);
             }
         }
 
@@ -277,6 +281,24 @@ namespace DevExpress.Xpf.Grid
             if (this.View != null)
             {
                 this.View.DataGrid.SelectionMode = this.SelectionMode == MultiSelectMode.None ? DataGridSelectionMode.Single : DataGridSelectionMode.Extended;
+            }
+        }
+
+        /// <summary>
+        /// Copies the data grid's selected rows into the list set as <see cref="SelectedItems"/>.
+        /// </summary>
+        internal void CopySelectedItems()
+        {
+            IList lTarget = (IList)this.GetValue(SelectedItemsProperty);
+            if (lTarget == null || this.View == null)
+            {
+                return;
+            }
+
+            lTarget.Clear();
+            foreach (object lItem in this.View.DataGrid.SelectedItems)
+            {
+                lTarget.Add(lItem);
             }
         }
 

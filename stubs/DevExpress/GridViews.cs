@@ -1,4 +1,4 @@
-// Stand-in for DevExpress.Xpf.Grid views: DataViewBase, TableView, CardView and TreeListView, each showing the grid's rows in a plain WPF DataGrid, with hit tests and exports.
+// Stand-in for DevExpress.Xpf.Grid views: DataViewBase, TableView, CardView and TreeListView, each showing the grid's rows in a plain WPF DataGrid under a search box, with hit tests and exports.
 namespace DevExpress.Xpf.Grid
 {
     using System;
@@ -30,11 +30,17 @@ namespace DevExpress.Xpf.Grid
         /// </summary>
         public static readonly DependencyProperty SearchStringProperty = DependencyProperty.Register("SearchString", typeof(string), typeof(DataViewBase), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, (d, e) => ((DataViewBase)d).OnSearchStringChanged()));
 
+        /// <summary>
+        /// Identifies the <see cref="ShowSearchPanel"/> property.
+        /// </summary>
+        public static readonly DependencyProperty ShowSearchPanelProperty = DependencyProperty.Register("ShowSearchPanel", typeof(bool), typeof(DataViewBase), new FrameworkPropertyMetadata(false, (d, e) => ((DataViewBase)d).OnShowSearchPanelChanged()));
+
         #endregion
 
         #region Fields
 
         private readonly DataGrid m_DataGrid;
+        private readonly DockPanel m_Root = new DockPanel();
         private readonly Dictionary<DataGridColumn, GridColumn> m_ColumnByDataGridColumn = new Dictionary<DataGridColumn, GridColumn>();
         private DataControlBase m_DataControl;
 
@@ -43,7 +49,7 @@ namespace DevExpress.Xpf.Grid
         #region Constructors
 
         /// <summary>
-        /// Creates the view and its data grid.
+        /// Creates the view: the search panel (a text box bound to <see cref="SearchString"/>) above the data grid.
         /// </summary>
         protected DataViewBase()
         {
@@ -59,7 +65,13 @@ namespace DevExpress.Xpf.Grid
             this.m_DataGrid.Sorting += this.OnDataGridSorting;
             this.m_DataGrid.ColumnReordered += this.OnDataGridColumnReordered;
             this.m_DataGrid.SelectionChanged += this.OnDataGridSelectionChanged;
-            this.AddVisualChild(this.m_DataGrid);
+            TextBox lSearchPanel = new TextBox { Margin = new Thickness(2) };
+            lSearchPanel.SetBinding(TextBox.TextProperty, new Binding { Source = this, Path = new PropertyPath(SearchStringProperty), Mode = BindingMode.TwoWay, UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged });
+            lSearchPanel.SetBinding(VisibilityProperty, new Binding { Source = this, Path = new PropertyPath(ShowSearchPanelProperty), Converter = new BooleanToVisibilityConverter() });
+            DockPanel.SetDock(lSearchPanel, Dock.Top);
+            this.m_Root.Children.Add(lSearchPanel);
+            this.m_Root.Children.Add(this.m_DataGrid);
+            this.AddVisualChild(this.m_Root);
         }
 
         #endregion
@@ -108,6 +120,22 @@ namespace DevExpress.Xpf.Grid
         }
 
         /// <summary>
+        /// Gets or sets whether the search panel is shown; hiding it clears the search text.
+        /// </summary>
+        public bool ShowSearchPanel
+        {
+            get
+            {
+                return (bool)this.GetValue(ShowSearchPanelProperty);
+            }
+
+            set
+            {
+                this.SetValue(ShowSearchPanelProperty, value);
+            }
+        }
+
+        /// <summary>
         /// Gets the grid that owns the view.
         /// </summary>
         public GridControl Grid
@@ -130,7 +158,7 @@ namespace DevExpress.Xpf.Grid
         }
 
         /// <summary>
-        /// Gets the number of visual children: the data grid.
+        /// Gets the number of visual children: the panel of the search box and the data grid.
         /// </summary>
         protected override int VisualChildrenCount
         {
@@ -170,12 +198,18 @@ namespace DevExpress.Xpf.Grid
             this.m_ColumnByDataGridColumn.Clear();
             this.m_DataGrid.AutoGenerateColumns = pGrid.Columns.Count == 0;
             List<GridColumn> lVisible = pGrid.Columns.Where(x => x.Visible).OrderBy(x => x.VisibleIndex < 0 ? int.MaxValue : x.VisibleIndex).ToList();
+            TableView lTableView = this as TableView;
             foreach (GridColumn lColumn in lVisible)
             {
                 DataGridColumn lDataGridColumn = CreateDataGridColumn(lColumn);
                 BindingOperations.SetBinding(lDataGridColumn, DataGridColumn.HeaderProperty, new Binding { Source = lColumn, Path = new PropertyPath(BaseColumn.HeaderProperty) });
                 lDataGridColumn.CanUserReorder = lColumn.ActualAllowMoving;
-                if (!double.IsNaN(lColumn.Width))
+                if (lTableView != null && lTableView.AutoWidth)
+                {
+                    // The shown columns share the width of the grid.
+                    lDataGridColumn.Width = new DataGridLength(1, DataGridLengthUnitType.Star);
+                }
+                else if (!double.IsNaN(lColumn.Width))
                 {
                     lDataGridColumn.Width = new DataGridLength(lColumn.Width);
                 }
@@ -259,34 +293,34 @@ namespace DevExpress.Xpf.Grid
         }
 
         /// <summary>
-        /// Gets the data grid as the only visual child.
+        /// Gets the panel of the search box and the data grid as the only visual child.
         /// </summary>
         /// <param name="pIndex">The index (0).</param>
-        /// <returns>The data grid.</returns>
+        /// <returns>The panel.</returns>
         protected override Visual GetVisualChild(int pIndex)
         {
-            return this.m_DataGrid;
+            return this.m_Root;
         }
 
         /// <summary>
-        /// Measures the data grid.
+        /// Measures the search box and the data grid.
         /// </summary>
         /// <param name="pConstraint">The available size.</param>
-        /// <returns>The size of the data grid.</returns>
+        /// <returns>Their size.</returns>
         protected override Size MeasureOverride(Size pConstraint)
         {
-            this.m_DataGrid.Measure(pConstraint);
-            return this.m_DataGrid.DesiredSize;
+            this.m_Root.Measure(pConstraint);
+            return this.m_Root.DesiredSize;
         }
 
         /// <summary>
-        /// Arranges the data grid over the whole view.
+        /// Arranges the search box and the data grid over the whole view.
         /// </summary>
         /// <param name="pArrangeBounds">The final size.</param>
         /// <returns>The final size.</returns>
         protected override Size ArrangeOverride(Size pArrangeBounds)
         {
-            this.m_DataGrid.Arrange(new Rect(pArrangeBounds));
+            this.m_Root.Arrange(new Rect(pArrangeBounds));
             return pArrangeBounds;
         }
 
@@ -375,6 +409,17 @@ namespace DevExpress.Xpf.Grid
         }
 
         /// <summary>
+        /// Clears the search text when the search panel is hidden, so that no hidden search keeps rows out.
+        /// </summary>
+        private void OnShowSearchPanelChanged()
+        {
+            if (!this.ShowSearchPanel)
+            {
+                this.SearchString = null;
+            }
+        }
+
+        /// <summary>
         /// Sorts through the grid when a header is clicked.
         /// </summary>
         /// <param name="pSender">The data grid.</param>
@@ -403,7 +448,7 @@ namespace DevExpress.Xpf.Grid
         }
 
         /// <summary>
-        /// Passes selection changes to the grid.
+        /// Passes selection changes to the grid and its bound list of selected items.
         /// </summary>
         /// <param name="pSender">The data grid.</param>
         /// <param name="pEventArgs">The event arguments.</param>
@@ -411,6 +456,7 @@ namespace DevExpress.Xpf.Grid
         {
             if (pEventArgs.OriginalSource == this.m_DataGrid && this.Grid != null)
             {
+                this.Grid.CopySelectedItems();
                 this.Grid.OnDataGridSelectionChanged(pEventArgs);
             }
         }
@@ -530,6 +576,11 @@ namespace DevExpress.Xpf.Grid
         /// </summary>
         public static readonly DependencyProperty PrintAutoWidthProperty = DependencyProperty.Register("PrintAutoWidth", typeof(bool), typeof(TableView), new FrameworkPropertyMetadata(true));
 
+        /// <summary>
+        /// Identifies the <see cref="AutoWidth"/> property.
+        /// </summary>
+        public static readonly DependencyProperty AutoWidthProperty = DependencyProperty.Register("AutoWidth", typeof(bool), typeof(TableView), new FrameworkPropertyMetadata(false, (d, e) => ((TableView)d).OnAutoWidthChanged()));
+
         #endregion
 
         #region Constructors
@@ -578,6 +629,22 @@ namespace DevExpress.Xpf.Grid
             }
         }
 
+        /// <summary>
+        /// Gets or sets whether the shown columns share the width of the grid.
+        /// </summary>
+        public bool AutoWidth
+        {
+            get
+            {
+                return (bool)this.GetValue(AutoWidthProperty);
+            }
+
+            set
+            {
+                this.SetValue(AutoWidthProperty, value);
+            }
+        }
+
         #endregion
 
         #region Methods
@@ -607,6 +674,17 @@ namespace DevExpress.Xpf.Grid
             }
 
             return new TableViewHitInfo(TableViewHitTest.DataArea, DataControlBase.InvalidRowHandle);
+        }
+
+        /// <summary>
+        /// Rebuilds the columns: sharing the grid's width, or with their own widths.
+        /// </summary>
+        private void OnAutoWidthChanged()
+        {
+            if (this.Grid != null)
+            {
+                this.RebuildColumns(this.Grid);
+            }
         }
 
         /// <summary>

@@ -33,8 +33,9 @@ namespace SmartCallMonitorApplication.GUI.MainWindow.Misc
                 return null;
 
             // If no image or only the transparent placeholder is set,
-            // choose the text template
-            if (userData.Image == null || userData.Image == Properties.Resources.transparent)
+            // choose the text template. The adapters share one placeholder bitmap; each read of
+            // Properties.Resources.transparent would give a new one.
+            if (userData.Image == null || userData.Image == Adapter.CallAdapter.cTransparentBitmap)
                 return TextTemplate;
 
             // Reached only when a real image other than the transparent placeholder is set.
