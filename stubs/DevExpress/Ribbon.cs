@@ -1,4 +1,4 @@
-// Stand-in for DevExpress.Xpf.Ribbon: RibbonControl as a plain TabControl of RibbonPage tabs holding groups of bar items; DXRibbonWindow as a plain window.
+// Stand-in for DevExpress.Xpf.Ribbon: RibbonControl as a plain TabControl of RibbonPage tabs holding groups of bar items (minimized: the tabs' headers only); DXRibbonWindow as a plain window.
 namespace DevExpress.Xpf.Ribbon
 {
     using System.Collections.Generic;
@@ -7,7 +7,9 @@ namespace DevExpress.Xpf.Ribbon
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Data;
+    using System.Windows.Input;
     using System.Windows.Markup;
+    using System.Windows.Media;
     using DevExpress.Xpf.Bars;
     using DevExpress.Xpf.Core;
 
@@ -23,13 +25,52 @@ namespace DevExpress.Xpf.Ribbon
     /// </summary>
     public class RibbonControl : TabControl
     {
+        #region Dependency properties
+
+        /// <summary>
+        /// Identifies the <see cref="IsMinimized"/> property.
+        /// </summary>
+        public static readonly DependencyProperty IsMinimizedProperty = DependencyProperty.Register("IsMinimized", typeof(bool), typeof(RibbonControl), new FrameworkPropertyMetadata(false, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, (d, e) => ((RibbonControl)d).ShowSelectedPage()));
+
+        #endregion
+
         #region Fields
 
         private readonly Dictionary<RibbonControl, List<object>> m_MergedPages = new Dictionary<RibbonControl, List<object>>();
 
         #endregion
 
+        #region Properties
+
+        /// <summary>
+        /// Gets or sets whether the ribbon is minimized: it shows the headers of its pages only. A double click on a
+        /// page header switches it.
+        /// </summary>
+        public bool IsMinimized
+        {
+            get
+            {
+                return (bool)this.GetValue(IsMinimizedProperty);
+            }
+
+            set
+            {
+                this.SetValue(IsMinimizedProperty, value);
+            }
+        }
+
+        #endregion
+
         #region Methods
+
+        /// <summary>
+        /// Shows or hides the selected page as <see cref="IsMinimized"/> says.
+        /// </summary>
+        public override void OnApplyTemplate()
+        {
+            base.OnApplyTemplate();
+            this.ShowSelectedPage();
+        }
 
         /// <summary>
         /// Moves the pages of a child ribbon into this ribbon.
@@ -88,6 +129,37 @@ namespace DevExpress.Xpf.Ribbon
             }
 
             this.m_MergedPages.Remove(pChildRibbon);
+        }
+
+        /// <summary>
+        /// Minimizes or restores the ribbon on a double click on a page header.
+        /// </summary>
+        /// <param name="pEventArgs">The event arguments.</param>
+        protected override void OnMouseDoubleClick(MouseButtonEventArgs pEventArgs)
+        {
+            base.OnMouseDoubleClick(pEventArgs);
+            DependencyObject lElement = pEventArgs.OriginalSource as DependencyObject;
+            while (lElement != null && !(lElement is RibbonPage))
+            {
+                lElement = lElement is Visual ? VisualTreeHelper.GetParent(lElement) : LogicalTreeHelper.GetParent(lElement);
+            }
+
+            if (lElement != null)
+            {
+                this.SetCurrentValue(IsMinimizedProperty, !this.IsMinimized);
+            }
+        }
+
+        /// <summary>
+        /// Hides the content of the selected page while the ribbon is minimized.
+        /// </summary>
+        private void ShowSelectedPage()
+        {
+            FrameworkElement lContentHost = this.GetTemplateChild("PART_SelectedContentHost") as FrameworkElement;
+            if (lContentHost != null)
+            {
+                lContentHost.Visibility = this.IsMinimized ? Visibility.Collapsed : Visibility.Visible;
+            }
         }
 
         #endregion
