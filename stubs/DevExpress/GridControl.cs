@@ -346,7 +346,7 @@ namespace DevExpress.Xpf.Grid
     /// have the handles -1, -2, ... in the order they are shown.
     /// </summary>
     [System.Windows.Markup.ContentProperty("Columns")]
-    public class GridControl : DataControlBase
+    public partial class GridControl : DataControlBase
     {
         #region Fields
 
@@ -1164,6 +1164,7 @@ namespace DevExpress.Xpf.Grid
         {
             pView.DataGrid.ItemsSource = this.m_CollectionView;
             pView.RebuildColumns(this);
+            this.ShowDetailDescriptor(pView);
         }
 
         /// <summary>

@@ -141,6 +141,9 @@ namespace SmartCallMonitorApplication.GUI.MainWindow.Switchboard
                 return;
             }
             adapter.CurrentCallAdapters.Add(new Adapter.CallAdapter(pArgs.NewCall));
+            // The plain list raises no change, so the adapter gets a copy through its setter and the
+            // line's detail row shows the new call.
+            adapter.CurrentCallAdapters = new List<Adapter.CallAdapter>(adapter.CurrentCallAdapters);
         }
 
         private void OnCallFinished(object pSender, CallRemovedEventArgs pArgs)
@@ -158,6 +161,7 @@ namespace SmartCallMonitorApplication.GUI.MainWindow.Switchboard
                 return;
             }
             adapter.CurrentCallAdapters.Remove(callAdapter);
+            adapter.CurrentCallAdapters = new List<Adapter.CallAdapter>(adapter.CurrentCallAdapters);
         }
 
         private void OnCallInformationUpdated(object pSender, CallChangedEventArgs pArgs)
