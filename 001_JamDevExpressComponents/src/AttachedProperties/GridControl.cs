@@ -1,5 +1,6 @@
 using System;
 using System.Windows;
+using System.Windows.Threading;
 using DevExpress.Xpf.Grid;
 
 namespace Jam.DevExpressComponents.AttachedProperties
@@ -81,9 +82,14 @@ namespace Jam.DevExpressComponents.AttachedProperties
 		private static void OnLoaded(object pSender, RoutedEventArgs pEventArgs)
 		{
 			var gridControl = (DataControlBase) pSender;
-			// The layout is saved before the data context changes, so the bound source of the
-			// outgoing context receives it.
-			gridControl.DataContextChanged += delegate { PersistLayout(gridControl); };
+			// DataContextChanged is raised before the Layout binding moves to the new context, so
+			// the layout is saved to the outgoing context here, and the incoming context's layout
+			// is restored once the binding has moved to it.
+			gridControl.DataContextChanged += delegate
+			{
+				PersistLayout(gridControl);
+				gridControl.Dispatcher.BeginInvoke(DispatcherPriority.DataBind, new Action(() => RestoreLayout(gridControl)));
+			};
 			Window window = Window.GetWindow(gridControl);
 			// The grid must be inside a Window when it loads, or this throws.
 			if (window == null) throw new InvalidOperationException("Could not get parent window of grid control.");
