@@ -16,6 +16,8 @@ namespace Jam.DevExpressComponents.AttachedProperties
 	{
 		public static readonly DependencyProperty cCloseProperty = DependencyProperty.RegisterAttached("GridLayoutXml", typeof(string), typeof(GridLayoutXmlPersisting), new FrameworkPropertyMetadata { BindsTwoWayByDefault = true, PropertyChangedCallback = OnGridLayoutXmlUsed });
 
+		private static readonly DependencyProperty cClosingHandlerAddedProperty = DependencyProperty.RegisterAttached("GridLayoutXmlClosingHandlerAdded", typeof(bool), typeof(GridLayoutXmlPersisting), new PropertyMetadata(false));
+
 		[AttachedPropertyBrowsableForType(typeof(GridControl))]
 		public static string GetGridLayoutXml(DependencyObject pDependencyObject)
 		{
@@ -29,15 +31,16 @@ namespace Jam.DevExpressComponents.AttachedProperties
 
 		/// <summary>
 		/// Runs on every change of the property, including the one made by the Closing handler
-		/// itself, so each change adds one more Closing handler to the main window.
+		/// itself; the Closing handler is added to the main window only once per grid.
 		/// </summary>
 		private static void OnGridLayoutXmlUsed(DependencyObject pDependencyObject, DependencyPropertyChangedEventArgs pE)
 		{
 			var gridControl = pDependencyObject as DevExpress.Xpf.Grid.GridControl;
-			if (gridControl == null)
+			if (gridControl == null || (bool)gridControl.GetValue(cClosingHandlerAddedProperty))
 			{
 				return;
 			}
+			gridControl.SetValue(cClosingHandlerAddedProperty, true);
 
 			// Needs Application.Current and its MainWindow to exist when the value is first set;
 			// the layout is saved only when that window closes, not when the grid's own window
