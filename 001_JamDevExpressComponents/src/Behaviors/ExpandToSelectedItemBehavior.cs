@@ -6,15 +6,14 @@ namespace Jam.DevExpressComponents.Behaviors {
 		private DataControlBase m_DataControlBase;
 
 		/// <summary>
-		/// Stops at the first parent that is already expanded, on the assumption that its own
-		/// ancestors are expanded too.
+		/// Walks up to the root and expands every collapsed ancestor, even above a parent
+		/// that is already expanded.
 		/// </summary>
 		private static void ExpandParents(TreeListNode pNode) {
 			while (pNode.ParentNode != null) {
-				if (pNode.ParentNode.IsExpanded) {
-					return;
+				if (!pNode.ParentNode.IsExpanded) {
+					pNode.ParentNode.IsExpanded = true;
 				}
-				pNode.ParentNode.IsExpanded = true;
 				pNode = pNode.ParentNode;
 			}
 		}
