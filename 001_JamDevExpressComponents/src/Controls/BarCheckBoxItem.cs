@@ -66,8 +66,7 @@ namespace Jam.DevExpressComponents.Controls {
 		}
 
 		/// <summary>
-		/// Builds a two-column grid: the glyph in an auto-sized first column and the content in the
-		/// second.
+		/// Builds a horizontal panel: the glyph at its own size first and the content after it.
 		/// </summary>
 		private DataTemplate CreateContentTemplate() {
 			var column0Definition = new FrameworkElementFactory( typeof( ColumnDefinition ));
@@ -88,9 +87,8 @@ namespace Jam.DevExpressComponents.Controls {
 			headerTextBlock.SetValue( Grid.ColumnProperty, 1 );
 			headerTextBlock.SetValue( ContentControl.ContentProperty, new Binding( this.GetPropertyName(( BarCheckBoxItem x ) => x.Content )) { Source = this });
 
-			var gridFE = new FrameworkElementFactory( typeof( Grid ));
-			gridFE.AppendChild( column0Definition );
-			gridFE.AppendChild( column1Definition );
+			var gridFE = new FrameworkElementFactory( typeof( StackPanel ));
+			gridFE.SetValue( StackPanel.OrientationProperty, Orientation.Horizontal );
 			gridFE.AppendChild( glyphImage );
 			gridFE.AppendChild( headerTextBlock );
 
