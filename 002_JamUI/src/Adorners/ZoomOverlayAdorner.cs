@@ -190,6 +190,7 @@ namespace Jam.UI.Adorners
             // Rebuilt after both values are set so the text picks up the new label, the new size
             // and the current foreground.
             ComputeFormattedText();
+            InvalidateVisual();
         }
     }
 }
