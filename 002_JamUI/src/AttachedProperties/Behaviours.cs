@@ -72,6 +72,7 @@ namespace Jam.UI.AttachedProperties
                 // handler is a static method, so the removal in the else branch matches it by
                 // method and needs no stored delegate. On double-click the row's Item is the
                 // command parameter, and the command runs only if CanExecute allows it.
+                lDataGrid.RemoveHandler(Control.MouseDoubleClickEvent, new RoutedEventHandler(DataGridMouseDoubleClick));
                 lDataGrid.AddHandler(Control.MouseDoubleClickEvent, new RoutedEventHandler(DataGridMouseDoubleClick));
             }
             else
