@@ -13,7 +13,7 @@ namespace Jam.UI.Behaviors
 			var window = AssociatedObject;
 			window.KeyUp += (sender, args) =>
 			{
-				if (args.Key == Key.Escape)
+				if (args.Key == Key.Escape && CloseWithEscape)
 				{
                     // Marks the key handled so Escape stops routing before the window closes.
                     args.Handled = true;
@@ -47,12 +47,12 @@ namespace Jam.UI.Behaviors
         {
             RoutedEventHandler handler = null;
             var behavior = (WindowCloseBehavior)pDependencyObject;
-            // The window is read when the button is assigned, and the click closes that window.
+            // The click closes the window the behavior is attached to at the time of the click.
             var window = behavior.AssociatedObject;
 
             // Only a non-null Button gets a handler, so setting the property to null adds nothing.
             if (pDependencyObjectChangedArgs.NewValue is Button button)
-               button.Click += handler ?? (handler = (s,e1) => window.Close());
+               button.Click += handler ?? (handler = (s,e1) => behavior.AssociatedObject.Close());
         }
 	}
 }
