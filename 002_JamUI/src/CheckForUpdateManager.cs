@@ -227,7 +227,7 @@ namespace Jam.UI
       TaskDialog            .Content.Add(ManualDownloadLink);
       TaskDialog            .Content.Add(Cancel);
 
-      TaskDialog.Show();
+      TaskDialog.ShowDialog();
 
       CheckForUpdate.AutomaticChecksEnabled = TaskDialog.CheckBoxChecked;
     }
