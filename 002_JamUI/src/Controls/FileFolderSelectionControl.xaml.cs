@@ -270,13 +270,13 @@ namespace Jam.UI.Controls
             // "C:\Pro" completes to "C:\Program Files\", the next Tab moves on to the next sibling
             // match instead of listing that folder's children.
             if(m_DirCandidatesCounter == 0)
-              m_DirCandidates = Directory.GetDirectories(lDirectoryPath);
+              m_DirCandidates = GetDirectoriesOrEmpty(lDirectoryPath, "*");
           }
           else if(lDirectoryPath != FileFolderPath)
           {
             m_DirCandidatesCounter = 0;
             // A new prefix restarts the cycle with the subfolders whose names start with it.
-            m_DirCandidates = Directory.GetDirectories(lDirectoryPath, lSubDirectoryName + "*");
+            m_DirCandidates = GetDirectoriesOrEmpty(lDirectoryPath, lSubDirectoryName + "*");
           }
 
           if(m_DirCandidatesCounter < m_DirCandidates.Length)
@@ -294,6 +294,26 @@ namespace Jam.UI.Controls
       pEvent.Handled = true;
       // Puts the caret at the end so typing goes on after the completed path.
       lSender.CaretIndex = FileFolderPath.Length;
+    }
+
+    private static string[] GetDirectoriesOrEmpty(string pPath, string pPattern)
+    {
+      try
+      {
+        return Directory.GetDirectories(pPath, pPattern);
+      }
+      catch(UnauthorizedAccessException)
+      {
+        return new string[0];
+      }
+      catch(ArgumentException)
+      {
+        return new string[0];
+      }
+      catch(IOException)
+      {
+        return new string[0];
+      }
     }
 
     #endregion
