@@ -99,7 +99,22 @@ namespace Jam.UI.Controls
 		/// The file path
 		/// </summary>
 		public static readonly DependencyProperty cFilePathProperty =
-			DependencyProperty.Register( "FilePath", typeof( string ), typeof( FolderPathControl ) );
+			DependencyProperty.Register( "FilePath", typeof( string ), typeof( FolderPathControl ), new PropertyMetadata( FilePathChanged ) );
+		/// <summary>
+		/// Raises the notifications and updates the dialog root whenever the file path changes
+		/// </summary>
+		private static void FilePathChanged( DependencyObject pObject, DependencyPropertyChangedEventArgs pArgs )
+		{
+			FolderPathControl lControl = ( FolderPathControl )pObject;
+			if( lControl.PropertyChanged != null )
+			{
+				lControl.PropertyChanged( lControl, new PropertyChangedEventArgs( "FilePath" ) );
+				lControl.PropertyChanged( lControl, new PropertyChangedEventArgs( "IsNotNullOrEmpty" ) );
+			}
+
+			// change the root of hte dialog whenever a path is set
+			lControl.FolderDialogRoot = ( string )pArgs.NewValue;
+		}
 		/// <summary>
 		/// The file path
 		/// </summary>
@@ -108,18 +123,9 @@ namespace Jam.UI.Controls
 			get { return ( string )GetValue( cFilePathProperty ); }
 			set
 			{ 
-				// The notifications fire only when the property is set through this wrapper; a
-				// binding or SetValue call that writes cFilePathProperty directly skips them and
-				// leaves FolderDialogRoot unchanged.
+				// The notifications and the dialog root update are handled by the property
+				// changed callback, so bindings and direct SetValue calls get them as well.
 				SetValue( cFilePathProperty, value );                 
-				if( PropertyChanged != null )
-				{
-					PropertyChanged( this, new PropertyChangedEventArgs( "FilePath" ) );
-					PropertyChanged( this, new PropertyChangedEventArgs( "IsNotNullOrEmpty" ) );
-				}
-				
-				// change the root of hte dialog whenever a path is set
-				FolderDialogRoot = value;
 			}
 		}
 		#endregion
@@ -259,6 +265,8 @@ namespace Jam.UI.Controls
                         // A path ending in a separator means the user is cycling: the list is read
                         // only when starting over, so repeated Tabs step through the same
                         // subfolders.
+                        try
+                        {
                         if( string.IsNullOrEmpty( lSearchString ) )
                         {
                             if( m_DirCandidatesCounter == 0 )
@@ -271,6 +279,22 @@ namespace Jam.UI.Controls
                             // the cycling branch above.
                             m_DirCandidatesCounter = 0;
                             m_DirCandidates = System.IO.Directory.GetDirectories( lToBeTested, lSearchString + "*" );
+                        }
+                        }
+                        catch( UnauthorizedAccessException )
+                        {
+                            m_DirCandidatesCounter = 0;
+                            return;
+                        }
+                        catch( ArgumentException )
+                        {
+                            m_DirCandidatesCounter = 0;
+                            return;
+                        }
+                        catch( System.IO.IOException )
+                        {
+                            m_DirCandidatesCounter = 0;
+                            return;
                         }
                         // An empty match list leaves FilePath as it is while Tab is still consumed
                         // below.
