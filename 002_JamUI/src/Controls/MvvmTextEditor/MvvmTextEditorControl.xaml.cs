@@ -745,7 +745,11 @@ namespace Jam.UI.Controls.MvvmTextEditor
                                                                         // null is treated as cancel.
                                                                         if (result.HasValue && result.GetValueOrDefault() == true)
                                                                         {
+                                                                            // Assigning the path loads an existing file into the
+                                                                            // editor, so the text to save is kept and put back.
+                                                                            var textToSave = EditorText;
                                                                             CurrentLoadedFilePath = saveFileDialog.FileName;
+                                                                            EditorText = textToSave;
                                                                         }
                                                                         else
                                                                         {
