@@ -173,11 +173,11 @@ namespace Jam.UI.Controls
             this.TabButton.Children.Clear();
             this.TabButton.Children.Add(this.Button);
 
-            // Collapse begins last and replaces any animation expand applied to the same
-            // properties. The panel therefore opens collapsed, matching ExpandSlidePanel's default
-            // of false.
-            this.BeginStoryboard((Storyboard)this.TryFindResource("ExpandStoryBoard"));
-            this.BeginStoryboard((Storyboard)this.TryFindResource("CollapseStoryBoard"));
+            // The storyboard matching ExpandSlidePanel begins last and replaces any animation the
+            // other applied to the same properties. The panel therefore opens in the state that
+            // ExpandSlidePanel holds.
+            this.BeginStoryboard((Storyboard)this.TryFindResource(this.ExpandSlidePanel ? "CollapseStoryBoard" : "ExpandStoryBoard"));
+            this.BeginStoryboard((Storyboard)this.TryFindResource(this.ExpandSlidePanel ? "ExpandStoryBoard" : "CollapseStoryBoard"));
         }
     }
 }
