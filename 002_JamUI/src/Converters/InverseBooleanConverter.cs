@@ -27,7 +27,7 @@ namespace Jam.UI.Converters
             // The branch follows the target type, not the type of the value.
             if (targetType == typeof(Boolean))
             {
-                return !(Boolean)value;
+                return !((Nullable<Boolean>)value ?? false);
             }
             else if (targetType == typeof(Nullable<Boolean>))
             {
