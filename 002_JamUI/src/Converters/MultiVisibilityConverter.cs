@@ -40,7 +40,7 @@ namespace Jam.UI.Converters
                     {
                         // Values that are not Visibility are ignored. An empty filtered set has no
                         // Visible entry, so the result is Hidden.
-                        if (pValue.Where(x => x.GetType() == typeof(Visibility)).Any(x => (Visibility)x == Visibility.Visible))
+                        if (pValue.Where(x => x is Visibility).Any(x => (Visibility)x == Visibility.Visible))
                         {
                             return Visibility.Visible;
                         }
@@ -53,7 +53,7 @@ namespace Jam.UI.Converters
                         // All is true for an empty set, so no Visibility values means Visible. For
                         // example, Visible plus Collapsed gives Hidden, while Visible plus a
                         // string gives Visible.
-                        if (pValue.Where(x => x.GetType() == typeof(Visibility)).All(x => (Visibility)x == Visibility.Visible))
+                        if (pValue.Where(x => x is Visibility).All(x => (Visibility)x == Visibility.Visible))
                         {
                             return Visibility.Visible;
                         }
