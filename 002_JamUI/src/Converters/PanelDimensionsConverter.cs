@@ -23,16 +23,16 @@ namespace Jam.UI.Converters
         /// <returns>Converted value.</returns>
         public Object Convert( Object [] pValues, Type pTargetType, Object pParameter, CultureInfo pCulture )
         {
-            // Starting at zero means an array with no integer values yields zero.
+            // Starting at zero means an array with no numeric values yields zero.
             Double? result = 0.0;
 
             // Loop over all values and add.
             foreach ( var value in pValues )
             {
-                Int32 doubleValue;
-                // Each value is parsed from its text with the current culture, so a double 12.0
-                // prints as "12" and is counted, while 12.5 fails and is skipped, not rounded.
-                Boolean valueIsInt = Int32.TryParse( value.ToString(), out doubleValue );
+                Double doubleValue;
+                // Each value is parsed from its text with the current culture, so both 12.0
+                // and 12.5 are counted, while text that is not a number is skipped.
+                Boolean valueIsInt = Double.TryParse( value.ToString(), out doubleValue );
                 if ( valueIsInt == true )
                 {
                     result = result + doubleValue;
