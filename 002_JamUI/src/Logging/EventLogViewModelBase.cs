@@ -579,7 +579,7 @@ namespace Jam.UI.Logging
                 {
                     String logname = this.GetEventLogName();
                     // A blank name returns null and caches nothing, so the next access tries
-                    // again. The members here use the result without a null check.
+                    // again. Most members here use the result without a null check.
                     if (String.IsNullOrWhiteSpace(logname))
                         return null;
                     //
@@ -625,6 +625,8 @@ namespace Jam.UI.Logging
         /// </summary>
         public void FullRefresh()
         {
+            if (this.EventLogHandler == null)
+                return;
             // The reader is reset first, so reading starts over from the beginning of the log.
             this.EventLogHandler.ResetEventLogReader();
             this.LoadNextEntires();
