@@ -236,13 +236,13 @@ namespace Jam.UI.Preferences
             // A window moves only when more than half of it would fall past the edge. Example:
             // with a screen height of 1080, height 600 and top 900, 900 + 300 > 1080, so top
             // becomes 1080 - 600 = 480.
-            if (WindowLocation.WindowTop + (WindowLocation.WindowHeight / 2) > SystemParameters.VirtualScreenHeight)
+            if (WindowLocation.WindowTop + (WindowLocation.WindowHeight / 2) > SystemParameters.VirtualScreenTop + SystemParameters.VirtualScreenHeight)
             {
-                WindowLocation.WindowTop = (int)(SystemParameters.VirtualScreenHeight - WindowLocation.WindowHeight); // Move window to lie entirely onscreen.
+                WindowLocation.WindowTop = (int)(SystemParameters.VirtualScreenTop + SystemParameters.VirtualScreenHeight - WindowLocation.WindowHeight); // Move window to lie entirely onscreen.
             }
-            if (WindowLocation.WindowLeft + (WindowLocation.WindowWidth / 2) > SystemParameters.VirtualScreenWidth)
+            if (WindowLocation.WindowLeft + (WindowLocation.WindowWidth / 2) > SystemParameters.VirtualScreenLeft + SystemParameters.VirtualScreenWidth)
             {
-                WindowLocation.WindowLeft = (int)(SystemParameters.VirtualScreenWidth - WindowLocation.WindowWidth); // Move window to lie entirely onscreen.
+                WindowLocation.WindowLeft = (int)(SystemParameters.VirtualScreenLeft + SystemParameters.VirtualScreenWidth - WindowLocation.WindowWidth); // Move window to lie entirely onscreen.
             }
 
             // These checks run after the far-edge moves, so a window pushed to a negative position
@@ -376,13 +376,13 @@ namespace Jam.UI.Preferences
 
             // Example: with a virtual screen height of 1080, height 600 and top 900, top becomes
             // 480.
-            if (WindowLocation.WindowTop + (WindowLocation.WindowHeight / 2) > virtualScreen.Height)
+            if (WindowLocation.WindowTop + (WindowLocation.WindowHeight / 2) > virtualScreen.Bottom)
             {
-                WindowLocation.WindowTop = virtualScreen.Height - WindowLocation.WindowHeight; // Move window to lie entirely onscreen.
+                WindowLocation.WindowTop = virtualScreen.Bottom - WindowLocation.WindowHeight; // Move window to lie entirely onscreen.
             }
-            if (WindowLocation.WindowLeft + (WindowLocation.WindowWidth / 2) > virtualScreen.Width)
+            if (WindowLocation.WindowLeft + (WindowLocation.WindowWidth / 2) > virtualScreen.Right)
             {
-                WindowLocation.WindowLeft = virtualScreen.Width - WindowLocation.WindowWidth; // Move window to lie entirely onscreen.
+                WindowLocation.WindowLeft = virtualScreen.Right - WindowLocation.WindowWidth; // Move window to lie entirely onscreen.
             }
             if (WindowLocation.WindowTop < virtualScreen.Top)
             {
