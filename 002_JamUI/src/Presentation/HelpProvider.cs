@@ -118,7 +118,7 @@ namespace Jam.UI.Presentation
 			if (parameter.Equals(cContextSensitive))
 			{
 				DependencyObject focusedElement = GetFocusedElement(dependencyObject);
-				ShowHelpTopic(focusedElement);
+				ShowHelpTopic(focusedElement ?? dependencyObject);
 				return;
 			}
 			if (parameter.Equals(cPdf))
