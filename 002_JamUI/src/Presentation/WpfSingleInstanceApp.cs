@@ -59,11 +59,13 @@ namespace Jam.UI.Presentation
 					}
 
 					SetForegroundWindow(windowHandle);
-					// Exits after the first window found; if none has a main window yet, this
-					// instance keeps running.
+					// Exits after the first window found.
 					Environment.Exit(0);
 					break;
 				}
+
+				// No running instance has a main window yet; this instance still quits.
+				Environment.Exit(0);
 			}
 		}
 	}
