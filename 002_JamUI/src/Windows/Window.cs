@@ -154,9 +154,9 @@ namespace Jam.UI.Windows
 				throw new InvalidOperationException( "Could not get parent window of button." );
 
 			// The cast runs on each click and reads the value captured when the property changed;
-			// a null value throws here because bool? cannot unbox to bool. Setting DialogResult
+			// a null value leaves the result unset. Setting DialogResult
 			// also closes the window, and throws if the window was not shown as a dialog.
-			button.Click		+= ( __, ___ ) => window.DialogResult	= (bool) pEventArgs.NewValue;
+			button.Click		+= ( __, ___ ) => window.DialogResult	= (bool?) pEventArgs.NewValue;
 		}
 
 		private static void OnFocusFirstElementOnLoadChanged( DependencyObject pDependencyObject, DependencyPropertyChangedEventArgs pEventArgs )
