@@ -105,8 +105,8 @@ namespace SmartCallMonitorApplication.Adapter
                 case CallInfo.CallType.Outbound:
                     {
                         // An outbound call with an empty number matches neither branch, so
-                        // CallTypeTemplateData and CallTypeString stay unset.
-                        // CallInfoData.CallTypeImage below would then read from a null template.
+                        // it falls back to the unknown template and string.
+                        // CallInfoData.CallTypeImage below then reads from that template.
                         if (!CalledNumber.IsNullOrEmpty())
                         {
                             // A number of at most three characters counts as an internal
@@ -122,6 +122,11 @@ namespace SmartCallMonitorApplication.Adapter
                                 CallTypeTemplateData = new TextOrImageTemplateData(cCallTypeExternBitmap, "Extern", "Extern");
                                 CallTypeString = "Extern";
                             }
+                        }
+                        else
+                        {
+                            CallTypeTemplateData = new TextOrImageTemplateData(cTransparentBitmap, Properties.Resources.Unknown, Properties.Resources.Unknown);
+                            CallTypeString = Properties.Resources.Unknown;
                         }
 
                         break;
