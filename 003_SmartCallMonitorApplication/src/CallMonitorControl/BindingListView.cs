@@ -249,6 +249,11 @@ namespace SmartCallMonitorApplication.CallMonitorControl
             m_SortProperty     = null;
             m_SortDescriptions = null;
 
+            foreach (T lItem in this)
+            {
+                if (!m_OriginalList.Contains(lItem)) m_OriginalList.Add(lItem);
+            }
+
             this.Clear();
 
             foreach (T lItem in m_OriginalList)
@@ -292,6 +297,11 @@ namespace SmartCallMonitorApplication.CallMonitorControl
     {
         if (m_OriginalList.Count != 0)
         {
+            foreach (T lItem in this)
+            {
+                if (!m_OriginalList.Contains(lItem)) m_OriginalList.Add(lItem);
+            }
+
             this.Clear();
 
             foreach (T item in m_OriginalList)
@@ -340,7 +350,7 @@ namespace SmartCallMonitorApplication.CallMonitorControl
                     value = value.Substring(1, value.Length - 2);
                     PropertyDescriptor prop = TypeDescriptor.GetProperties(typeof(T))[property];
 
-                    if (prop.GetValue(temp).ToString().ToLower().Contains(value.ToLower()))
+                    if (Convert.ToString(prop.GetValue(temp)).ToLower().Contains(value.ToLower()))
                     {
                         result = true;
                         break;
@@ -367,7 +377,7 @@ namespace SmartCallMonitorApplication.CallMonitorControl
                 value = value.Substring(1, value.Length - 2);
                 PropertyDescriptor prop = TypeDescriptor.GetProperties(typeof(T))[property];
 
-                if (!prop.GetValue(temp).ToString().ToLower().Contains(value.ToLower()))
+                if (!Convert.ToString(prop.GetValue(temp)).ToLower().Contains(value.ToLower()))
                 {
                     continue;
                 }
@@ -728,6 +738,7 @@ namespace SmartCallMonitorApplication.CallMonitorControl
                 }
 
                 this.Add((T)fXs.Deserialize(pReader));
+                continue;
             }
 
             // Check if there are no more elements
