@@ -22,9 +22,10 @@ namespace CallMonitorControl.CallPluginLookup
 
         public override bool ReverseLookup(Call pCall)
         {
-            // InternationalPrefix must parse as an integer, or Int32.Parse throws. A found country
+            // An InternationalPrefix that does not parse as an integer is skipped. A found country
             // only tags LookedUpBy, and the method still returns false.
-            if (m_TapiManager.LocationInformation.GetCountryByCode(Int32.Parse(pCall.CallInfo.InternationalPrefix)) != null)
+            int countryCode;
+            if (Int32.TryParse(pCall.CallInfo.InternationalPrefix, out countryCode) && m_TapiManager.LocationInformation.GetCountryByCode(countryCode) != null)
             {
                 pCall.ContactModel.LookedUpBy = this.ToString();
             }
