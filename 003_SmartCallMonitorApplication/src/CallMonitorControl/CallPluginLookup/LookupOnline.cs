@@ -343,7 +343,7 @@ namespace SmartCallMonitorApplication.CallMonitorControl.CallPluginLookup
 
                 if (title.Contains("Treffer"))
                 {
-                    var urlForDetails = @"class=""details-entry-title-link"" href=""(?'details_url'.*)""";
+                    var urlForDetails = @"class=""details-entry-title-link"" href=""(?'details_url'[^""]*)""";
                     linkdetails = ParseValue(urlForDetails, pSource, "details_url");
                     pSource = MakeHttpRequest(linkdetails);
                 }
