@@ -103,12 +103,11 @@ namespace SmartCallMonitorApplication.CallMonitorControl.CallPluginWrapper
                             var serverIp = gateway.Address.ToString();
                             try
                             {
-                                // The host name is returned in place of the address when reverse
-                                // lookup succeeds. OpenConnection later passes this value to
-                                // IPAddress.Parse, and a name that is not an address will fail
-                                // there.
+                                // The host name from reverse lookup is only logged. The address is
+                                // returned, because OpenConnection passes this value to
+                                // IPAddress.Parse.
                                 var dnsResult = Dns.GetHostEntry(gateway.Address);
-                                serverIp = dnsResult.HostName;
+                                DebugHelper.WriteLine("NCID server host name: " + dnsResult.HostName);
                             }
                             catch (Exception ex)
                             {
