@@ -72,13 +72,14 @@ namespace SmartCallMonitorApplication.CallMonitorControl.CallPluginWrapper
                 m_Port = new System.IO.Ports.SerialPort(COMPort, BaudRate);
             }
 
-            // Handlers are attached only while the port is closed, but each init after a shutdown
-            // attaches them again to the same port, so one ring can then raise NewCall more than
-            // once.
+            // Handlers are attached only while the port is closed; any earlier attachment is
+            // removed first so that one ring raises NewCall only once.
             if (m_Port.IsOpen == false)
             {
                 m_Port.RtsEnable = true;
                 m_Port.Encoding = ModemEncoding;
+                m_Port.DataReceived -= new System.IO.Ports.SerialDataReceivedEventHandler(Port_DataReceived);
+                m_Port.ErrorReceived -= new System.IO.Ports.SerialErrorReceivedEventHandler(Port_ErrorReceived);
                 m_Port.DataReceived += new System.IO.Ports.SerialDataReceivedEventHandler(Port_DataReceived);
                 m_Port.ErrorReceived += new System.IO.Ports.SerialErrorReceivedEventHandler(Port_ErrorReceived);
 
