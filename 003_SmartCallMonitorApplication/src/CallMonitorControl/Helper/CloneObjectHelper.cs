@@ -20,6 +20,8 @@ namespace SmartCallMonitorApplication.CallMonitorControl.Helper {
     private static T DeepClone<T>(this T pOriginal, Dictionary<object, object> pCopies, params object[] pArgs) {
       T lCloned;
       Type lTypeToReflect = pOriginal.GetType();
+      if (pOriginal is string)
+        return pOriginal;
 
       #region
       // Returning the recorded copy stops cycles from recursing forever and keeps shared
@@ -69,7 +71,7 @@ namespace SmartCallMonitorApplication.CallMonitorControl.Helper {
       // Recorded before the fields are filled, for the same cycle reason as arrays.
       pCopies.Add(pOriginal, lCloned);
 
-      FieldInfo[] lFieldInfos = lTypeToReflect.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.FlattenHierarchy);
+      FieldInfo[] lFieldInfos = GetInstanceFields(lTypeToReflect);
 
       for (int lI = 0; lI < lFieldInfos.Length; lI++) {
         FieldInfo lFieldInfo = lFieldInfos[lI];
@@ -78,8 +80,9 @@ namespace SmartCallMonitorApplication.CallMonitorControl.Helper {
 
         #region IList
         if (lNewValue != null && typeof(System.Collections.IList).IsAssignableFrom(lFieldType)) {
-          Type lListType = pOriginal.GetType().GetGenericArguments()[0];
-          lNewValue = CloneList(lNewValue as List<object>);
+          Type lListType = lFieldType.IsGenericType ? lFieldType.GetGenericArguments()[0] : lFieldType.GetElementType();
+          if (lNewValue is List<object> lObjectList)
+            lNewValue = CloneList(lObjectList);
         }
         #endregion
 
@@ -91,6 +94,13 @@ namespace SmartCallMonitorApplication.CallMonitorControl.Helper {
       }
 
       return lCloned;
+    }
+
+    private static FieldInfo[] GetInstanceFields(Type pType) {
+      List<FieldInfo> lFields = new List<FieldInfo>();
+      for (Type lType = pType; lType != null; lType = lType.BaseType)
+        lFields.AddRange(lType.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly));
+      return lFields.ToArray();
     }
 
     private static List<T> CloneList<T>(List<T> pOriginal) {
