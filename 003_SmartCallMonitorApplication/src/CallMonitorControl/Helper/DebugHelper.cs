@@ -439,7 +439,14 @@ namespace SmartCallMonitorApplication.CallMonitorControl.Helper
             m_OnceApplyed = false;
             cFileName = String.Empty;
             m_Debuging = false;
-            cPerf = new PerformanceCounter();
+            try
+            {
+                cPerf = new PerformanceCounter("Processor", "% Processor Time", "_Total");
+            }
+            catch (Exception)
+            {
+                cPerf = null;
+            }
         }
     }
 }
