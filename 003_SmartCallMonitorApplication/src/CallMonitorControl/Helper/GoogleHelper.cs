@@ -161,7 +161,10 @@ namespace SmartCallMonitorApplication.CallMonitorControl.Helper
         {
             // The list is cleared before the request is made, so a failed connection leaves it
             // empty rather than stale.
-            Contacts.Clear();
+            lock (Contacts)
+            {
+                Contacts.Clear();
+            }
             CurrentStatus = GoogleStatus.Parsing;
             try
             {
@@ -201,6 +204,7 @@ namespace SmartCallMonitorApplication.CallMonitorControl.Helper
                             email.Address = c.Emails[0].Address;
                             contact.ContactData.EmailAddresses.Add(email);
                         }
+                        var hasNumber = false;
                         foreach( Google.GData.Extensions.PhoneNumber number in c.Phonenumbers )
                         {
 
@@ -217,14 +221,18 @@ namespace SmartCallMonitorApplication.CallMonitorControl.Helper
                                 var phoneNumber = new Models.ContactData.PhoneNumber { Number = s };
                                 CallMonitorControl.CallPluginNumberParser.TapiNumberParser.Instance.ParseNumber(phoneNumber);
                                 contact.AddPhoneNumber(phoneNumber);
-                                if (pAddToInternalContacts)
-                                {
-                                    DataRepository.AddContactAsync(contact);
-                                }
+                                hasNumber = true;
                             }
                         }
                         contact.IsGoogleContact = true;
-                        Contacts.Add(contact);
+                        if (pAddToInternalContacts && hasNumber)
+                        {
+                            DataRepository.AddContactAsync(contact);
+                        }
+                        lock (Contacts)
+                        {
+                            Contacts.Add(contact);
+                        }
                         i++;
                     }
                     catch( Exception e )
