@@ -43,6 +43,7 @@ namespace SmartCallMonitorApplication.CallMonitorControl
         /// This method removes the given call from the call list.
         /// </summary>
         /// <param name="pItem">Tapi call object to be removed from list.</param>
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public void RemoveCallSync(TapiCall pItem)
         {
             // Any exception during the search or removal is swallowed, so the caller sees no
@@ -84,8 +85,8 @@ namespace SmartCallMonitorApplication.CallMonitorControl
         [MethodImpl(MethodImplOptions.Synchronized)]
         public bool AddEraseCallSync(TapiCall pItem)
         {
-            // Synchronized locks on this list instance, so it does not serialise with the
-            // unsynchronized RemoveCallSync.
+            // Synchronized locks on this list instance, so it serialises with the other
+            // synchronized methods, including RemoveCallSync.
             bool found = false;
 
             // look if call can be found
