@@ -69,7 +69,7 @@ namespace SmartCallMonitorApplication.CallMonitorPlugInSetting
             // A null argument or any object that is not a settings model counts as different.
             var settingModel = obj as CallMonitorPlugInSettingModelBase;
 
-            if (settingModel == null)
+            if (settingModel == null || settingModel.GetType() != GetType())
             {
                 return false;
             }
