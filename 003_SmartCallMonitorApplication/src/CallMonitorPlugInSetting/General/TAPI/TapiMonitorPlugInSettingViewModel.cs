@@ -416,7 +416,7 @@ namespace SmartCallMonitorApplication.CallMonitorPlugInSetting.General.TAPI
         /// </summary>
         private bool IsTapiInitalizationPauseWhenIntializeValid()
         {
-            bool isSleepOnLineInitIntervalValid = this["m_Main_RestartTimer_Interval"] == null;
+            bool isSleepOnLineInitIntervalValid = this["TapiInitalizationReintalizeTapiTime"] == null;
             return (!Main_SleepOnLineInit_Enabled || isSleepOnLineInitIntervalValid);
         }
 
@@ -425,7 +425,7 @@ namespace SmartCallMonitorApplication.CallMonitorPlugInSetting.General.TAPI
         /// </summary>
         private bool IsTapiInitalizationReintalizeTapiValid()
         {
-            bool isRestartTimerIntervalValid = this["m_TAPI_SleepOnLineInit"] == null;
+            bool isRestartTimerIntervalValid = this["m_Main_RestartTimer_Interval"] == null;
             return (!Main_RestartTimer_Enabled || isRestartTimerIntervalValid);
         }
 
