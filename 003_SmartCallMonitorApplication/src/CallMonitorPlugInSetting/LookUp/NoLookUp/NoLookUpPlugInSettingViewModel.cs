@@ -90,10 +90,6 @@ namespace SmartCallMonitorApplication.CallMonitorPlugInSetting.LookUp.NoLookUp
                     NoLookUp_IsOutgoing = false;
                     NoLookUp_IsBoth = false;
                 }
-                else
-                {
-                    NoLookUp_IsBoth = false;
-                }
 
                 OnPropertyChanged(() => NoLookUp_IsIncoming);
             }
