@@ -118,13 +118,12 @@ namespace SmartCallMonitorApplication.Core.Manager
 
         public static void CreateJournalBackup()
         {
-            // Copied to the backup root, not a dated folder; File.Copy throws if that file already
-            // exists.
+            // Copied to the backup root, not a dated folder; an existing copy there is replaced.
             String journalPath = Directory.GetFiles(SettingsHelper.SettingsPath).ToList().Find(path => path.EndsWith("SCM_journal.xml"));
             if(!journalPath.IsNullOrEmpty())
             {
                 String newJournalPath = Path.Combine(BackupDirPath, "SCM_journal.xml");
-                File.Copy(journalPath, newJournalPath);
+                File.Copy(journalPath, newJournalPath, true);
             }
         }
 
@@ -134,7 +133,7 @@ namespace SmartCallMonitorApplication.Core.Manager
             if (!contactsPath.IsNullOrEmpty())
             {
                 String newContactsPath = Path.Combine(BackupDirPath, "SCM_contacts.xml");
-                File.Copy(contactsPath, newContactsPath);
+                File.Copy(contactsPath, newContactsPath, true);
             }
         }
     }
