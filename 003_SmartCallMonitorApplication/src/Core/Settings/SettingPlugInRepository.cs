@@ -245,7 +245,8 @@ namespace SmartCallMonitorApplication.Core.Settings
 
         /// <summary>
         /// Adds to each stored list every plugin type from pDefault that the list lacks, matched by
-        /// exact runtime type. The default instances are added themselves, not copies. All five
+        /// exact runtime type, and online lookup entries also by their specific description. The
+        /// default instances are added themselves, not copies. All five
         /// settings stores are saved together, but only when something was added.
         /// </summary>
         private void EnsurePlugInsExist(DefaultPlugInSettingsLists pDefault)
@@ -291,7 +292,9 @@ namespace SmartCallMonitorApplication.Core.Settings
 
             foreach (LookUpPlugInSettingModelBase plugin in pDefault.LookUp)
             {
-                lookupPlugin = LookupPlugInSettingListRef.Find(elem => elem.GetType() == plugin.GetType());
+                lookupPlugin = LookupPlugInSettingListRef.Find(elem => plugin is OnlinePlugInSettingModel
+                    ? elem is OnlinePlugInSettingModel && ((OnlinePlugInSettingModel)elem).OnlinePlugInSettingSpecificDescription == ((OnlinePlugInSettingModel)plugin).OnlinePlugInSettingSpecificDescription
+                    : elem.GetType() == plugin.GetType());
 
                 if (lookupPlugin == null)
                 {
