@@ -44,8 +44,8 @@ namespace SmartCallMonitorApplication.Core.ValidationRule
       {
          ValidationResult validationResult;
 
-         // Only overflow beyond the int range is caught and reported as invalid; other parse
-         // exceptions leave this method.
+         // Overflow beyond the int range and text that is not a number are caught and reported
+         // as invalid.
          try
          {
             // A null value counts as valid.
@@ -61,6 +61,10 @@ namespace SmartCallMonitorApplication.Core.ValidationRule
             {
                validationResult = new ValidationResult( true, null );
             }
+         }
+         catch( System.FormatException )
+         {
+            validationResult = new ValidationResult( false, "The value is not valid." );
          }
          catch( System.OverflowException )
          {
