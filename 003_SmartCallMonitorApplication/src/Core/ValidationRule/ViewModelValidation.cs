@@ -63,7 +63,8 @@ namespace SmartCallMonitorApplication.Core.ValidationRule {
                 return validationResult;
             }
 
-            if (MinimumMaximumValidationRule.ViewModelValidate(int.Parse(pValidateValue), pMin, pMax))
+            Int32 parsedValue;
+            if (Int32.TryParse(pValidateValue, out parsedValue) && MinimumMaximumValidationRule.ViewModelValidate(parsedValue, pMin, pMax))
             {
                 return null;
             }
