@@ -32,10 +32,10 @@ namespace SmartCallMonitorApplication.Core.ViewModelAdapterBase
 					return;
 				}
 
-				var propertyInfoes = GetType().GetProperties(System.Reflection.BindingFlags.Public);
+				var propertyInfoes = GetType().GetProperties(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance);
 
 				var oldProperties = (from p in propertyInfoes
-									select p.GetValue(this, null)).GetEnumerator();
+									select p.GetValue(this, null)).ToList().GetEnumerator();
 
 				m_Model = value;
 				foreach (var property in propertyInfoes)
