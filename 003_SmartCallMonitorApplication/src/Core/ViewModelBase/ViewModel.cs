@@ -36,11 +36,14 @@ namespace SmartCallMonitorApplication.Core.ViewModelBase
                 if (Model == value)
                     return;
 
+                TModel previousModel = m_Model;
                 //// Notify change in the properties
                 foreach (PropertyInfo property in GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
                 {
                     // Notify change of this property
+                    m_Model = previousModel;
                     object oldValue = property.GetValue(this, null);
+                    m_Model = value;
                     object newValue = property.GetValue(this, null);
 
                     // Notify if there is a change in the value
