@@ -73,7 +73,7 @@ namespace SmartCallMonitorApplication.DataAccess
 
             // A thread cannot be restarted once it has ended, so a fresh one is made each time
             // polling resumes.
-            if (!m_DataUpdateThread.IsAlive)
+            if (!m_DataUpdateThread.IsAlive || (m_DataUpdateThread.ThreadState & (ThreadState.AbortRequested | ThreadState.Aborted)) != 0)
             {
                 m_DataUpdateThread = new Thread(m_DataUpdateThreadStart);
                 m_DataUpdateThread.IsBackground = true;
