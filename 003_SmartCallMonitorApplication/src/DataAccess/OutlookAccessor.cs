@@ -50,11 +50,14 @@ namespace SmartCallMonitorApplication.DataAccess
             List<Contact> contacts = new List<Contact>();
 
             MAPIFolder contactFolder =
-                m_App.ActiveExplorer().Session.GetDefaultFolder(OlDefaultFolders.olFolderContacts);
+                m_App.GetNamespace("MAPI").GetDefaultFolder(OlDefaultFolders.olFolderContacts);
             Items outlookItems = contactFolder.Items;
-            // The same cast applies here; a non-contact item in the folder stops the whole read.
-            foreach (ContactItem contact in outlookItems)
+            // Items that are not contacts, such as distribution lists, are skipped.
+            foreach (object item in outlookItems)
             {
+                var contact = item as ContactItem;
+                if (contact == null)
+                    continue;
                 var c = new Contact();
                 c.FirstName = contact.FirstName;
                 c.LastName = contact.LastName;
