@@ -159,6 +159,10 @@ namespace SmartCallMonitorApplication.GUI
             {
                DebugHelper.WriteLine(ex);
             }
+            this.DownloadedPercentage = 0;
+            var message = pArgs.Error.Message;
+            Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+               MessageBox.Show(message, Resources.AppName, MessageBoxButton.OK, MessageBoxImage.Error)));
             return;
          }
 
