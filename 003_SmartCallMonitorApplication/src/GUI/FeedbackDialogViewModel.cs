@@ -75,13 +75,13 @@ namespace SmartCallMonitorApplication.GUI
             var bodyStringBuilder = new StringBuilder();
 
             bodyStringBuilder.Append(Resources.Feedback_TelephoneHardware + "%0A");
-            bodyStringBuilder.Append(this.TelephoneHardware + "%0A%0A");
+            bodyStringBuilder.Append(Uri.EscapeDataString(this.TelephoneHardware ?? string.Empty) + "%0A%0A");
 
             bodyStringBuilder.Append(Resources.Feedback_OperatingSystem + "%0A");
-            bodyStringBuilder.Append(this.OperatingSystem + "%0A%0A");
+            bodyStringBuilder.Append(Uri.EscapeDataString(this.OperatingSystem ?? string.Empty) + "%0A%0A");
 
             bodyStringBuilder.Append(Resources.Feedback_Comment + "%0A");
-            bodyStringBuilder.Append(this.FeedbackString);
+            bodyStringBuilder.Append(Uri.EscapeDataString(this.FeedbackString ?? string.Empty));
 
             var mailBody = bodyStringBuilder.ToString().Replace("\r\n", "%0A");
             return mailBody;
