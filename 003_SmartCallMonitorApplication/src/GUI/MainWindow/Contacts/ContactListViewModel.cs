@@ -1100,7 +1100,7 @@ namespace SmartCallMonitorApplication.GUI.MainWindow.Contacts
         string vEmail = vM.Groups[cEmailGroupName].Value;
 
         // Splitting on "\n" leaves an empty last entry after a trailing newline, and each entry is
-        // still passed on, to AddPhoneNumber or as an email address.
+        // still passed on to AddPhoneNumber, while empty email entries are skipped.
         string[] vPhoneNrs = vPhone.Split("\n".ToCharArray());
         string[] vAddresses = vAddress.Split("\n".ToCharArray());
         string[] vEmails = vEmail.Split("\n".ToCharArray());
@@ -1134,7 +1134,8 @@ namespace SmartCallMonitorApplication.GUI.MainWindow.Contacts
 
         foreach (string vInEmail in vEmails)
         {
-          vCon.ContactData.EmailAddresses.Add(new Email() { Address = vInEmail.Trim() });
+          if (!string.IsNullOrWhiteSpace(vInEmail))
+            vCon.ContactData.EmailAddresses.Add(new Email() { Address = vInEmail.Trim() });
         }
 
         // If there is any valid input, try to parse address.
