@@ -1051,13 +1051,25 @@ namespace SmartCallMonitorApplication.GUI.MainWindow.Journal
         protected override async void ExecuteRequeryItemsInformationsCommand()
         {
             // The busy flag is what CanExecuteRequeryItemsInformations checks to block a second
-            // requery while one is running. If RequeryCall throws, the flag stays set.
+            // requery while one is running. A failing requery is logged, and the flag is reset in
+            // every case.
             m_IsRequeryingItemsInformation = true;
-            await Task.Run(() => CallMonitorManager.Instance.RequeryCall(SelectedListItem, false));
-            // SelectedListItem is read again after the await, so a selection change during the
-            // requery refreshes a different row. A cleared selection makes this line throw.
-            SelectedListItem.OnAllPropertiesChanged();
-            m_IsRequeryingItemsInformation = false;
+            var item = SelectedListItem;
+            try
+            {
+                await Task.Run(() => CallMonitorManager.Instance.RequeryCall(item, false));
+                // The row selected at the start is refreshed, even if the selection changed during
+                // the requery.
+                item.OnAllPropertiesChanged();
+            }
+            catch (Exception ex)
+            {
+                DebugHelper.WriteLine(ex);
+            }
+            finally
+            {
+                m_IsRequeryingItemsInformation = false;
+            }
         }
 
         private void RequeryItemsContactInformation(Contact pContact)
