@@ -269,12 +269,12 @@ namespace SmartCallMonitorApplication.GUI.MainWindow.Slider.PhoneSlider
 		{
 			get
 			{
-				// The getter ignores the stored value unless a call is selected, its status is
-				// neither Finished nor Missed, and no line is selected; otherwise it computes the
-				// text from the call.
+				// Without a selected call the stored value shows when set; otherwise the getter
+				// ignores it unless the call's status is neither Finished nor Missed and no line is
+				// selected, and computes the text from the call.
 				if (CurrentSelectedCall == null)
 				{
-					return Resources.PhoneBar_NoLineSelected;
+					return string.IsNullOrEmpty(m_StatusInfo) ? Resources.PhoneBar_NoLineSelected : m_StatusInfo;
 				}
 				if (CurrentSelectedCall.CallStatus == CallStatus.Finished ||
 				    CurrentSelectedCall.CallStatus == CallStatus.Missed)
@@ -285,8 +285,8 @@ namespace SmartCallMonitorApplication.GUI.MainWindow.Slider.PhoneSlider
 				{
 					return Resources.PhoneBar_CallStatus + CurrentSelectedCall.CallStatusString;
 				}
-				// Reached only when a call is selected but no line is, so messages set by drop or
-				// failure handling show only in that case.
+				// Reached only when a call is selected but no line is, so messages set by drop
+				// handling show only in that case.
 				return m_StatusInfo;
 			}
 			set
@@ -448,7 +448,7 @@ namespace SmartCallMonitorApplication.GUI.MainWindow.Slider.PhoneSlider
 		public void OnMakingCallFailed()
 		{
 			// Clearing the call makes the call button visible again for a retry; the failure text
-			// shows only while no line is selected, because the getter recomputes otherwise.
+			// is stored afterwards and shows while no call is selected.
 			CurrentSelectedCall = null;
 			StatusInfo = Resources.PhoneBar_StatusCallFailed;
 		}
