@@ -285,7 +285,7 @@ namespace SmartCallMonitorApplication.GUI.MainWindow.Statistics
       {
         ContentMode = Properties.Settings.Default.StatisticsSettings.StatisticsContentMode;
         StartDateTime = Properties.Settings.Default.StatisticsSettings.StartDateTime;
-        EndDateTime = Properties.Settings.Default.StatisticsSettings.UseTodayAsEndDate ? DateTime.Today : Properties.Settings.Default.StatisticsSettings.EndDateTime;
+        EndDateTime = Properties.Settings.Default.StatisticsSettings.UseTodayAsEndDate ? DateTime.Today : EndDateTime;
       }
       // New calls only raise a change notification; the series is not rebuilt, so they show up
       // after the next mode or date change.
