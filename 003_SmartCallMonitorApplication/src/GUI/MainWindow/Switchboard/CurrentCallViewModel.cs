@@ -75,7 +75,8 @@ namespace SmartCallMonitorApplication.GUI.MainWindow.Switchboard
         {
             CallAdapter adapter = Items
                     .ToList()
-                    .Find(currentAdapter => currentAdapter.CallId == pArgs.ChangedCall.CallInfo.Id);
+                    .Find(currentAdapter => currentAdapter.CallId == pArgs.ChangedCall.CallInfo.Id
+                        && currentAdapter.LinePermanentId == pArgs.ChangedCall.CallInfo.CallingLinePermanentId);
 
             // Updates for calls no longer listed are ignored.
             if (adapter == null)
