@@ -23,6 +23,7 @@ namespace SmartCallMonitorApplication.GUI.SettingsDialog
         private NavigationItem mParentSelectedNavigationItem;
         private SettingPlugInRepository mSettingPlugInRepository;
         private CallMonitorPlugInSettingViewModelBase mCallMonitorPlugInSettingViewModelBase;
+        private ObservableCollection<CallMonitorPlugInSettingViewModelBase> mCallList;
 
         /// <summary>
         /// Erfrage, ob die Einstellungen für Fortgeschrittene gelten
@@ -36,13 +37,14 @@ namespace SmartCallMonitorApplication.GUI.SettingsDialog
             {
                 if (mIsAdvancedSettings == value) return;
                 mIsAdvancedSettings = value;
-                // This throws when no list item is selected yet, i.e. before a navigation item has
-                // been chosen.
-                SelectedListItem.IsAdvancedSettings = value;
+                // No list item is selected yet before a navigation item has been chosen.
+                if (SelectedListItem != null)
+                    SelectedListItem.IsAdvancedSettings = value;
                 OnPropertyChanged(() => IsAdvancedSettings);
                 // Needs CollectionViewSourceForTabControl, which only exists after InitFilter has
                 // run; the view is refreshed so the filter runs again with the new flag.
-                OnFilterChanged();
+                if (CollectionViewSourceForTabControl != null)
+                    OnFilterChanged();
             }
         }
 
@@ -60,29 +62,27 @@ namespace SmartCallMonitorApplication.GUI.SettingsDialog
 
                 // Behebe das Speichern von gewonnenen Daten erst 
                 // beim klick auf irgendeinen Toggle-Container 
-                if (mParentSelectedNavigationItem != null)
+                if (mCallList != null)
                 {
-                    // CallList builds new view models on every read, so this loop detaches
-                    // handlers only from fresh instances, not from the ones attached on the
-                    // earlier selection.
-                    foreach (var callPlugInSettings in CallList)
+                    // Detach the handlers from the instances attached on the earlier selection.
+                    foreach (var callPlugInSettings in mCallList)
                         callPlugInSettings.PropertyChanged -= SettingPlugInRepository.OnSettingChanged;
                 }
 
                 mParentSelectedNavigationItem = value;
                 OnPropertyChanged(() => ParentSelectedNavigationItem);
+                mCallList = CallList;
 
                 if (mParentSelectedNavigationItem != null)
                 {
-                    // Each read of CallList builds a new collection, so the items that get
-                    // handlers here are not the instances later assigned to SelectedListItem or
-                    // handed to the filter.
-                    foreach (var callPlugInSettings in CallList)
+                    // The same collection gets the handlers, is assigned to SelectedListItem and
+                    // is handed to the filter.
+                    foreach (var callPlugInSettings in mCallList)
                         callPlugInSettings.PropertyChanged += SettingPlugInRepository.OnSettingChanged;
 
                     // CallList returns null for an unknown Name and holds no item for an empty
                     // plug-in list, so this line throws in both cases.
-                    SelectedListItem = CallList[0];
+                    SelectedListItem = mCallList[0];
                     
                     InitFilter();
                 }
@@ -206,8 +206,8 @@ namespace SmartCallMonitorApplication.GUI.SettingsDialog
         public void InitFilter()
         {
             // A new source replaces the old one on every call, and the earlier handler stays on
-            // the discarded instance. Source is a further fresh read of CallList.
-            CollectionViewSourceForTabControl = new CollectionViewSource() { Source = CallList };
+            // the discarded instance. Source is the list read on the current selection.
+            CollectionViewSourceForTabControl = new CollectionViewSource() { Source = mCallList };
             CollectionViewSourceForTabControl.Filter += ApplyFilter;    
         }
 
