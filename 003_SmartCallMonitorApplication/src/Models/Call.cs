@@ -59,12 +59,13 @@ namespace SmartCallMonitorApplication.Models
                 return;
 
             m_UpdatingDuration = true;
+            m_ThreadStopped = false;
             // The start time is reset at connect, so Duration counts connected time only.
             this.CallInfo.ConnectedStartTime = DateTime.Now;
 
             m_DurationUpdateThread = new Thread(() =>
             {
-                while (!m_ThreadStopped)
+                while (!m_ThreadStopped && m_DurationUpdateThread == Thread.CurrentThread)
                 {
                     // Duration refreshes about once a second; DurationUpdated handlers run on this
                     // background thread, not the UI thread.
@@ -73,6 +74,7 @@ namespace SmartCallMonitorApplication.Models
                 }
             });
 
+            m_DurationUpdateThread.IsBackground = true;
             m_DurationUpdateThread.Start();
         }
 
@@ -139,7 +141,7 @@ namespace SmartCallMonitorApplication.Models
         #region Overriden Class Functions  Overrides
         public override int GetHashCode()
         {
-            return this.CallInfo.GetHashCode();
+            return this.CallInfo.StartTime.Ticks.GetHashCode();
         }
 
         public override string ToString()
