@@ -62,6 +62,7 @@ namespace SmartCallMonitorApplication.Models
 
             // Direction is decided in up to three passes (call address, then line addresses, then
             // call type), and each later pass runs only while the earlier ones left it Unknown.
+            Direction = CallDirection.Unknown;
             if ((pTapiCall.Address != null) && !string.IsNullOrEmpty(pTapiCall.Address.Address))
             {
                 // Matching the local address against CalledId means this side was called, so the
@@ -85,9 +86,8 @@ namespace SmartCallMonitorApplication.Models
                 }
             }
 
-            // This runs for a call without an address as well, because Direction still holds its
-            // default, Incoming (0), and so is never Unknown here. The line passes are therefore
-            // skipped whenever the first pass did not run.
+            // This runs for a call without an address as well, because Direction starts as
+            // Unknown. The line passes therefore run whenever the first pass did not decide it.
             if ((Direction == CallDirection.Unknown) && (pTapiCall.Line != null) && pTapiCall.Line.Addresses != null)
             {
                 if (pTapiCall.Line.Addresses.Any(address => address.Address == pTapiCall.CalledId))
