@@ -61,7 +61,7 @@ namespace SmartCallMonitorApplication.Models
         {
             get
             {
-                return HasErrors;
+                return !HasErrors;
             }
         }
 
@@ -168,9 +168,9 @@ namespace SmartCallMonitorApplication.Models
 
         public override int GetHashCode()
         {
-            // Returns the ID as hashcode
-            if (String.IsNullOrEmpty(Id)) return 0;
-            else return int.Parse(Id, CultureInfo.CurrentCulture.NumberFormat);
+            // Equality rests on any shared phone number, not on the ID, so every contact
+            // returns the same hashcode.
+            return 0;
         }
 
         public override bool Equals(Object pObj)
@@ -183,6 +183,7 @@ namespace SmartCallMonitorApplication.Models
 
         public bool Equals(Contact pOther)
         {
+            if (ReferenceEquals(this, pOther)) return true;
             // Contacts are considered equal if they contains any corresponding phone number
             return pOther.ContactData.PhoneNumbers.Any
             (
