@@ -56,9 +56,9 @@ namespace SmartCallMonitorApplication.Models
 
         public int CallingLinePermanentId { get; set; }
         /// <summary>
-        /// Returns HasErrors unchanged, so a line that has validation errors reads true here.
+        /// Returns the negation of HasErrors, so a line that has validation errors reads false here.
         /// </summary>
-        public bool IsValid => HasErrors;
+        public bool IsValid => !HasErrors;
 
         string m_Name;
         bool m_Status;
