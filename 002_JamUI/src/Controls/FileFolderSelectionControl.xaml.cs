@@ -37,21 +37,23 @@ namespace Jam.UI.Controls
     /// </summary>
     public static readonly DependencyProperty cFileFolderPathProperty =
       DependencyProperty.Register("FileFolderPath", typeof(string), typeof(FileFolderSelectionControl),
-                                  new FrameworkPropertyMetadata { BindsTwoWayByDefault = true });
+                                  new FrameworkPropertyMetadata { BindsTwoWayByDefault = true, PropertyChangedCallback = FileFolderPathChanged });
     public string FileFolderPath
     {
       get { return (string)GetValue(cFileFolderPathProperty); }
-      set
-      {
-        SetValue(cFileFolderPathProperty, value);
+      set { SetValue(cFileFolderPathProperty, value); }
+    }
 
-        // XAML and data bindings set the value directly and skip this setter, so DialogRootFolder
-        // only follows paths set from code, such as a dialog result or Tab completion. A value
-        // with an extension counts as a file, so "C:\Data\report.txt" gives "C:\Data". A folder
-        // name that contains a dot is treated the same way.
-        if(value.IsNotNullOrEmpty())
-          DialogRootFolder = Path.HasExtension(value) ? Path.GetDirectoryName(value) : value;
-      }
+    /// <summary>
+    /// Runs for every change, from code, XAML or a binding, so DialogRootFolder follows the path.
+    /// A value with an extension counts as a file, so "C:\Data\report.txt" gives "C:\Data". A
+    /// folder name that contains a dot is treated the same way.
+    /// </summary>
+    private static void FileFolderPathChanged(DependencyObject pObject, DependencyPropertyChangedEventArgs pArgs)
+    {
+      var lValue = (string)pArgs.NewValue;
+      if(lValue.IsNotNullOrEmpty())
+        ((FileFolderSelectionControl)pObject).DialogRootFolder = Path.HasExtension(lValue) ? Path.GetDirectoryName(lValue) : lValue;
     }
 
 
