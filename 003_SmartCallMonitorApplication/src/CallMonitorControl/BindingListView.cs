@@ -182,6 +182,11 @@ namespace SmartCallMonitorApplication.CallMonitorControl
                 return;
             }
 
+            foreach (T lItem in this)
+            {
+                if (!m_OriginalList.Contains(lItem)) m_OriginalList.Add(lItem);
+            }
+
             this.Clear();
             foreach (T lItem in m_OriginalList)
             {
