@@ -19,20 +19,21 @@ namespace SmartCallMonitorApplication.DataAccess
 
         public OutlookAccessor()
         {
-            // Creating the Application object starts or attaches to the mail client;
-            // ActiveExplorer in the methods below needs an open explorer window.
+            // Creating the Application object starts or attaches to the mail client.
             m_App = new Microsoft.Office.Interop.Outlook.Application();
         }
 
         private bool OpenContactInOutlook(string pFirstName, string pLastName)
         {
             var outlookItems =
-                m_App.ActiveExplorer().Session.GetDefaultFolder(OlDefaultFolders.olFolderContacts)
+                m_App.GetNamespace("MAPI").GetDefaultFolder(OlDefaultFolders.olFolderContacts)
                     .Items;
-            // Casting every item to ContactItem throws if the folder holds other item types such
-            // as distribution lists.
-            foreach (ContactItem contact in outlookItems)
+            // Items that are not contacts, such as distribution lists, are skipped.
+            foreach (object item in outlookItems)
             {
+                var contact = item as ContactItem;
+                if (contact == null)
+                    continue;
                 // Matching is substring-based and case-sensitive, so "Ann" also matches "Anne"; a
                 // contact with a null first or last name throws here.
                 if (contact.LastName.Contains(pLastName)
@@ -161,7 +162,7 @@ namespace SmartCallMonitorApplication.DataAccess
         public void OpenOutlookAddNewContact()
         {
             var contactFolder =
-                m_App.ActiveExplorer().Session.GetDefaultFolder(OlDefaultFolders.olFolderContacts);
+                m_App.GetNamespace("MAPI").GetDefaultFolder(OlDefaultFolders.olFolderContacts);
             contactFolder.Display();
         }
 
