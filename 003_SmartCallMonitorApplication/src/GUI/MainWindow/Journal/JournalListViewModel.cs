@@ -1346,9 +1346,10 @@ namespace SmartCallMonitorApplication.GUI.MainWindow.Journal
 
         private void OnCallInformationUpdated(object pSender, CallChangedEventArgs pArgs)
         {
-            // Adapters are matched by call id. An update for a call that is not in the list is
-            // ignored.
-            CallAdapter adapter = Items.ToList().Find(adapter_ => adapter_.CallId == pArgs.ChangedCall.CallInfo.Id);
+            // Adapters are matched by call id and calling line, so equal call ids on different
+            // lines do not collide. An update for a call that is not in the list is ignored.
+            CallAdapter adapter = Items.ToList().Find(adapter_ => adapter_.CallId == pArgs.ChangedCall.CallInfo.Id
+                && adapter_.LinePermanentId == pArgs.ChangedCall.CallInfo.CallingLinePermanentId);
 
             if (adapter == null)
             {
