@@ -155,7 +155,7 @@ namespace CallMonitorControl.CallPluginLookup
                             }
 
                             // Email
-                            if (Count >= 10)
+                            if (Count >= 10 && !string.IsNullOrWhiteSpace(reader.GetValue(9).ToString()))
                             {
                                 Email objEmail = new Email();
                                 objEmail.Address = reader.GetValue(9).ToString();
