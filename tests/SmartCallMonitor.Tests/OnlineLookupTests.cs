@@ -1,7 +1,10 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Text;
+using System.Threading;
 using SmartCallMonitorApplication.CallMonitorControl.CallPluginLookup;
 using SmartCallMonitorApplication.CallMonitorPlugInSetting.LookUp.Online;
 using SmartCallMonitorApplication.Models;
@@ -91,6 +94,29 @@ namespace SmartCallMonitor.Tests
             return call;
         }
 
+        /// <summary>
+        /// Answers one request on 127.0.0.1 with pPage and gives the address to ask.
+        /// </summary>
+        private static string ServeOnce(string pPage)
+        {
+            var port = new TcpListener(IPAddress.Loopback, 0);
+            port.Start();
+            string url = "http://127.0.0.1:" + ((IPEndPoint)port.LocalEndpoint).Port + "/";
+            port.Stop();
+            var listener = new HttpListener();
+            listener.Prefixes.Add(url);
+            listener.Start();
+            new Thread(() =>
+            {
+                HttpListenerContext context = listener.GetContext();
+                byte[] body = Encoding.GetEncoding("iso-8859-15").GetBytes(pPage);
+                context.Response.OutputStream.Write(body, 0, body.Length);
+                context.Response.Close();
+                listener.Close();
+            }) { IsBackground = true }.Start();
+            return url;
+        }
+
         #endregion
 
         #region Job
@@ -110,6 +136,24 @@ namespace SmartCallMonitor.Tests
             Assert.Equal("10115", address.PostalCode);
             Assert.Equal("Berlin", address.City);
             Assert.Equal("LookupOnline", call.ContactModel.LookedUpBy);
+        }
+
+        [Fact]
+        public void ResultListOfTelLocalChIsFollowedToTheDetailsPageOfItsFirstEntry()
+        {
+            // The list links its entry to the details page (here the directory's page of the
+            // number), and more attributes follow the link on its line; a link cut at the last
+            // quote of the line would ask the directory for another number.
+            string details = m_Directory.SearchUrl.Replace("$CALLER_NUMBER$", "0301234567");
+            LookupOnline lookup = CreateLookup();
+            lookup.Service = LookupOnline.LookupService.TelLocalCh;
+            lookup.Url = ServeOnce("<html><head><title>2 Treffer</title></head><body>\n"
+                + "<a class=\"details-entry-title-link\" href=\"" + details + "\" title=\"Muster GmbH, 10115 Berlin\">Muster GmbH</a>\n"
+                + "</body></html>\n");
+            Call call = GermanCall("0301234567");
+
+            Assert.True(lookup.ReverseLookup(call));
+            Assert.Equal("Muster GmbH", call.ContactModel.CompanyName);
         }
 
         #endregion

@@ -5,6 +5,7 @@ using Jam.IO;
 using SmartCallMonitorApplication.CallMonitorPlugInSetting.General;
 using SmartCallMonitorApplication.CallMonitorPlugInSetting.General.NCID;
 using SmartCallMonitorApplication.CallMonitorPlugInSetting.Journal.TextFile;
+using SmartCallMonitorApplication.CallMonitorPlugInSetting.LookUp;
 using SmartCallMonitorApplication.CallMonitorPlugInSetting.LookUp.Online;
 using SmartCallMonitorApplication.Core.Settings;
 using Xunit;
@@ -118,6 +119,20 @@ namespace SmartCallMonitor.Tests
             GeneralPlugInSettings.Default.Reload();
 
             Assert.Single(GeneralPlugInSettings.Default.GeneralPlugInModelList.OfType<NcidMonitorPlugInSettingModel>());
+        }
+
+        [Fact]
+        public void OnlineLookupMissingFromTheStoredSettingsIsAddedAndTheSettingsCanBeApplied()
+        {
+            SettingPlugInRepository firstRun = RepositoryOnFirstStart();
+            firstRun.LookupPlugInSettingListRef.RemoveAll(pModel => (pModel as OnlinePlugInSettingModel)?.OnlinePlugInSettingSpecificDescription == "tel.local.ch");
+            LookupPlugInSettings.Default.Save();
+
+            new SettingPlugInRepository().EndEditPlugInSettings();
+            LookupPlugInSettings.Default.Reload();
+
+            Assert.Single(LookupPlugInSettings.Default.LookupPlugInModelList.OfType<OnlinePlugInSettingModel>(),
+                pModel => pModel.OnlinePlugInSettingSpecificDescription == "tel.local.ch");
         }
 
         [Fact]

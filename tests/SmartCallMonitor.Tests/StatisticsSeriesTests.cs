@@ -121,6 +121,18 @@ namespace SmartCallMonitor.Tests
         }
 
         [Fact]
+        public void ReopeningTheStatisticsKeepsTheChosenEndDate()
+        {
+            DataRepository repository = RepositoryWithJournal();
+            StatisticsViewModel statistics = OpenStatistics(repository);
+            statistics.EndDateTime = cDay.Date;
+
+            StatisticsViewModel reopened = new StatisticsViewModel(repository);
+
+            Assert.Equal(cDay.Date, reopened.EndDateTime);
+        }
+
+        [Fact]
         public void EmptyJournalGivesAnEmptyChartOfToday()
         {
             ProgramEnvironment.Prepare();

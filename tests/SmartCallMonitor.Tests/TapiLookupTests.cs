@@ -101,6 +101,21 @@ namespace SmartCallMonitor.Tests
         }
 
         [Fact]
+        public void OutgoingCallFromAnAddressThatReportsNoNumberIsOutgoing()
+        {
+            TapiSimulator.AddLine(8, "Line 2", string.Empty);
+            var manager = new TapiManager("Test");
+            manager.Initialize();
+            TapiLine line = manager.GetLineByPermanentId(8);
+            line.Open(line.Capabilities.MediaModes);
+
+            Call call = CallOfTheWrapper(line.Addresses[0].MakeCall("0301234567"));
+            manager.Shutdown();
+
+            Assert.True(call.CallInfo.IsOutgoingCall);
+        }
+
+        [Fact]
         public void CallNotMonitoredByTapiOrNoLongerOnTheLineGetsNoName()
         {
             TapiCall ringing = TapiSimulator.Ring(cLineId, "0301234567", "Muster, Max");

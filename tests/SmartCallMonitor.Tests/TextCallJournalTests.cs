@@ -171,6 +171,24 @@ namespace SmartCallMonitor.Tests
         }
 
         [Fact]
+        public void OutgoingCallWithoutANumberIsWrittenWithAnUnknownType()
+        {
+            TextCallJournal journal = CreateJournal(new TextFilePlugInSettingModel
+            {
+                TextFile_Path = m_JournalPath,
+                TextFile_Row = "[$LastName$] [$CallType$]",
+                IsPlugInSettingActivated = true
+            });
+            Call call = LookedUpCall();
+            call.CallInfo.CalledNumber = string.Empty;
+            call.CallInfo.Type = CallInfo.CallType.Outbound;
+
+            journal.WriteCall(call);
+
+            Assert.Equal("Muster Unknown\r\n\r\n", JournalText());
+        }
+
+        [Fact]
         public void CallsAreWrittenEvenWhileTheJournalIsOffButPlainTextOnlyWhileItRuns()
         {
             TextCallJournal journal = CreateJournal(new TextFilePlugInSettingModel
