@@ -37,21 +37,23 @@ namespace Jam.UI.Controls
     /// </summary>
     public static readonly DependencyProperty cFileFolderPathProperty =
       DependencyProperty.Register("FileFolderPath", typeof(string), typeof(FileFolderSelectionControl),
-                                  new FrameworkPropertyMetadata { BindsTwoWayByDefault = true });
+                                  new FrameworkPropertyMetadata { BindsTwoWayByDefault = true, PropertyChangedCallback = FileFolderPathChanged });
     public string FileFolderPath
     {
       get { return (string)GetValue(cFileFolderPathProperty); }
-      set
-      {
-        SetValue(cFileFolderPathProperty, value);
+      set { SetValue(cFileFolderPathProperty, value); }
+    }
 
-        // XAML and data bindings set the value directly and skip this setter, so DialogRootFolder
-        // only follows paths set from code, such as a dialog result or Tab completion. A value
-        // with an extension counts as a file, so "C:\Data\report.txt" gives "C:\Data". A folder
-        // name that contains a dot is treated the same way.
-        if(value.IsNotNullOrEmpty())
-          DialogRootFolder = Path.HasExtension(value) ? Path.GetDirectoryName(value) : value;
-      }
+    /// <summary>
+    /// Runs for every change, from code, XAML or a binding, so DialogRootFolder follows the path.
+    /// A value with an extension counts as a file, so "C:\Data\report.txt" gives "C:\Data". A
+    /// folder name that contains a dot is treated the same way.
+    /// </summary>
+    private static void FileFolderPathChanged(DependencyObject pObject, DependencyPropertyChangedEventArgs pArgs)
+    {
+      var lValue = (string)pArgs.NewValue;
+      if(lValue.IsNotNullOrEmpty())
+        ((FileFolderSelectionControl)pObject).DialogRootFolder = Path.HasExtension(lValue) ? Path.GetDirectoryName(lValue) : lValue;
     }
 
 
@@ -270,13 +272,13 @@ namespace Jam.UI.Controls
             // "C:\Pro" completes to "C:\Program Files\", the next Tab moves on to the next sibling
             // match instead of listing that folder's children.
             if(m_DirCandidatesCounter == 0)
-              m_DirCandidates = Directory.GetDirectories(lDirectoryPath);
+              m_DirCandidates = GetDirectoriesOrEmpty(lDirectoryPath, "*");
           }
           else if(lDirectoryPath != FileFolderPath)
           {
             m_DirCandidatesCounter = 0;
             // A new prefix restarts the cycle with the subfolders whose names start with it.
-            m_DirCandidates = Directory.GetDirectories(lDirectoryPath, lSubDirectoryName + "*");
+            m_DirCandidates = GetDirectoriesOrEmpty(lDirectoryPath, lSubDirectoryName + "*");
           }
 
           if(m_DirCandidatesCounter < m_DirCandidates.Length)
@@ -294,6 +296,26 @@ namespace Jam.UI.Controls
       pEvent.Handled = true;
       // Puts the caret at the end so typing goes on after the completed path.
       lSender.CaretIndex = FileFolderPath.Length;
+    }
+
+    private static string[] GetDirectoriesOrEmpty(string pPath, string pPattern)
+    {
+      try
+      {
+        return Directory.GetDirectories(pPath, pPattern);
+      }
+      catch(UnauthorizedAccessException)
+      {
+        return new string[0];
+      }
+      catch(ArgumentException)
+      {
+        return new string[0];
+      }
+      catch(IOException)
+      {
+        return new string[0];
+      }
     }
 
     #endregion
