@@ -76,12 +76,12 @@ namespace Jam.UI.Controls
     }
 
 
-    public static readonly DependencyProperty cFolderDialogRootProperty =
+    public static readonly DependencyProperty cDialogRootFolderProperty =
       DependencyProperty.Register("DialogRootFolder", typeof(string), typeof(FileFolderSelectionControl));
     public string DialogRootFolder
     {
-      get { return (string)GetValue(cFolderDialogRootProperty); }
-      set { SetValue(cFolderDialogRootProperty, value); }
+      get { return (string)GetValue(cDialogRootFolderProperty); }
+      set { SetValue(cDialogRootFolderProperty, value); }
     }
 
     /// <summary>
@@ -104,24 +104,24 @@ namespace Jam.UI.Controls
       set { SetValue(cValidationStatusIconTooltipProperty, value); }
     }
 
-    public static readonly DependencyProperty cPathCheckIsRunning =
+    public static readonly DependencyProperty cValidationIsRunningProperty =
       DependencyProperty.Register("ValidationIsRunning", typeof(bool), typeof(FileFolderSelectionControl));
     public bool ValidationIsRunning
     {
-      get { return (bool)GetValue(cPathCheckIsRunning); }
-      set { SetValue(cPathCheckIsRunning, value); }
+      get { return (bool)GetValue(cValidationIsRunningProperty); }
+      set { SetValue(cValidationIsRunningProperty, value); }
     }
 
     /// <summary>
     /// The binding converts this int to the button's double MinWidth.
     /// </summary>
-    public static readonly DependencyProperty cButtonMinWidth =
+    public static readonly DependencyProperty cButtonMinWidthProperty =
       DependencyProperty.Register("ButtonMinWidth", typeof(int), typeof(FileFolderSelectionControl),
                                   new UIPropertyMetadata(100));
     public int ButtonMinWidth
     {
-      get { return (int)GetValue(cButtonMinWidth); }
-      set { SetValue(cButtonMinWidth, value); }
+      get { return (int)GetValue(cButtonMinWidthProperty); }
+      set { SetValue(cButtonMinWidthProperty, value); }
     }
 
     public static readonly DependencyProperty cValidationCommandProperty =
@@ -133,13 +133,13 @@ namespace Jam.UI.Controls
       set { SetValue(cValidationCommandProperty, value); }
     }
 
-    public static readonly DependencyProperty cShowNewFolderButton =
+    public static readonly DependencyProperty cFolderDialogShowNewFolderButtonProperty =
       DependencyProperty.Register("FolderDialogShowNewFolderButton", typeof(bool), typeof(FileFolderSelectionControl),
                                   new UIPropertyMetadata(false));
     public bool FolderDialogShowNewFolderButton
     {
-      get { return (bool)GetValue(cShowNewFolderButton); }
-      set { SetValue(cShowNewFolderButton, value); }
+      get { return (bool)GetValue(cFolderDialogShowNewFolderButtonProperty); }
+      set { SetValue(cFolderDialogShowNewFolderButtonProperty, value); }
     }
 
     public static readonly DependencyProperty cFileDialogDefaultExtensionProperty =
