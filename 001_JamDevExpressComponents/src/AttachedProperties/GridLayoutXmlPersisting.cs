@@ -14,19 +14,19 @@ namespace Jam.DevExpressComponents.AttachedProperties
 	[Obsolete("Use Jam.DevExpressComponents.AttachedProperties.GridControl instead. (25.11.2015)")]
 	public static class GridLayoutXmlPersisting
 	{
-		public static readonly DependencyProperty cCloseProperty = DependencyProperty.RegisterAttached("GridLayoutXml", typeof(string), typeof(GridLayoutXmlPersisting), new FrameworkPropertyMetadata { BindsTwoWayByDefault = true, PropertyChangedCallback = OnGridLayoutXmlUsed });
+		public static readonly DependencyProperty cGridLayoutXmlProperty = DependencyProperty.RegisterAttached("GridLayoutXml", typeof(string), typeof(GridLayoutXmlPersisting), new FrameworkPropertyMetadata { BindsTwoWayByDefault = true, PropertyChangedCallback = OnGridLayoutXmlUsed });
 
 		private static readonly DependencyProperty cClosingHandlerAddedProperty = DependencyProperty.RegisterAttached("GridLayoutXmlClosingHandlerAdded", typeof(bool), typeof(GridLayoutXmlPersisting), new PropertyMetadata(false));
 
 		[AttachedPropertyBrowsableForType(typeof(GridControl))]
 		public static string GetGridLayoutXml(DependencyObject pDependencyObject)
 		{
-			return (string)pDependencyObject.GetValue(cCloseProperty);
+			return (string)pDependencyObject.GetValue(cGridLayoutXmlProperty);
 		}
 
 		public static void SetGridLayoutXml(DependencyObject pDependencyObject, string pValue)
 		{
-			pDependencyObject.SetValue(cCloseProperty, pValue);
+			pDependencyObject.SetValue(cGridLayoutXmlProperty, pValue);
 		}
 
 		/// <summary>
