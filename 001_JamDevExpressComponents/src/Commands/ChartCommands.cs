@@ -76,9 +76,9 @@ public static class ChartCommands {
   /// Attached flag marking that CanZoom has already hooked the chart's events, so the handlers are
   /// added once per chart.
   /// </summary>
-  private static readonly DependencyProperty cIsMouseWheelRegisteredProperty =
+  private static readonly DependencyProperty cAreZoomRequeryHandlersAddedProperty =
       DependencyProperty.RegisterAttached(
-          "IsAxisScaleChangedRegistered",
+          "AreZoomRequeryHandlersAdded",
           typeof(Boolean),
           typeof(ChartCommands)
       );
@@ -375,12 +375,12 @@ public static class ChartCommands {
   private static Boolean CanZoom(ChartControl pChartControl, ZoomOptions pZoomOptions) {
     // First query per chart subscribes requery triggers, so zoom buttons update when data changes
     // or the user zooms with the mouse.
-    if ((Boolean)pChartControl.GetValue(cIsMouseWheelRegisteredProperty) == false) {
+    if ((Boolean)pChartControl.GetValue(cAreZoomRequeryHandlersAddedProperty) == false) {
       // These handlers are never removed and keep the chart referenced for as long as its diagram
       // lives.
       pChartControl.BoundDataChanged += (_, __) => CommandManager.InvalidateRequerySuggested();
       ((XYDiagram2D)pChartControl.Diagram).Zoom += (_, __) => CommandManager.InvalidateRequerySuggested();
-      pChartControl.SetValue(cIsMouseWheelRegisteredProperty, true);
+      pChartControl.SetValue(cAreZoomRequeryHandlersAddedProperty, true);
     }
     XYDiagram2D lDiagram = (XYDiagram2D)pChartControl.Diagram;
     List<Pane> lPanes = new List<Pane>();
