@@ -59,15 +59,15 @@ namespace Jam.UI.Controls
 		/// <summary>
 		/// The command to be executed when the button is clicked
 		/// </summary>
-        public static readonly DependencyProperty cButtonCommandProperty =
+        public static readonly DependencyProperty cCommandProperty =
             DependencyProperty.Register( "Command", typeof( ICommand ), typeof( ImageButtonControl ), new PropertyMetadata( null ) );
 		/// <summary>
 		/// The command to be executed when the button is clicked
 		/// </summary>
         public ICommand Command
         {
-            get { return ( ICommand )GetValue( cButtonCommandProperty ); }
-            set { SetValue( cButtonCommandProperty, value );}
+            get { return ( ICommand )GetValue( cCommandProperty ); }
+            set { SetValue( cCommandProperty, value );}
         }
         #endregion
 
