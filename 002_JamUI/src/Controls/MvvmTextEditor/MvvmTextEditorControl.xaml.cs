@@ -124,7 +124,7 @@ namespace Jam.UI.Controls.MvvmTextEditor
         /// <summary>
         /// The IsModified DependencyProperty. Shows if the editor content was modified.
         /// </summary>
-        public static readonly DependencyProperty cIsModified = DependencyProperty.Register("IsModified", typeof(bool), typeof(MvvmTextEditorControl),
+        public static readonly DependencyProperty cIsModifiedProperty = DependencyProperty.Register("IsModified", typeof(bool), typeof(MvvmTextEditorControl),
             new FrameworkPropertyMetadata() { BindsTwoWayByDefault = true, DefaultUpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged });
 
         /// <summary>
@@ -341,11 +341,11 @@ namespace Jam.UI.Controls.MvvmTextEditor
         {
             get
             {
-                return (bool)GetValue(cIsModified);
+                return (bool)GetValue(cIsModifiedProperty);
             }
             set
             {
-                SetValue(cIsModified, value);
+                SetValue(cIsModifiedProperty, value);
             }
         }
 
