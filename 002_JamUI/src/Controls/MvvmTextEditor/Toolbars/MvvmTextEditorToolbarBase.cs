@@ -55,7 +55,7 @@ namespace Jam.UI.Controls.MvvmTextEditor.Toolbars
         /// <summary>
         /// The c text editor.
         /// </summary>
-        public static readonly DependencyProperty cTextEditor = DependencyProperty.Register(
+        public static readonly DependencyProperty cTextEditorProperty = DependencyProperty.Register(
             "TextEditor", 
             typeof(MvvmTextEditor), 
             typeof(MvvmTextEditorToolbarBase));
@@ -150,12 +150,12 @@ namespace Jam.UI.Controls.MvvmTextEditor.Toolbars
             {
                 // The registration name "TextEditor" must match this property's name for XAML and
                 // bindings to reach it, even though the field name has no "Property" suffix.
-                return (MvvmTextEditor)this.GetValue(cTextEditor);
+                return (MvvmTextEditor)this.GetValue(cTextEditorProperty);
             }
 
             set
             {
-                this.SetValue(cTextEditor, value);
+                this.SetValue(cTextEditorProperty, value);
             }
         }
 
