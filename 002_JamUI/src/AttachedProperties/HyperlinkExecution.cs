@@ -12,19 +12,19 @@ namespace Jam.UI.AttachedProperties
     /// </summary>
     public static class HyperlinkExecution
     {
-        public static readonly DependencyProperty DefaultExecution;
+        public static readonly DependencyProperty cDefaultExecutionProperty;
 
         public static bool GetDefaultExecution(DependencyObject obj)
 		{
-			return (bool)obj.GetValue(DefaultExecution);
+			return (bool)obj.GetValue(cDefaultExecutionProperty);
         }
 
         public static void SetDefaultExecution(DependencyObject obj, bool value)
 		{
-			obj.SetValue(DefaultExecution, value);
+			obj.SetValue(cDefaultExecutionProperty, value);
         }
 
-        private static void OnDoExecuteChanged(object sender, DependencyPropertyChangedEventArgs args)
+        private static void OnDefaultExecutionChanged(object sender, DependencyPropertyChangedEventArgs args)
         {
             Hyperlink hl = sender as Hyperlink;
             if (hl == null)
@@ -56,7 +56,7 @@ namespace Jam.UI.AttachedProperties
 
         static HyperlinkExecution()
         {
-            DefaultExecution = DependencyProperty.RegisterAttached("DefaultExecution", typeof(bool), typeof(HyperlinkExecution), new UIPropertyMetadata(false, OnDoExecuteChanged));
+            cDefaultExecutionProperty = DependencyProperty.RegisterAttached("DefaultExecution", typeof(bool), typeof(HyperlinkExecution), new UIPropertyMetadata(false, OnDefaultExecutionChanged));
         }
     }
 }
