@@ -12,7 +12,7 @@ namespace Jam.DevExpressComponents.AttachedProperties
 		public static readonly DependencyProperty cDxRibbonWindowVisibilityProperty = DependencyProperty.RegisterAttached("DxRibbonWindowVisibilityProperty", typeof(bool), typeof(DxRibbonWindowVisibilityHandling), new FrameworkPropertyMetadata
 		{
 			BindsTwoWayByDefault = true, 
-			PropertyChangedCallback = OnDxRibbonWindowStateChanged
+			PropertyChangedCallback = OnDxRibbonWindowVisibilityChanged
 		});
 		
 		/// <summary>
@@ -30,7 +30,7 @@ namespace Jam.DevExpressComponents.AttachedProperties
 			pDependencyObject.SetValue(cDxRibbonWindowVisibilityProperty, pWindowVisibility);
 		}
 
-		private static void OnDxRibbonWindowStateChanged(DependencyObject pDependencyObject, DependencyPropertyChangedEventArgs pEventArgs)
+		private static void OnDxRibbonWindowVisibilityChanged(DependencyObject pDependencyObject, DependencyPropertyChangedEventArgs pEventArgs)
 		{
 			// Objects other than DXWindow are ignored without error, unlike the other attached
 			// properties here.
