@@ -14,7 +14,7 @@ namespace Jam.DevExpressComponents.AttachedProperties
 		/// True starts a data update batch on the grid and false ends it; the calls are expected to
 		/// come in pairs.
 		/// </summary>
-		private static readonly DependencyProperty cIsDataUpdateEnabledProperty = DependencyProperty.RegisterAttached("IsDataUpdateEnabled", typeof(bool), typeof(Jam.DevExpressComponents.AttachedProperties.GridControl), new PropertyMetadata(PropertyChangedCallback));
+		private static readonly DependencyProperty cIsDataUpdateEnabledProperty = DependencyProperty.RegisterAttached("IsDataUpdateEnabled", typeof(bool), typeof(Jam.DevExpressComponents.AttachedProperties.GridControl), new PropertyMetadata(OnIsDataUpdateEnabledChanged));
 
 		/// <summary>
 		/// Two-way with PropertyChanged so each saved layout flows back to the bound source
@@ -53,7 +53,7 @@ namespace Jam.DevExpressComponents.AttachedProperties
 		/// The two calls are not counted here, so pairing true and false is left to the binding
 		/// source.
 		/// </summary>
-		private static void PropertyChangedCallback(DependencyObject pDependencyObject, DependencyPropertyChangedEventArgs pEventArgs)
+		private static void OnIsDataUpdateEnabledChanged(DependencyObject pDependencyObject, DependencyPropertyChangedEventArgs pEventArgs)
 		{
 			var gridControl = pDependencyObject as DevExpress.Xpf.Grid.GridControl;
 			if (gridControl == null) throw new InvalidOperationException("IsDataModeEnabled property can only be attached to GridControl type.");
