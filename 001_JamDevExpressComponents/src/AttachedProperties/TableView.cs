@@ -20,22 +20,22 @@ namespace Jam.DevExpressComponents.AttachedProperties
 		/// </summary>
 		public static CommonBarItemCollection GetDataAreaMenuCustomizations(DependencyObject pDependencyObject)
 		{
-			var cardView = pDependencyObject as DevExpress.Xpf.Grid.TableView;
-			if (cardView == null) throw new InvalidOperationException("DataAreaMenuCustomization property can be only attached to TableView.");
-			var menu = (PopupMenu)cardView.GetValue(cDataAreaMenuCustomizationsPropertyKey.DependencyProperty);
+			var tableView = pDependencyObject as DevExpress.Xpf.Grid.TableView;
+			if (tableView == null) throw new InvalidOperationException("DataAreaMenuCustomization property can be only attached to TableView.");
+			var menu = (PopupMenu)tableView.GetValue(cDataAreaMenuCustomizationsPropertyKey.DependencyProperty);
 			// A non-null value means the handler is already attached, so it is not added twice.
 			if (menu != null) return menu.Items;
 			menu = new PopupMenu
 			{
 				Placement = PlacementMode.MousePoint
 			};
-			cardView.SetValue(cDataAreaMenuCustomizationsPropertyKey, menu);
-			cardView.MouseRightButtonUp += delegate(object _, MouseButtonEventArgs eventArgs)
+			tableView.SetValue(cDataAreaMenuCustomizationsPropertyKey, menu);
+			tableView.MouseRightButtonUp += delegate(object _, MouseButtonEventArgs eventArgs)
 			{
-				var pt = eventArgs.GetPosition(cardView);
-				TableViewHitInfo info = cardView.CalcHitInfo(pt);
+				var pt = eventArgs.GetPosition(tableView);
+				TableViewHitInfo info = tableView.CalcHitInfo(pt);
 				// Right clicks over rows or headers are left to the grid's own menus.
-				if (info.HitTest == TableViewHitTest.DataArea) menu.ShowPopup(cardView);
+				if (info.HitTest == TableViewHitTest.DataArea) menu.ShowPopup(tableView);
 			};
 			return menu.Items;
 		}
