@@ -83,16 +83,16 @@ namespace Jam.DevExpressComponents.Controls {
 			glyphImage.SetValue( Image.SourceProperty, new Binding( this.GetPropertyName(( BarCheckBoxItem x ) => x.Glyph )) { Source = this });
 			glyphImage.SetValue( Grid.ColumnProperty, 0 );
 
-			var headerTextBlock = new FrameworkElementFactory( typeof( ContentPresenter ));
-			headerTextBlock.SetValue( Grid.ColumnProperty, 1 );
-			headerTextBlock.SetValue( ContentControl.ContentProperty, new Binding( this.GetPropertyName(( BarCheckBoxItem x ) => x.Content )) { Source = this });
+			var contentPresenter = new FrameworkElementFactory( typeof( ContentPresenter ));
+			contentPresenter.SetValue( Grid.ColumnProperty, 1 );
+			contentPresenter.SetValue( ContentControl.ContentProperty, new Binding( this.GetPropertyName(( BarCheckBoxItem x ) => x.Content )) { Source = this });
 
-			var gridFE = new FrameworkElementFactory( typeof( StackPanel ));
-			gridFE.SetValue( StackPanel.OrientationProperty, Orientation.Horizontal );
-			gridFE.AppendChild( glyphImage );
-			gridFE.AppendChild( headerTextBlock );
+			var stackPanel = new FrameworkElementFactory( typeof( StackPanel ));
+			stackPanel.SetValue( StackPanel.OrientationProperty, Orientation.Horizontal );
+			stackPanel.AppendChild( glyphImage );
+			stackPanel.AppendChild( contentPresenter );
 
-			var result = new DataTemplate { VisualTree = gridFE };
+			var result = new DataTemplate { VisualTree = stackPanel };
 			return result;
 		}
 	}
