@@ -69,12 +69,6 @@ namespace Jam.DevExpressComponents.Controls {
 		/// Builds a horizontal panel: the glyph at its own size first and the content after it.
 		/// </summary>
 		private DataTemplate CreateContentTemplate() {
-			var column0Definition = new FrameworkElementFactory( typeof( ColumnDefinition ));
-			column0Definition.SetValue( ColumnDefinition.WidthProperty, GridLength.Auto );
-
-			var column1Definition = new FrameworkElementFactory( typeof( ColumnDefinition ));
-			column1Definition.SetValue( ColumnDefinition.WidthProperty, GridLength.Auto );
-
 			var glyphImage = new FrameworkElementFactory( typeof( Image ));
 			// Leaves a 3-pixel gap between the glyph and the content.
 			glyphImage.SetValue( FrameworkElement.MarginProperty, new Thickness( 0.0, 0.0, 3.0, 0.0 ));
@@ -92,8 +86,7 @@ namespace Jam.DevExpressComponents.Controls {
 			stackPanel.AppendChild( glyphImage );
 			stackPanel.AppendChild( contentPresenter );
 
-			var result = new DataTemplate { VisualTree = stackPanel };
-			return result;
+			return new DataTemplate { VisualTree = stackPanel };
 		}
 	}
 }
