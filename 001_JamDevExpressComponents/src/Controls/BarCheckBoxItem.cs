@@ -75,10 +75,8 @@ namespace Jam.DevExpressComponents.Controls {
 			// Stretch.None draws the image at its native size instead of scaling it to the row.
 			glyphImage.SetValue( Image.StretchProperty, Stretch.None );
 			glyphImage.SetValue( Image.SourceProperty, new Binding( this.GetPropertyName(( BarCheckBoxItem x ) => x.Glyph )) { Source = this });
-			glyphImage.SetValue( Grid.ColumnProperty, 0 );
 
 			var contentPresenter = new FrameworkElementFactory( typeof( ContentPresenter ));
-			contentPresenter.SetValue( Grid.ColumnProperty, 1 );
 			contentPresenter.SetValue( ContentControl.ContentProperty, new Binding( this.GetPropertyName(( BarCheckBoxItem x ) => x.Content )) { Source = this });
 
 			var stackPanel = new FrameworkElementFactory( typeof( StackPanel ));
