@@ -59,10 +59,10 @@ namespace Jam.UI.AttachedProperties
         private static void DoubleClickPropertyChanged(DependencyObject pDependencyObject, DependencyPropertyChangedEventArgs pEvent)
         {
             //the dependency object should be of type DataGridRow not DataGrid (the actaul row that goes through binding)
-            var lDataGrid = pDependencyObject as DataGridRow;
+            var lDataGridRow = pDependencyObject as DataGridRow;
 
             //if not valid, then just return
-            if (lDataGrid == null) return;
+            if (lDataGridRow == null) return;
 
             //if the data is valid then we can add the handlers to the inner control.
             if (pEvent.NewValue != null)
@@ -72,13 +72,13 @@ namespace Jam.UI.AttachedProperties
                 // handler is a static method, so the removal in the else branch matches it by
                 // method and needs no stored delegate. On double-click the row's Item is the
                 // command parameter, and the command runs only if CanExecute allows it.
-                lDataGrid.RemoveHandler(Control.MouseDoubleClickEvent, new RoutedEventHandler(DataGridMouseDoubleClick));
-                lDataGrid.AddHandler(Control.MouseDoubleClickEvent, new RoutedEventHandler(DataGridMouseDoubleClick));
+                lDataGridRow.RemoveHandler(Control.MouseDoubleClickEvent, new RoutedEventHandler(DataGridMouseDoubleClick));
+                lDataGridRow.AddHandler(Control.MouseDoubleClickEvent, new RoutedEventHandler(DataGridMouseDoubleClick));
             }
             else
             {
                 //else if the dependency property is false then we can remove the handler
-                lDataGrid.RemoveHandler(Control.MouseDoubleClickEvent, new RoutedEventHandler(DataGridMouseDoubleClick));
+                lDataGridRow.RemoveHandler(Control.MouseDoubleClickEvent, new RoutedEventHandler(DataGridMouseDoubleClick));
             }
         }
 
