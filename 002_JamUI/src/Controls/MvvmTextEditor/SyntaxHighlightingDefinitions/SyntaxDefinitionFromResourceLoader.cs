@@ -22,12 +22,12 @@ namespace Jam.UI.Controls.MvvmTextEditor.SyntaxHighlightingDefinitions
         public static IHighlightingDefinition LoadHighlightingDefinition(string pResourceName)
         {
             IHighlightingDefinition lHighlightingDefinition;
-            var lAssembly = typeof(SyntaxDefinitionFromResourceLoader);
+            var lLoaderType = typeof(SyntaxDefinitionFromResourceLoader);
             // The name is resolved against this class's namespace, so "X.xshd" is looked up as
             // "Jam.UI.Controls.MvvmTextEditor.SyntaxHighlightingDefinitions.X.xshd" in this
             // class's assembly.
-            var lResourceName = lAssembly.Namespace + "." + pResourceName;
-            using (var lStream = lAssembly.Assembly.GetManifestResourceStream(lResourceName))
+            var lResourceName = lLoaderType.Namespace + "." + pResourceName;
+            using (var lStream = lLoaderType.Assembly.GetManifestResourceStream(lResourceName))
             {
                 if (lStream == null)
                 {
