@@ -590,7 +590,7 @@ namespace Jam.UI.Logging
                     this.m_EventLogHandler.EntriesCountChanged += this.EventLogHandlerEntriesCountChanged;
                     // This only ever sets the flag to true. It is reset to false when
                     // EventLogHandlerEntriesAdded rebuilds the view.
-                    this.m_EventLogHandler.LoadingDetailsCompleted += (SendErrorReport, list) => AllDetailsLoaded = true;
+                    this.m_EventLogHandler.LoadingDetailsCompleted += (pSender, pArgs) => AllDetailsLoaded = true;
                     if (this.IsAutoUpdating)
                         this.m_EventLogHandler.StartWatcher();
                 }
