@@ -90,7 +90,7 @@ namespace Jam.UI.Logging
         protected EventLogViewModelBase()
         {
             // The fields are set directly rather than through the properties, so the setters'
-            // Refresh and LoadNextEntires do not run before the handler is set up by FullRefresh.
+            // Refresh and LoadEntriesUpToLogLoadSize do not run before the handler is set up by FullRefresh.
             this.m_MessageFilter = MessageFilter.All;
             this.m_LogLoadSize = LogLoadSize.VerySmall;
             // This runs from the base constructor, before any derived constructor body.
@@ -420,7 +420,7 @@ namespace Jam.UI.Logging
                 this.OnPropertyChanged(() => this.LogLoadSize);
                 // Only the difference up to the new size is read. Shrinking the size reads nothing
                 // and leaves the loaded entries in place.
-                this.LoadNextEntires();
+                this.LoadEntriesUpToLogLoadSize();
             }
         }
 
@@ -629,7 +629,7 @@ namespace Jam.UI.Logging
                 return;
             // The reader is reset first, so reading starts over from the beginning of the log.
             this.EventLogHandler.ResetEventLogReader();
-            this.LoadNextEntires();
+            this.LoadEntriesUpToLogLoadSize();
         }
 
         /// <summary>
@@ -665,7 +665,7 @@ namespace Jam.UI.Logging
         public void ReadMaxEventLog()
         {
             // Reads the full size on top of what is already loaded. For example, with a size worth
-            // 5000 and 1200 loaded, up to 5000 more are requested, whereas LoadNextEntires would
+            // 5000 and 1200 loaded, up to 5000 more are requested, whereas LoadEntriesUpToLogLoadSize would
             // request 3800.
             this.EventLogHandler.ReadNextEventLogEntries((int)this.LogLoadSize);
         }
@@ -762,7 +762,7 @@ namespace Jam.UI.Logging
         /// <summary>
         /// lädt die nächsten Einträge aus dem EventLog
         /// </summary>
-        private void LoadNextEntires()
+        private void LoadEntriesUpToLogLoadSize()
         {
             //load more entries
             int loadEntryCount = Math.Max((int)this.LogLoadSize - this.EntryCount, 0);
