@@ -32,8 +32,8 @@ namespace Jam.UI.Converters
                 Double doubleValue;
                 // Each value is parsed from its text with the current culture, so both 12.0
                 // and 12.5 are counted, while text that is not a number is skipped.
-                Boolean valueIsInt = Double.TryParse( value.ToString(), out doubleValue );
-                if ( valueIsInt == true )
+                Boolean valueIsNumber = Double.TryParse( value.ToString(), out doubleValue );
+                if ( valueIsNumber == true )
                 {
                     result = result + doubleValue;
                 }
