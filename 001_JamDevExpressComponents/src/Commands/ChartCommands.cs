@@ -398,7 +398,7 @@ public static class ChartCommands {
         return lPanes.Any(x => x.CanZoomOut());
       case ZoomMode.ZoomIn:
         // The zoom in operation cannot be performed if the diagram doesn't contain series.
-        if (!((Diagram)lDiagram).Series.Any()) return false;
+        if (!lDiagram.Series.Any()) return false;
         return lPanes.Any(x => x.CanZoomIn());
       default:
         return false;
