@@ -69,31 +69,22 @@ namespace Jam.DevExpressComponents.Controls {
 		/// Builds a horizontal panel: the glyph at its own size first and the content after it.
 		/// </summary>
 		private DataTemplate CreateContentTemplate() {
-			var column0Definition = new FrameworkElementFactory( typeof( ColumnDefinition ));
-			column0Definition.SetValue( ColumnDefinition.WidthProperty, GridLength.Auto );
-
-			var column1Definition = new FrameworkElementFactory( typeof( ColumnDefinition ));
-			column1Definition.SetValue( ColumnDefinition.WidthProperty, GridLength.Auto );
-
 			var glyphImage = new FrameworkElementFactory( typeof( Image ));
 			// Leaves a 3-pixel gap between the glyph and the content.
 			glyphImage.SetValue( FrameworkElement.MarginProperty, new Thickness( 0.0, 0.0, 3.0, 0.0 ));
 			// Stretch.None draws the image at its native size instead of scaling it to the row.
 			glyphImage.SetValue( Image.StretchProperty, Stretch.None );
 			glyphImage.SetValue( Image.SourceProperty, new Binding( this.GetPropertyName(( BarCheckBoxItem x ) => x.Glyph )) { Source = this });
-			glyphImage.SetValue( Grid.ColumnProperty, 0 );
 
-			var headerTextBlock = new FrameworkElementFactory( typeof( ContentPresenter ));
-			headerTextBlock.SetValue( Grid.ColumnProperty, 1 );
-			headerTextBlock.SetValue( ContentControl.ContentProperty, new Binding( this.GetPropertyName(( BarCheckBoxItem x ) => x.Content )) { Source = this });
+			var contentPresenter = new FrameworkElementFactory( typeof( ContentPresenter ));
+			contentPresenter.SetValue( ContentControl.ContentProperty, new Binding( this.GetPropertyName(( BarCheckBoxItem x ) => x.Content )) { Source = this });
 
-			var gridFE = new FrameworkElementFactory( typeof( StackPanel ));
-			gridFE.SetValue( StackPanel.OrientationProperty, Orientation.Horizontal );
-			gridFE.AppendChild( glyphImage );
-			gridFE.AppendChild( headerTextBlock );
+			var stackPanel = new FrameworkElementFactory( typeof( StackPanel ));
+			stackPanel.SetValue( StackPanel.OrientationProperty, Orientation.Horizontal );
+			stackPanel.AppendChild( glyphImage );
+			stackPanel.AppendChild( contentPresenter );
 
-			var result = new DataTemplate { VisualTree = gridFE };
-			return result;
+			return new DataTemplate { VisualTree = stackPanel };
 		}
 	}
 }
