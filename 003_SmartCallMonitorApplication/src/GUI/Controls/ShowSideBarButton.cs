@@ -48,7 +48,7 @@ namespace SmartCallMonitorApplication.GUI.Controls
             pButton.SetValue(IsSideBarVisibleProperty, pSideBarVisible);
         }
 
-        public static bool GetSideBarVisible(Button pButton)
+        public static bool GetIsSideBarVisible(Button pButton)
         {
             return (bool) pButton.GetValue(IsSideBarVisibleProperty);
         }
