@@ -11,7 +11,7 @@ namespace SmartCallMonitorApplication.GUI.Controls
     /// </summary>
     public class ListBoxAutoScroll : ListBox
     { 
-        public static readonly DependencyProperty cIsAutoScrollActiveProperty = DependencyProperty.Register("IsAutoScrollActive", typeof(bool), typeof(ListBoxAutoScroll), new PropertyMetadata(ASPropertyChanged));
+        public static readonly DependencyProperty cIsAutoScrollActiveProperty = DependencyProperty.Register("IsAutoScrollActive", typeof(bool), typeof(ListBoxAutoScroll), new PropertyMetadata(OnIsAutoScrollActiveChanged));
 
         public bool IsAutoScrollActive
         {
@@ -19,26 +19,26 @@ namespace SmartCallMonitorApplication.GUI.Controls
             set { SetValue(cIsAutoScrollActiveProperty, value); }
         }
 
-        static void ASPropertyChanged(DependencyObject pDependencyObject, DependencyPropertyChangedEventArgs pArgs)
+        static void OnIsAutoScrollActiveChanged(DependencyObject pDependencyObject, DependencyPropertyChangedEventArgs pArgs)
         {
             bool            lAutoScroll = (bool)pArgs.NewValue;
-            ListBoxAutoScroll       lAutoScrolLBox = pDependencyObject as ListBoxAutoScroll;
+            ListBoxAutoScroll       lListBox = pDependencyObject as ListBoxAutoScroll;
 
-            if (lAutoScrolLBox == null)
+            if (lListBox == null)
                 return;
 
             // Subscribes to the ItemsSource present at the time the flag changes; a source
             // assigned later is not watched.
-            INotifyCollectionChanged lSource = lAutoScrolLBox.ItemsSource as INotifyCollectionChanged; 
+            INotifyCollectionChanged lSource = lListBox.ItemsSource as INotifyCollectionChanged; 
 
             if (lSource == null)
                 return;
 
             // Setting true twice adds the handler twice; each false removes only one subscription.
             if (lAutoScroll)
-                lSource.CollectionChanged += lAutoScrolLBox.OnCollectionChanged;
+                lSource.CollectionChanged += lListBox.OnCollectionChanged;
             else
-                lSource.CollectionChanged -= lAutoScrolLBox.OnCollectionChanged;
+                lSource.CollectionChanged -= lListBox.OnCollectionChanged;
         }
 
         private void OnCollectionChanged(object sender, EventArgs args)
