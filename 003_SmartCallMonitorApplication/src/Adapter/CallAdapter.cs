@@ -659,10 +659,9 @@ namespace SmartCallMonitorApplication.Adapter
         {
             get
             {
-                // Despite its name, this flag is true when the number is null or empty.
-                bool b_ContainsValue = Model.CallInfo.RedirectingNumber.IsNullOrEmpty();
+                bool isEmpty = Model.CallInfo.RedirectingNumber.IsNullOrEmpty();
 
-                if (b_ContainsValue)
+                if (isEmpty)
                 {
                     return string.Empty;
                 }
