@@ -55,7 +55,7 @@ namespace SmartCallMonitorApplication.CallMonitorPlugInSetting.Action.ExternalAp
             }
             
             //Datei zu öffnen?
-            var lErrorHint = true;
+            var lIsAccessible = true;
             try
             {
                 // The stream is opened and closed at once, only to probe read access.
@@ -67,7 +67,7 @@ namespace SmartCallMonitorApplication.CallMonitorPlugInSetting.Action.ExternalAp
             {
                 // Only a denied access marks the file as not accessible. Any other failure is just
                 // written to debug output, and the hint is then cleared.
-                lErrorHint = false;
+                lIsAccessible = false;
             }
             catch (Exception e)
             {
@@ -75,7 +75,7 @@ namespace SmartCallMonitorApplication.CallMonitorPlugInSetting.Action.ExternalAp
             }
 
             //Ergebnis
-            if (lErrorHint == false)
+            if (lIsAccessible == false)
             {
                 this.FileAccessErrorHint = SettingsResources.ExternalApplicationSettingsPlugInSetting_FileNotAccessible;
                 return;
