@@ -177,11 +177,10 @@ namespace SmartCallMonitorApplication.CallMonitorPlugInSetting
     private static string GetNumberFromString(string pStr)
     {
       var success = new StringBuilder();
-      var digits = pStr;
 
-      for (var i = 0; i < digits.Length; i++)
+      for (var i = 0; i < pStr.Length; i++)
       {
-        var c = digits[i];
+        var c = pStr[i];
         // char.IsNumber also accepts non-ASCII numerals, which Convert.ToInt32 rejects. The
         // resulting FormatException ends up in the catch of TxtboxTextChanged.
         if (char.IsNumber(c))
