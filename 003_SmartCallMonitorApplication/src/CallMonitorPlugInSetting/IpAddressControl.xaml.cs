@@ -176,7 +176,7 @@ namespace SmartCallMonitorApplication.CallMonitorPlugInSetting
     /// </summary>
     private static string GetNumberFromString(string pStr)
     {
-      var success = new StringBuilder();
+      var digitsOnly = new StringBuilder();
 
       for (var i = 0; i < pStr.Length; i++)
       {
@@ -184,10 +184,10 @@ namespace SmartCallMonitorApplication.CallMonitorPlugInSetting
         // char.IsNumber also accepts non-ASCII numerals, which Convert.ToInt32 rejects. The
         // resulting FormatException ends up in the catch of TxtboxTextChanged.
         if (char.IsNumber(c))
-          success.Append(c);
+          digitsOnly.Append(c);
       }
 
-      return success.ToString();
+      return digitsOnly.ToString();
     }
 
     /// <summary>
