@@ -72,7 +72,7 @@ namespace SmartCallMonitorApplication.GUI.PopUp
       bool lastNameIsNullOrEmpty  = CurrentCall.LastName.IsNullOrEmpty();
 
       bool companyNameIsNullOrEmpty = CurrentCall.CompanyName.IsNullOrEmpty();
-      bool emailIsNullOrEmpty       = CurrentCall.PrimaryAddress.IsNullOrEmpty();
+      bool addressIsNullOrEmpty     = CurrentCall.PrimaryAddress.IsNullOrEmpty();
 
       bool primaryEmailIsNullOrEmpty = CurrentCall.PrimaryEmailAddress.IsNullOrEmpty();
 
@@ -98,7 +98,7 @@ namespace SmartCallMonitorApplication.GUI.PopUp
         nameResult += CurrentCall.CompanyName;
       }
       
-      if (!emailIsNullOrEmpty)
+      if (!addressIsNullOrEmpty)
       {
         addrResult += CurrentCall.PrimaryAddress;
       }
