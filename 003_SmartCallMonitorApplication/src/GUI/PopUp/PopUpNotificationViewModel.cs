@@ -140,8 +140,6 @@ namespace SmartCallMonitorApplication.GUI.PopUp
         DebugHelper.WriteLine("The PopUp Message must be set");
       }
 
-      var call = this.CurrentCall;
-
       var popUp = new PopUpNotificationView();
       popUp.Show();
 
