@@ -31,21 +31,21 @@ namespace SmartCallMonitorApplication.GUI.MainWindow.Switchboard
 
         private void OnCallStarted(object pSender, CallAddedEventArgs pArgs)
         {            
-            CallAdapter lines = new CallAdapter(pArgs.NewCall);
-            Items.Add(lines);
+            CallAdapter callAdapter = new CallAdapter(pArgs.NewCall);
+            Items.Add(callAdapter);
         }
 
         private void OnCallFinished(object pSender, CallRemovedEventArgs pArgs)
         {
             // A call is matched by both its id and its calling line's permanent id, so equal call
             // ids on different lines do not collide.
-            CallAdapter dummy = Items
+            CallAdapter finishedAdapter = Items
                 .ToList()
                 .Find(adapter => adapter.CallId == pArgs.Call.CallInfo.Id
                     && adapter.LinePermanentId == pArgs.Call.CallInfo.CallingLinePermanentId);
 
             // If no adapter matches, Find returns null and that null is passed to Remove.
-            Items.Remove(dummy);
+            Items.Remove(finishedAdapter);
         }
 
         private void OnContactAdded(object pSender, ContactAddedEventArgs pArgs)
