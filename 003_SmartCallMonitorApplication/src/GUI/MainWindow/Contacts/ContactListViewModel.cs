@@ -1407,12 +1407,12 @@ namespace SmartCallMonitorApplication.GUI.MainWindow.Contacts
     /// <summary>
     /// Gets the contact of a call.
     /// </summary>
-    /// <param name="pId"></param>
+    /// <param name="pCall"></param>
     /// <returns></returns>
-    public ContactAdapter GetContactFromCall(Call pId)
+    public ContactAdapter GetContactFromCall(Call pCall)
     {
       // The lookup is by contact id, and the result is null when no item has the call's ContactId.
-      ContactAdapter vContact = Items.ToList().FirstOrDefault(x => x.Id == pId.ContactId);
+      ContactAdapter vContact = Items.ToList().FirstOrDefault(x => x.Id == pCall.ContactId);
       if(vContact!=null)
         return vContact;
       else
