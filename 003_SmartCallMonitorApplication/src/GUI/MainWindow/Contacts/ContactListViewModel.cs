@@ -1412,11 +1412,7 @@ namespace SmartCallMonitorApplication.GUI.MainWindow.Contacts
     public ContactAdapter GetContactFromCall(Call pCall)
     {
       // The lookup is by contact id, and the result is null when no item has the call's ContactId.
-      ContactAdapter vContact = Items.ToList().FirstOrDefault(x => x.Id == pCall.ContactId);
-      if(vContact!=null)
-        return vContact;
-      else
-        return null;
+      return Items.ToList().FirstOrDefault(x => x.Id == pCall.ContactId);
     }
 
     /// <summary>
