@@ -799,9 +799,9 @@ namespace SmartCallMonitorApplication.GUI.MainWindow
 
     private void ExecuteShowSettingsDialogCommand()
     {
-      SettingsDialog.SettingsDialog contactEditorDialog = new SettingsDialog.SettingsDialog();
-      contactEditorDialog.Owner = System.Windows.Application.Current.MainWindow;
-      contactEditorDialog.ShowDialog();
+      SettingsDialog.SettingsDialog settingsDialog = new SettingsDialog.SettingsDialog();
+      settingsDialog.Owner = System.Windows.Application.Current.MainWindow;
+      settingsDialog.ShowDialog();
     }
 
     #endregion
