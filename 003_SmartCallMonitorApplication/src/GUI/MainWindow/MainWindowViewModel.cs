@@ -478,12 +478,12 @@ namespace SmartCallMonitorApplication.GUI.MainWindow
 
     private void ExecuteClosingWindowCommand(object pArgs)
     {
-      var test = pArgs as CancelEventArgs;
-      if (test != null)
+      var cancelArgs = pArgs as CancelEventArgs;
+      if (cancelArgs != null)
       {
         // Closing the window never destroys it: the close is cancelled and the window is hidden,
         // so the application keeps running until ExitCommand shuts it down explicitly.
-        test.Cancel = true;
+        cancelArgs.Cancel = true;
       }
 
       this.MainWindowVisible = false;
