@@ -593,7 +593,7 @@ namespace SmartCallMonitorApplication.GUI.MainWindow
     {
       get
       {
-        return this.m_AddNewContactCommand ?? (this.m_AddNewContactCommand = new DelegateCommand(ofn => this.ExecuteAddNewContactCommand()));
+        return this.m_AddNewContactCommand ?? (this.m_AddNewContactCommand = new DelegateCommand(param => this.ExecuteAddNewContactCommand()));
       }
     }
 
@@ -729,7 +729,7 @@ namespace SmartCallMonitorApplication.GUI.MainWindow
       get
       {
         return this.m_AddContactsFromGoogleCommand ??
-               (this.m_AddContactsFromGoogleCommand = new DelegateCommand(ofn => this.ExecuteAddContactsFromGoogle()));
+               (this.m_AddContactsFromGoogleCommand = new DelegateCommand(param => this.ExecuteAddContactsFromGoogle()));
       }
     }
 
