@@ -658,28 +658,28 @@ namespace SmartCallMonitorApplication.GUI.MainWindow
       Application.Current.Dispatcher.Invoke(
         (Action)delegate
                 {
-                  foreach (var dt in OutlookHelper.OutlookContacts)
+                  foreach (var outlookContact in OutlookHelper.OutlookContacts)
                   {
                     // A contact that is already linked to this Outlook entry is replaced by a new
                     // Contact built from the Outlook data and counts as updated.
-                    var existingContact = this.DataRepository.GetOutlookReferencedContact(dt.OutlookContactReference);
+                    var existingContact = this.DataRepository.GetOutlookReferencedContact(outlookContact.OutlookContactReference);
                     Contact updatedContact;
                     if (existingContact != null)
                     {
-                      updatedContact = new Contact(dt);
+                      updatedContact = new Contact(outlookContact);
                       updatedContact.IsOutlookContact = true;
 
                       // Update always
-                      this.DataRepository.UpdateContactFromOutlook(dt, updatedContact);
+                      this.DataRepository.UpdateContactFromOutlook(outlookContact, updatedContact);
                       contactsUpdated++;
                     }
                     else
                     {
-                      var tt = new Contact(dt);
-                      tt.IsOutlookContact = true;
+                      var newContact = new Contact(outlookContact);
+                      newContact.IsOutlookContact = true;
                       // When adding is refused, the contact is updated instead; only if that also
                       // fails does it count as ignored.
-                      bool ret = this.DataRepository.AddContactSync(tt);
+                      bool ret = this.DataRepository.AddContactSync(newContact);
 
                       if (ret)
                       {
@@ -687,7 +687,7 @@ namespace SmartCallMonitorApplication.GUI.MainWindow
                       }
                       else
                       {
-                        if (this.DataRepository.UpdateContact(dt))
+                        if (this.DataRepository.UpdateContact(outlookContact))
                         {
                           contactsUpdated++;
                         }
@@ -744,9 +744,9 @@ namespace SmartCallMonitorApplication.GUI.MainWindow
       }
 
       this.DataRepository.BeginContactUpdate();
-      foreach (Contact dt in GoogleHelper.Contacts)
+      foreach (Contact googleContact in GoogleHelper.Contacts)
       {
-        this.m_DataRepository.AddContactSync(dt);
+        this.m_DataRepository.AddContactSync(googleContact);
       }
       this.DataRepository.EndContactUpdate();
 
