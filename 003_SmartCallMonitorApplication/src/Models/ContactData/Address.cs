@@ -130,7 +130,7 @@ namespace SmartCallMonitorApplication.Models.ContactData
             Boolean cityIsEmpty = String.IsNullOrEmpty(this.City);
             // Country must not be null, both here and in IsEmpty and Equals. The constructor sets
             // it, but the setter allows null.
-            Boolean nameIsEmpty = String.IsNullOrEmpty(this.Country.Name);
+            Boolean countryIsEmpty = String.IsNullOrEmpty(this.Country.Name);
 
             // Only non-empty parts are joined with ", ", so there are no leading or doubled
             // separators. For example, only City "Berlin" and Country "Germany" give "Berlin,
@@ -160,7 +160,7 @@ namespace SmartCallMonitorApplication.Models.ContactData
                 address.Append(this.City);
             }
 
-            if (!nameIsEmpty)
+            if (!countryIsEmpty)
             {
                 if (!streetIsEmpty || !postalCodeIsEmpty || !cityIsEmpty)
                 {
