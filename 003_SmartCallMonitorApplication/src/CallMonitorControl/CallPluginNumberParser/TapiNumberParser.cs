@@ -113,7 +113,7 @@ namespace SmartCallMonitorApplication.CallMonitorControl.CallPluginNumberParser
         public override Boolean ParseNumber(Call pCall)
         {
             String vLocalAreaCode = String.Empty;
-            String vNumber = String.Empty;
+            String vInternationalPrefix = String.Empty;
             
             // resolve number before parsing (must not contain '(0)')
             pCall.CallInfo.CalledNumber = ResolveNumber(pCall.CallInfo.CalledNumber);
@@ -149,11 +149,11 @@ namespace SmartCallMonitorApplication.CallMonitorControl.CallPluginNumberParser
                     for (Int32 i = 0; i < countries.Length; i++)
                     {
                         Country vCountry = countries[i];
-                        // vNumber is overwritten for every country that is tried. If the search
-                        // ends without a match, or is cut short by an exception, vNumber holds the
-                        // last country code tried and is not empty. The configured-location
-                        // fallback below is then skipped.
-                        vNumber = vCountry.CountryCode.ToString();
+                        // vInternationalPrefix is overwritten for every country that is tried. If the
+                        // search ends without a match, or is cut short by an exception,
+                        // vInternationalPrefix holds the last country code tried and is not empty. The
+                        // configured-location fallback below is then skipped.
+                        vInternationalPrefix = vCountry.CountryCode.ToString();
 
                         //1 - 3 Stellen vom Number String holen und vergleichen
                         for (Int32 vCountryLength = 1; vCountryLength <= 3; vCountryLength++)
@@ -161,8 +161,8 @@ namespace SmartCallMonitorApplication.CallMonitorControl.CallPluginNumberParser
                             // Substring throws ArgumentOutOfRangeException when the number has
                             // fewer than vPos + vCountryLength characters. The outer catch handles
                             // this and ends the whole country search, so a short "00" number keeps
-                            // whatever vNumber was last set to.
-                            if (pCall.CallInfo.CalledNumber.Substring(vPos, vCountryLength) != vNumber)
+                            // whatever vInternationalPrefix was last set to.
+                            if (pCall.CallInfo.CalledNumber.Substring(vPos, vCountryLength) != vInternationalPrefix)
                             {
                                 continue;
                             }
@@ -171,7 +171,7 @@ namespace SmartCallMonitorApplication.CallMonitorControl.CallPluginNumberParser
                             vLocalAreaCode = pCall.CallInfo.CalledNumber.Substring(vPos + vCountryLength);
 
                             // sond. US und CAN
-                            if (vNumber != "1")
+                            if (vInternationalPrefix != "1")
                             {
                                 if (!vLocalAreaCode.StartsWith("0"))
                                 {
@@ -183,7 +183,7 @@ namespace SmartCallMonitorApplication.CallMonitorControl.CallPluginNumberParser
                                 }
                             }
 
-                            DebugHelper.WriteLine("TapiNumberParser: Country with country code " + vNumber + " found.");
+                            DebugHelper.WriteLine("TapiNumberParser: Country with country code " + vInternationalPrefix + " found.");
                             vCountryFound = true;
                             break;
                         }
@@ -203,7 +203,7 @@ namespace SmartCallMonitorApplication.CallMonitorControl.CallPluginNumberParser
 
             // check configured location
             // skip if we already found a country code in the international check.
-            if (String.IsNullOrEmpty(vNumber))
+            if (String.IsNullOrEmpty(vInternationalPrefix))
             {
                 #region Identify calling location
                 Boolean vCurrentException = false;
@@ -214,7 +214,7 @@ namespace SmartCallMonitorApplication.CallMonitorControl.CallPluginNumberParser
                     // CurrentCallingLocation may be out of range. In that case the first calling
                     // location is tried, and after that the fixed code "49".
                     Int32 vCountryCode = MonitorControl.TapiManagerInstance.LocationInformation.CallingLocations[CurrentCallingLocation].Country.CountryCode;
-                    vNumber = vCountryCode.ToString();
+                    vInternationalPrefix = vCountryCode.ToString();
                 }
                 catch (Exception ex)
                 {
@@ -229,31 +229,31 @@ namespace SmartCallMonitorApplication.CallMonitorControl.CallPluginNumberParser
                     try
                     {
                         Int32 vCountryCode = MonitorControl.TapiManagerInstance.LocationInformation.CallingLocations[0].Country.CountryCode;
-                        vNumber = vCountryCode.ToString();
+                        vInternationalPrefix = vCountryCode.ToString();
                     }
                     catch (Exception ex2)
                     {
                         DebugHelper.WriteLine("TapiNumberParser: first location failed, using fix value");
-                        vNumber = "49"; // set Germany as default Location
+                        vInternationalPrefix = "49"; // set Germany as default Location
                     }
                 }
                 #endregion
 
-                DebugHelper.WriteLine("TapiNumberParser: Location: " + vNumber);
+                DebugHelper.WriteLine("TapiNumberParser: Location: " + vInternationalPrefix);
 
                 // handle national caller
                 vLocalAreaCode = pCall.CallInfo.CalledNumber;
                 // A number in "00" form whose country search failed still has its own country
                 // prefix removed here, but only when it matches the location's code. For example,
                 // with code 49, "00498912345" becomes "8912345".
-                if (vLocalAreaCode.StartsWith("00" + vNumber))
+                if (vLocalAreaCode.StartsWith("00" + vInternationalPrefix))
                 {
-                    vLocalAreaCode = vLocalAreaCode.Substring(2 + vNumber.Length);
+                    vLocalAreaCode = vLocalAreaCode.Substring(2 + vInternationalPrefix.Length);
                 }
             }
 
             // save country code, area code and number
-            pCall.CallInfo.InternationalPrefix = vNumber;
+            pCall.CallInfo.InternationalPrefix = vInternationalPrefix;
             pCall.CallInfo.RegionCodeAndLocalNumber = vLocalAreaCode;
 
             // InternationalPrefix and RegionCodeAndLocalNumber must be stored before this call,
@@ -270,7 +270,7 @@ namespace SmartCallMonitorApplication.CallMonitorControl.CallPluginNumberParser
         public Boolean ParseNumber(PhoneNumber pNumber)
         {
             String vLocalAreaCode = String.Empty;
-            String vNumber = String.Empty;
+            String vInternationalPrefix = String.Empty;
 
             // resolve number before parsing (must not contain '(0)')
             pNumber.Number = ResolveNumber(pNumber.Number);
@@ -301,12 +301,12 @@ namespace SmartCallMonitorApplication.CallMonitorControl.CallPluginNumberParser
                     for (Int32 i = 0; i < countries.Length; i++)
                     {
                         Country vCountry = countries[i];
-                        vNumber = vCountry.CountryCode.ToString();
+                        vInternationalPrefix = vCountry.CountryCode.ToString();
 
                         //1 - 3 Stellen vom Number String holen und vergleichen
                         for (Int32 vCountryLength = 1; vCountryLength <= 3; vCountryLength++)
                         {
-                            if (pNumber.Number.Substring(vPos, vCountryLength) != vNumber)
+                            if (pNumber.Number.Substring(vPos, vCountryLength) != vInternationalPrefix)
                             {
                                 continue;
                             }
@@ -315,7 +315,7 @@ namespace SmartCallMonitorApplication.CallMonitorControl.CallPluginNumberParser
                             vLocalAreaCode = pNumber.Number.Substring(vPos + vCountryLength);
 
                             // sond. US und CAN
-                            if (vNumber != "1")
+                            if (vInternationalPrefix != "1")
                             {
                                 if (!vLocalAreaCode.StartsWith("0"))
                                 {
@@ -323,7 +323,7 @@ namespace SmartCallMonitorApplication.CallMonitorControl.CallPluginNumberParser
                                 }
                             }
 
-                            DebugHelper.WriteLine("TapiNumberParser: Country with country code " + vNumber + " found.");
+                            DebugHelper.WriteLine("TapiNumberParser: Country with country code " + vInternationalPrefix + " found.");
                             vCountryFound = true;
                             break;
                         }
@@ -343,7 +343,7 @@ namespace SmartCallMonitorApplication.CallMonitorControl.CallPluginNumberParser
 
             // check configured location
             // skip if we already found a country code in the international check.
-            if (String.IsNullOrEmpty(vNumber))
+            if (String.IsNullOrEmpty(vInternationalPrefix))
             {
                 #region Identify calling location
                 Boolean vCurrentException = false;
@@ -352,7 +352,7 @@ namespace SmartCallMonitorApplication.CallMonitorControl.CallPluginNumberParser
                 try
                 {
                     Int32 vCountryCode = MonitorControl.TapiManagerInstance.LocationInformation.CallingLocations[CurrentCallingLocation].Country.CountryCode;
-                    vNumber = vCountryCode.ToString();
+                    vInternationalPrefix = vCountryCode.ToString();
                 }
                 catch (Exception ex)
                 {
@@ -367,23 +367,23 @@ namespace SmartCallMonitorApplication.CallMonitorControl.CallPluginNumberParser
                     try
                     {
                         Int32 vCountryCode = MonitorControl.TapiManagerInstance.LocationInformation.CallingLocations[0].Country.CountryCode;
-                        vNumber = vCountryCode.ToString();
+                        vInternationalPrefix = vCountryCode.ToString();
                     }
                     catch (Exception ex2)
                     {
                         DebugHelper.WriteLine("TapiNumberParser: first location failed, using fix value");
-                        vNumber = "49"; // set Germany as default Location
+                        vInternationalPrefix = "49"; // set Germany as default Location
                     }
                 }
                 #endregion
 
-                DebugHelper.WriteLine("TapiNumberParser: Location: " + vNumber);
+                DebugHelper.WriteLine("TapiNumberParser: Location: " + vInternationalPrefix);
 
                 // handle national caller
                 vLocalAreaCode = pNumber.Number;
-                if (vLocalAreaCode.StartsWith("00" + vNumber))
+                if (vLocalAreaCode.StartsWith("00" + vInternationalPrefix))
                 {
-                    vLocalAreaCode = vLocalAreaCode.Substring(2 + vNumber.Length);
+                    vLocalAreaCode = vLocalAreaCode.Substring(2 + vInternationalPrefix.Length);
                 }
             }
 
@@ -400,7 +400,7 @@ namespace SmartCallMonitorApplication.CallMonitorControl.CallPluginNumberParser
                 pNumber.RegionCodeAndLocalNumberWithoutZero = vLocalAreaCode;
             }
 
-            pNumber.InternationalCode = vNumber;
+            pNumber.InternationalCode = vInternationalPrefix;
             HandleLocalAreaCodes(pNumber);
 
             return true;
