@@ -112,7 +112,7 @@ namespace SmartCallMonitorApplication.CallMonitorControl.CallPluginNumberParser
         /// </summary>
         public override Boolean ParseNumber(Call pCall)
         {
-            String vLocalAreaCode = String.Empty;
+            String vRegionCodeAndLocalNumber = String.Empty;
             String vInternationalPrefix = String.Empty;
             
             // resolve number before parsing (must not contain '(0)')
@@ -168,18 +168,18 @@ namespace SmartCallMonitorApplication.CallMonitorControl.CallPluginNumberParser
                             }
 
                             //Restliche Nummer holen
-                            vLocalAreaCode = pCall.CallInfo.CalledNumber.Substring(vPos + vCountryLength);
+                            vRegionCodeAndLocalNumber = pCall.CallInfo.CalledNumber.Substring(vPos + vCountryLength);
 
                             // sond. US und CAN
                             if (vInternationalPrefix != "1")
                             {
-                                if (!vLocalAreaCode.StartsWith("0"))
+                                if (!vRegionCodeAndLocalNumber.StartsWith("0"))
                                 {
                                     // Outside country code 1, the rest of the number gets a
                                     // leading national "0", so "00498912345" gives "08912345". The
                                     // numbers then match the national form that
                                     // HandleLocalAreaCodes expects.
-                                    vLocalAreaCode = "0" + vLocalAreaCode;
+                                    vRegionCodeAndLocalNumber = "0" + vRegionCodeAndLocalNumber;
                                 }
                             }
 
@@ -242,19 +242,19 @@ namespace SmartCallMonitorApplication.CallMonitorControl.CallPluginNumberParser
                 DebugHelper.WriteLine("TapiNumberParser: Location: " + vInternationalPrefix);
 
                 // handle national caller
-                vLocalAreaCode = pCall.CallInfo.CalledNumber;
+                vRegionCodeAndLocalNumber = pCall.CallInfo.CalledNumber;
                 // A number in "00" form whose country search failed still has its own country
                 // prefix removed here, but only when it matches the location's code. For example,
                 // with code 49, "00498912345" becomes "8912345".
-                if (vLocalAreaCode.StartsWith("00" + vInternationalPrefix))
+                if (vRegionCodeAndLocalNumber.StartsWith("00" + vInternationalPrefix))
                 {
-                    vLocalAreaCode = vLocalAreaCode.Substring(2 + vInternationalPrefix.Length);
+                    vRegionCodeAndLocalNumber = vRegionCodeAndLocalNumber.Substring(2 + vInternationalPrefix.Length);
                 }
             }
 
             // save country code, area code and number
             pCall.CallInfo.InternationalPrefix = vInternationalPrefix;
-            pCall.CallInfo.RegionCodeAndLocalNumber = vLocalAreaCode;
+            pCall.CallInfo.RegionCodeAndLocalNumber = vRegionCodeAndLocalNumber;
 
             // InternationalPrefix and RegionCodeAndLocalNumber must be stored before this call,
             // because HandleLocalAreaCodes reads both.
@@ -269,7 +269,7 @@ namespace SmartCallMonitorApplication.CallMonitorControl.CallPluginNumberParser
         /// </summary>
         public Boolean ParseNumber(PhoneNumber pNumber)
         {
-            String vLocalAreaCode = String.Empty;
+            String vRegionCodeAndLocalNumber = String.Empty;
             String vInternationalPrefix = String.Empty;
 
             // resolve number before parsing (must not contain '(0)')
@@ -312,14 +312,14 @@ namespace SmartCallMonitorApplication.CallMonitorControl.CallPluginNumberParser
                             }
 
                             //Restliche Nummer holen
-                            vLocalAreaCode = pNumber.Number.Substring(vPos + vCountryLength);
+                            vRegionCodeAndLocalNumber = pNumber.Number.Substring(vPos + vCountryLength);
 
                             // sond. US und CAN
                             if (vInternationalPrefix != "1")
                             {
-                                if (!vLocalAreaCode.StartsWith("0"))
+                                if (!vRegionCodeAndLocalNumber.StartsWith("0"))
                                 {
-                                    vLocalAreaCode = "0" + vLocalAreaCode;
+                                    vRegionCodeAndLocalNumber = "0" + vRegionCodeAndLocalNumber;
                                 }
                             }
 
@@ -380,24 +380,24 @@ namespace SmartCallMonitorApplication.CallMonitorControl.CallPluginNumberParser
                 DebugHelper.WriteLine("TapiNumberParser: Location: " + vInternationalPrefix);
 
                 // handle national caller
-                vLocalAreaCode = pNumber.Number;
-                if (vLocalAreaCode.StartsWith("00" + vInternationalPrefix))
+                vRegionCodeAndLocalNumber = pNumber.Number;
+                if (vRegionCodeAndLocalNumber.StartsWith("00" + vInternationalPrefix))
                 {
-                    vLocalAreaCode = vLocalAreaCode.Substring(2 + vInternationalPrefix.Length);
+                    vRegionCodeAndLocalNumber = vRegionCodeAndLocalNumber.Substring(2 + vInternationalPrefix.Length);
                 }
             }
 
             // save area code into number
-            pNumber.RegionCodeAndLocalNumber = vLocalAreaCode;
-            if (vLocalAreaCode.StartsWith("0"))
+            pNumber.RegionCodeAndLocalNumber = vRegionCodeAndLocalNumber;
+            if (vRegionCodeAndLocalNumber.StartsWith("0"))
             {
                 // When the stored value starts with "0", it is saved a second time without the
                 // national "0". For example, "08912345" gives "8912345".
-                pNumber.RegionCodeAndLocalNumberWithoutZero = vLocalAreaCode.Substring(1);
+                pNumber.RegionCodeAndLocalNumberWithoutZero = vRegionCodeAndLocalNumber.Substring(1);
             }
             else
             {
-                pNumber.RegionCodeAndLocalNumberWithoutZero = vLocalAreaCode;
+                pNumber.RegionCodeAndLocalNumberWithoutZero = vRegionCodeAndLocalNumber;
             }
 
             pNumber.InternationalCode = vInternationalPrefix;
