@@ -450,21 +450,21 @@ namespace SmartCallMonitorApplication.CallMonitorControl.CallPluginNumberParser
                     {
                         break;
                     }
-                    Boolean vStartsWithZero = false; 
+                    Boolean vUseLocalAreaCode = false; 
                     LocalAreaInfo vLocalAreaInfo = LocalAreaHelper.GetLocalAreaInfo(pCall.CallInfo.RegionCodeAndLocalNumber, pCall.CallInfo.InternationalPrefix);
                     if (vLocalAreaInfo != null)
                     {
-                        vStartsWithZero = true;
+                        vUseLocalAreaCode = true;
                         // The area code is accepted only if what remains after it is longer than
                         // an internal extension number. This keeps a short local number from being
                         // read as an area code.
                         if (pCall.CallInfo.RegionCodeAndLocalNumber.Length - vLocalAreaInfo.LocalAreaCode.Length <= MaxLengthInternalNumbers)
                         {
-                            vStartsWithZero = false;
+                            vUseLocalAreaCode = false;
                         }
                     }
 
-                    if (vStartsWithZero)
+                    if (vUseLocalAreaCode)
                     {
                         pCall.CallInfo.LocalAreaCode = vLocalAreaInfo.LocalAreaCode;
                         pCall.CallInfo.LocalCode = pCall.CallInfo.RegionCodeAndLocalNumber.Substring(pCall.CallInfo.LocalAreaCode.Length);
@@ -569,18 +569,18 @@ namespace SmartCallMonitorApplication.CallMonitorControl.CallPluginNumberParser
                         break;
                     }
 
-                    Boolean vStartsWithZero = false;
+                    Boolean vUseLocalAreaCode = false;
                     vInfo = LocalAreaHelper.GetLocalAreaInfo(pNumber.RegionCodeAndLocalNumber, pNumber.InternationalCode);
                     if (vInfo != null)
                     {
-                        vStartsWithZero = true;
+                        vUseLocalAreaCode = true;
                         if (pNumber.RegionCodeAndLocalNumber.Length - vInfo.LocalAreaCode.Length <= MaxLengthInternalNumbers)
                         {
-                            vStartsWithZero = false;
+                            vUseLocalAreaCode = false;
                         }
                     }
                     
-                    if (vStartsWithZero)
+                    if (vUseLocalAreaCode)
                     {
                         pNumber.AreaCode = vInfo.LocalAreaCode;
                         pNumber.LocalNumber = pNumber.RegionCodeAndLocalNumber.Substring(pNumber.AreaCode.Length);
