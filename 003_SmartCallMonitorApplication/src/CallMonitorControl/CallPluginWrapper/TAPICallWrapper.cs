@@ -735,20 +735,20 @@ namespace CallMonitorControl.CallPluginWrapper
             // previous-call record.
             if (pE.Call.CallState != CallState.Connected)
             {
-                var args = new Models.Call(pE.Call);
-                args.Flags.SetCallFlagsFromTapi(pE.Call);
+                var changedCall = new Models.Call(pE.Call);
+                changedCall.Flags.SetCallFlagsFromTapi(pE.Call);
 
                 if (CallInfoChanged != null)
                 {
-                    CallInfoChanged(pSender, new CallInfoChangedEventArgs(args, null));
+                    CallInfoChanged(pSender, new CallInfoChangedEventArgs(changedCall, null));
                 }
                 return;
             }
 
             // The condition matches a connected call whose origin is Unknown or Unavailable
             // whenever the connected party differs from the caller or from the called party. Such
-            // a call is read as a transfer: info2 closes the call to the original party and args
-            // describes the new connected leg.
+            // a call is read as a transfer: replacedCall closes the call to the original party and
+            // connectedCall describes the new connected leg.
             if ((pE.Call.ConnectedId != pE.Call.CallerId || pE.Call.ConnectedId != pE.Call.CalledId) &&
                 (pE.Call.CallOrigin == CallOrigins.Unknown || pE.Call.CallOrigin == CallOrigins.Unavailable))
             {
@@ -758,31 +758,31 @@ namespace CallMonitorControl.CallPluginWrapper
                     {
                         if(pE.Call.ConnectedId != pE.Call.CalledId)
                         {
-                            var info2 = new Models.Call();
-                            info2.CallInfo.Status = CallInfo.CallStatus.Finished;
-                            info2.CallInfo.CalledNumber = pE.Call.CalledId;
+                            var replacedCall = new Models.Call();
+                            replacedCall.CallInfo.Status = CallInfo.CallStatus.Finished;
+                            replacedCall.CallInfo.CalledNumber = pE.Call.CalledId;
 
-                            info2.CallInfo.CallingLinePermanentId = pE.Call.Line.PermanentId;
-                            var args = new Models.Call(pE.Call);
-                            args.CallInfo.Status = CallInfo.CallStatus.Connected;
-                            args.CallInfo.CalledNumber = pE.Call.ConnectedId;
+                            replacedCall.CallInfo.CallingLinePermanentId = pE.Call.Line.PermanentId;
+                            var connectedCall = new Models.Call(pE.Call);
+                            connectedCall.CallInfo.Status = CallInfo.CallStatus.Connected;
+                            connectedCall.CallInfo.CalledNumber = pE.Call.ConnectedId;
 
                             // Connected numbers of three characters or fewer are treated as
                             // internal extensions. For example "204" gives Inbound here, and
                             // "0301234" gives Outbound.
-                            if (args.CallInfo.CalledNumber.Length > 3)// mask 3digit to call buzzwords
+                            if (connectedCall.CallInfo.CalledNumber.Length > 3)// mask 3digit to call buzzwords
                             {
-                                args.CallInfo.Type = CallInfo.CallType.Outbound;
+                                connectedCall.CallInfo.Type = CallInfo.CallType.Outbound;
                             }
                             else
                             {
-                                args.CallInfo.Type = CallInfo.CallType.Inbound;
+                                connectedCall.CallInfo.Type = CallInfo.CallType.Inbound;
                             }
 
-                            args.Flags.SetCallFlagsFromTapi(pE.Call);
+                            connectedCall.Flags.SetCallFlagsFromTapi(pE.Call);
                             if (CallInfoChanged != null)
                             {
-                                CallInfoChanged(pSender, new CallInfoChangedEventArgs(args, info2));
+                                CallInfoChanged(pSender, new CallInfoChangedEventArgs(connectedCall, replacedCall));
                             }
                             return;
                         }
@@ -791,28 +791,28 @@ namespace CallMonitorControl.CallPluginWrapper
                     {
                         if (pE.Call.ConnectedId != pE.Call.CallerId)
                         {
-                            var info2 = new Models.Call();
-                            info2.CallInfo.Status = CallInfo.CallStatus.Finished;
-                            info2.CallInfo.CalledNumber = pE.Call.CallerId;
-                            info2.CallInfo.CallingLinePermanentId = pE.Call.Line.PermanentId;
+                            var replacedCall = new Models.Call();
+                            replacedCall.CallInfo.Status = CallInfo.CallStatus.Finished;
+                            replacedCall.CallInfo.CalledNumber = pE.Call.CallerId;
+                            replacedCall.CallInfo.CallingLinePermanentId = pE.Call.Line.PermanentId;
 
-                            var args = new Models.Call(pE.Call);
-                            args.CallInfo.Status = CallInfo.CallStatus.Connected;
-                            args.CallInfo.CalledNumber = pE.Call.ConnectedId;
+                            var connectedCall = new Models.Call(pE.Call);
+                            connectedCall.CallInfo.Status = CallInfo.CallStatus.Connected;
+                            connectedCall.CallInfo.CalledNumber = pE.Call.ConnectedId;
 
-                            if (args.CallInfo.CalledNumber.Length > 3)// mask 3digit to call buzzwords
+                            if (connectedCall.CallInfo.CalledNumber.Length > 3)// mask 3digit to call buzzwords
                             {
-                                args.CallInfo.Type = CallInfo.CallType.External;
+                                connectedCall.CallInfo.Type = CallInfo.CallType.External;
                             }
                             else
                             {
-                                args.CallInfo.Type = CallInfo.CallType.Internal;
+                                connectedCall.CallInfo.Type = CallInfo.CallType.Internal;
                             }
 
-                            args.Flags.SetCallFlagsFromTapi(pE.Call);
+                            connectedCall.Flags.SetCallFlagsFromTapi(pE.Call);
                             if (CallInfoChanged != null)
                             {
-                                CallInfoChanged(pSender, new CallInfoChangedEventArgs(args, info2));
+                                CallInfoChanged(pSender, new CallInfoChangedEventArgs(connectedCall, replacedCall));
                             }
                             return;
                         }
@@ -827,20 +827,20 @@ namespace CallMonitorControl.CallPluginWrapper
             {
                 if (pE.Call.ConnectedId != pE.Call.CallerId)
                 {
-                    var info2 = new Models.Call();
-                    info2.CallInfo.Status = CallInfo.CallStatus.Finished;
-                    info2.CallInfo.CalledNumber = pE.Call.CallerId;
+                    var replacedCall = new Models.Call();
+                    replacedCall.CallInfo.Status = CallInfo.CallStatus.Finished;
+                    replacedCall.CallInfo.CalledNumber = pE.Call.CallerId;
 
-                    info2.CallInfo.CallingLinePermanentId = pE.Call.Line.PermanentId;
+                    replacedCall.CallInfo.CallingLinePermanentId = pE.Call.Line.PermanentId;
 
-                    var args = new Models.Call(pE.Call);
-                    args.CallInfo.Status = CallInfo.CallStatus.Connected;
-                    args.CallInfo.CalledNumber = pE.Call.ConnectedId;
+                    var connectedCall = new Models.Call(pE.Call);
+                    connectedCall.CallInfo.Status = CallInfo.CallStatus.Connected;
+                    connectedCall.CallInfo.CalledNumber = pE.Call.ConnectedId;
 
-                    args.Flags.SetCallFlagsFromTapi(pE.Call);
+                    connectedCall.Flags.SetCallFlagsFromTapi(pE.Call);
                     if (CallInfoChanged != null)
                     {
-                        CallInfoChanged(pSender, new CallInfoChangedEventArgs(args, info2));
+                        CallInfoChanged(pSender, new CallInfoChangedEventArgs(connectedCall, replacedCall));
                     }
                     return;
                 }
@@ -849,19 +849,19 @@ namespace CallMonitorControl.CallPluginWrapper
             {
                 if (pE.Call.ConnectedId != pE.Call.CalledId)
                 {
-                    var info2 = new Models.Call();
-                    info2.CallInfo.Status = CallInfo.CallStatus.Finished;
-                    info2.CallInfo.CalledNumber = pE.Call.CalledId;
-                    info2.CallInfo.CallingLinePermanentId = pE.Call.Line.PermanentId;
+                    var replacedCall = new Models.Call();
+                    replacedCall.CallInfo.Status = CallInfo.CallStatus.Finished;
+                    replacedCall.CallInfo.CalledNumber = pE.Call.CalledId;
+                    replacedCall.CallInfo.CallingLinePermanentId = pE.Call.Line.PermanentId;
 
-                    var args = new Models.Call(pE.Call);
-                    args.CallInfo.Status = CallInfo.CallStatus.Connected;
-                    args.CallInfo.CalledNumber = pE.Call.ConnectedId;
+                    var connectedCall = new Models.Call(pE.Call);
+                    connectedCall.CallInfo.Status = CallInfo.CallStatus.Connected;
+                    connectedCall.CallInfo.CalledNumber = pE.Call.ConnectedId;
 
-                    args.Flags.SetCallFlagsFromTapi(pE.Call);
+                    connectedCall.Flags.SetCallFlagsFromTapi(pE.Call);
                     if (CallInfoChanged != null)
                     {
-                        CallInfoChanged(pSender, new CallInfoChangedEventArgs(args, info2));
+                        CallInfoChanged(pSender, new CallInfoChangedEventArgs(connectedCall, replacedCall));
                     }
                     return;
                 }
