@@ -128,15 +128,15 @@ namespace SmartCallMonitorApplication.CallMonitorControl.CallPluginWrapper
 
                     // Only the bytes buffered so far are read; if a ring block arrives split
                     // across two events, neither part may match and that call is not reported.
-                    string lChar = m_Port.ReadExisting();
-                    Helper.DebugHelper.WriteLine("Char: " + lChar);
+                    string lReceived = m_Port.ReadExisting();
+                    Helper.DebugHelper.WriteLine("Char: " + lReceived);
                     
                     // The RING pattern is checked first, so a buffer holding both forms is treated
                     // as a RING block.
-                    if (m_RingRegex.IsMatch(lChar))
+                    if (m_RingRegex.IsMatch(lReceived))
                     {
                        
-                            Match lRingMatch = m_RingRegex.Match(lChar);
+                            Match lRingMatch = m_RingRegex.Match(lReceived);
 
                             string lDate = lRingMatch.Groups["Date"].ToString();
                             string lTime = lRingMatch.Groups["Time"].ToString();
@@ -157,9 +157,9 @@ namespace SmartCallMonitorApplication.CallMonitorControl.CallPluginWrapper
 
                         
                     }
-                    else if (m_ClipRingRegex.IsMatch(lChar))
+                    else if (m_ClipRingRegex.IsMatch(lReceived))
                     {
-                        Match lRingMatch = m_ClipRingRegex.Match(lChar);
+                        Match lRingMatch = m_ClipRingRegex.Match(lReceived);
 
                         string lNumber = lRingMatch.Groups["Number"].ToString();
 
