@@ -8,7 +8,7 @@ namespace SmartCallMonitorApplication.GUI.MainWindow.Slider.ContactSlider
     using SmartCallMonitorApplication.DataAccess.DataEventArgs;
 
     /// <summary>
-    /// The view model of the contact editor slider (<see cref="ContactEditorlView"/>): shows the
+    /// The view model of the contact editor slider (<see cref="ContactEditorView"/>): shows the
     /// contact selected in a list or the journal, and edits it or a new contact.
     /// </summary>
     public class ContactEditorGridViewModel : SliderViewModelBase

@@ -5,12 +5,12 @@ namespace SmartCallMonitorApplication.GUI.MainWindow.Slider.ContactSlider
     /// <summary>
     /// A view for editing contacts.
     /// </summary>
-    public partial class ContactEditorlView : UserControl
+    public partial class ContactEditorView : UserControl
     {
         /// <summary>
-        /// Initializes a new instance of the <see cref="ContactEditorlView"/> class.
+        /// Initializes a new instance of the <see cref="ContactEditorView"/> class.
         /// </summary>
-        public ContactEditorlView()
+        public ContactEditorView()
         {
             // Loads the compiled XAML layout; named child elements stay null until this call
             // returns.
