@@ -517,14 +517,14 @@ namespace SmartCallMonitorApplication.Core.Settings
         /// </summary>
         public void UpdateSettings<T>(Action<T> pAction) where T : CallMonitorPlugInSettingModelBase
         {
-            T settingModelFirstState;
-            T settingModelSecondState;
+            T workingModel;
+            T storedModel;
 
-            settingModelFirstState = this.GetSettingModel<T>();
-            settingModelSecondState = this.GetSettingModelRef<T>();
+            workingModel = this.GetSettingModel<T>();
+            storedModel = this.GetSettingModelRef<T>();
 
-            pAction.Invoke(settingModelFirstState);
-            pAction.Invoke(settingModelSecondState);
+            pAction.Invoke(workingModel);
+            pAction.Invoke(storedModel);
         }
 
         /// <summary>
