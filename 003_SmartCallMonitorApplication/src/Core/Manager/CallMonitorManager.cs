@@ -649,15 +649,15 @@ namespace SmartCallMonitorApplication.Core.Manager
             var callDirection = CallDirection.Outgoing;
             var newPhoneNumber = pNumber;
 
-            var pNumberParts = pNumber.Split(':');
-            if (pNumberParts.Length == 2)
+            var numberParts = pNumber.Split(':');
+            if (numberParts.Length == 2)
             {
-                if (pNumberParts[0] == "i")
+                if (numberParts[0] == "i")
                 {
                     callDirection = CallDirection.Incoming;
                 }
 
-                newPhoneNumber = pNumberParts[1];
+                newPhoneNumber = numberParts[1];
             }
 
             if (pStatus == CallStatus.Ringing)
