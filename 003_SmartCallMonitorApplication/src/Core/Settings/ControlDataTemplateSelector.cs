@@ -20,8 +20,8 @@ namespace SmartCallMonitorApplication.Core.Settings
 
       // Example: SoundViewModel maps to SoundDataTemplate; FindResource throws when no such
       // resource exists.
-      var pDataTemplateName = pItem.GetType().Name.Replace("ViewModel", "DataTemplate");
-      return (DataTemplate) Application.Current.FindResource(pDataTemplateName);
+      var dataTemplateName = pItem.GetType().Name.Replace("ViewModel", "DataTemplate");
+      return (DataTemplate) Application.Current.FindResource(dataTemplateName);
     }
   }
 }
