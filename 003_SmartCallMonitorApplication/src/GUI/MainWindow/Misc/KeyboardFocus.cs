@@ -70,28 +70,28 @@ namespace SmartCallMonitorApplication.GUI.MainWindow.Misc
                                                          pDependencyPropertyChangedEventArgs)
         {
             // The setters accept any UIElement, but this cast requires a FrameworkElement.
-            var pFrameworkElement = (FrameworkElement) pDependencyObject;
-            FrameworkElement target = GetFocusOnLoaded(pFrameworkElement);
+            var frameworkElement = (FrameworkElement) pDependencyObject;
+            FrameworkElement target = GetFocusOnLoaded(frameworkElement);
             if (target == null)
                 return;
 
             // Each non-null assignment adds another Loaded handler bound to this target, and none
             // is ever removed. Loaded can fire again after the element is re-added to the tree.
-            pFrameworkElement.Loaded += (s, e) => Keyboard.Focus(target);
+            frameworkElement.Loaded += (s, e) => Keyboard.Focus(target);
         }
 
         private static void FocusOnVisibleSetCallback(DependencyObject pDependencyObject,
                                                       DependencyPropertyChangedEventArgs
                                                           pDependencyPropertyChangedEventArgs)
         {
-            var pFrameworkElement = (FrameworkElement) pDependencyObject;
-            FrameworkElement target = GetFocusOnVisible(pFrameworkElement);
+            var frameworkElement = (FrameworkElement) pDependencyObject;
+            FrameworkElement target = GetFocusOnVisible(frameworkElement);
             if (target == null)
                 return;
 
             // Focus moves only when the owner becomes visible, not when it is hidden. Handlers
             // build up with each assignment, as with FocusOnLoaded.
-            pFrameworkElement.IsVisibleChanged += (s, e) =>
+            frameworkElement.IsVisibleChanged += (s, e) =>
                 {
                     bool value = (bool) e.NewValue;
                     if (value)
