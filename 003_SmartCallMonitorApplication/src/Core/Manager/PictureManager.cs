@@ -255,11 +255,11 @@ namespace SmartCallMonitorApplication.Core.Manager
         public static Bitmap ScaleImage(Image pImage)
         {
             // scale image to fit into 70 x 140 (width x height)
-            int ph = pImage.Height;
-            int pw = pImage.Width;
+            int fOriginalHeight = pImage.Height;
+            int fOriginalWidth = pImage.Width;
 
-            float fWidthRatio = 70f / pw;
-            float fHeightRatio = 140f / ph;
+            float fWidthRatio = 70f / fOriginalWidth;
+            float fHeightRatio = 140f / fOriginalHeight;
 
             // The smaller ratio keeps the aspect ratio inside the 70 x 140 box, and images smaller
             // than the box are scaled up. For example, 200 x 100 gives ratios 0.35 and 1.4, so the
@@ -268,8 +268,8 @@ namespace SmartCallMonitorApplication.Core.Manager
 
             // The casts truncate, so a very thin image can end up 0 pixels in one dimension, and
             // new Bitmap throws for that.
-            int fWidth = (int)(fScaleRatio * pw);
-            int fHeight = (int)(fScaleRatio * ph);
+            int fWidth = (int)(fScaleRatio * fOriginalWidth);
+            int fHeight = (int)(fScaleRatio * fOriginalHeight);
 
             Bitmap fResizedImage = new Bitmap(fWidth, fHeight);
             using (Graphics fGraphics = Graphics.FromImage(fResizedImage))
