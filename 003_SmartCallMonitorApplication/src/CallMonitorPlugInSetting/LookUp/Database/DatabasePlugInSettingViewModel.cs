@@ -40,13 +40,13 @@ namespace SmartCallMonitorApplication.CallMonitorPlugInSetting.LookUp.Database
 
         //=============================================
 
-        private ICommand m_LoadFromUdpFileCommand;
+        private ICommand m_LoadFromUdlFileCommand;
         public ICommand LoadFromUdpFileCommand
         {
             get
             {
-                return m_LoadFromUdpFileCommand ??
-                       (m_LoadFromUdpFileCommand = new DelegateCommand((p) => { ExecuteParseUdpFile(); }));
+                return m_LoadFromUdlFileCommand ??
+                       (m_LoadFromUdlFileCommand = new DelegateCommand((p) => { ExecuteParseUdlFile(); }));
             }
         }
 
@@ -55,7 +55,7 @@ namespace SmartCallMonitorApplication.CallMonitorPlugInSetting.LookUp.Database
         /// with "[oledb]" and the pattern matches. A cancelled dialog or a non-matching file leaves
         /// it unchanged.
         /// </summary>
-        private void ExecuteParseUdpFile()
+        private void ExecuteParseUdlFile()
         {
             string udlConfiguration = string.Empty;
             var ofd = new OpenFileDialog
