@@ -41,7 +41,7 @@ namespace SmartCallMonitorApplication.CallMonitorPlugInSetting.LookUp.Database
         //=============================================
 
         private ICommand m_LoadFromUdlFileCommand;
-        public ICommand LoadFromUdpFileCommand
+        public ICommand LoadFromUdlFileCommand
         {
             get
             {
