@@ -27,15 +27,15 @@ namespace SmartCallMonitor.Tests
             plugin.EnableCallDirection = pSettings.NoLookUp_DisableLookupDirection_Enabled;
             if (pSettings.NoLookUp_IsBoth == true)
             {
-                plugin.CallDirection = 247;
+                plugin.CallDirection = (int)CallInfo.CallType.All;
             }
             else if (pSettings.NoLookUp_IsIncoming == true)
             {
-                plugin.CallDirection = 134;
+                plugin.CallDirection = (int)(CallInfo.CallType.Inbound | CallInfo.CallType.External | CallInfo.CallType.Internal);
             }
             else if (pSettings.NoLookUp_IsOutgoing == true)
             {
-                plugin.CallDirection = 1;
+                plugin.CallDirection = (int)CallInfo.CallType.Outbound;
             }
             plugin.Active = pSettings.IsPlugInSettingActivated;
 

@@ -642,15 +642,15 @@ namespace SmartCallMonitorApplication.Core.Manager
             // none is selected, the previous code stays in place.
             if (pModel.NoLookUp_IsBoth == true)
             {
-                plugin.CallDirection = 247;
+                plugin.CallDirection = (int)Models.CallInfo.CallType.All;
             }
             else if (pModel.NoLookUp_IsIncoming == true)
             {
-                plugin.CallDirection = 134;
+                plugin.CallDirection = (int)(Models.CallInfo.CallType.Inbound | Models.CallInfo.CallType.External | Models.CallInfo.CallType.Internal);
             }
             else if (pModel.NoLookUp_IsOutgoing == true)
             {
-                plugin.CallDirection = 1;
+                plugin.CallDirection = (int)Models.CallInfo.CallType.Outbound;
             }
 
             plugin.Active = pModel.IsPlugInSettingActivated;
