@@ -144,7 +144,7 @@ namespace SmartCallMonitorApplication.CallMonitorControl
 
             m_SortDirection = pDirection;
             m_SortProperty = pProperty;
-            lComparer = new SortComparer<T>((PropertyDescriptor)m_SortProperty, m_SortDirection);
+            lComparer = new SortComparer<T>(m_SortProperty, m_SortDirection);
             ApplySortInternal(lComparer);
         }
 
