@@ -199,7 +199,7 @@ namespace SmartCallMonitorApplication.Adapter
 
         // The result has the name line, then the company line, then the primary address and the
         // primary e-mail, each part left out when empty. With none of them the result is empty.
-        return (nameString + addressString).ToString(CultureInfo.CurrentUICulture).Trim();
+        return (nameString + addressString).Trim();
       }
     }
 
