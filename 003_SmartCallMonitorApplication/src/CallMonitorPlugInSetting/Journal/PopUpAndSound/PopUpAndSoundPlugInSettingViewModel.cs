@@ -231,8 +231,7 @@ namespace SmartCallMonitorApplication.CallMonitorPlugInSetting.Journal.PopUpAndS
                     // The interval is checked as text against the bounds 1 and 15000. For example,
                     // 500 gives null, while 0 or 20000 give an error text.
                     case "PopUp_ShowingInterval":
-                        int valriable = PopUp_ShowingInterval;
-                        return ViewModelValidation.ValidateNumberInRange(valriable.ToString(), 1, 15000);
+                        return ViewModelValidation.ValidateNumberInRange(PopUp_ShowingInterval.ToString(), 1, 15000);
                 }
 
                 return null;
