@@ -234,10 +234,9 @@ namespace SmartCallMonitorApplication.CallMonitorPlugInSetting.LookUp.NoLookUp
                 {
                     case "NoLookUp_MinLengthOfNumber":
                         {
-                            int numbers = NoLookUp_MinLengthOfNumber;
                             // The value is passed as text because the validator checks strings.
                             // For example, 4 passes and 7 yields an error.
-                            return ViewModelValidation.ValidateNumberInRange(numbers.ToString(), 1, 6);
+                            return ViewModelValidation.ValidateNumberInRange(NoLookUp_MinLengthOfNumber.ToString(), 1, 6);
                         }
                 }
                 return (null);
