@@ -274,10 +274,9 @@ namespace SmartCallMonitorApplication.CallMonitorPlugInSetting.LookUp.Online
                             // The timeout is passed as text and must lie between 0 and 5000, for
                             // example 3000 passes and 6000 fails. Whether the bounds themselves
                             // are allowed is decided by ViewModelValidation.ValidateNumberInRange.
-                            decimal tmp = Plugin_Online_Timeout;
                             // decimal.ToString uses the current culture, so 2.5 may become "2,5".
                             // The range check receives that text.
-                            return ViewModelValidation.ValidateNumberInRange(tmp.ToString(), 0, 5000);
+                            return ViewModelValidation.ValidateNumberInRange(Plugin_Online_Timeout.ToString(), 0, 5000);
                         }
                     default:
                         return null;
