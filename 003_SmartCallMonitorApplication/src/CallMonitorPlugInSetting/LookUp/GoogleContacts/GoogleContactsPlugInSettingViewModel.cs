@@ -245,17 +245,16 @@ namespace SmartCallMonitorApplication.CallMonitorPlugInSetting.LookUp.GoogleCont
 
         private void ExecuteShowAuthInfoCommand()
         {
-            var OAuthParameters = new OAuth2Parameters()
+            var oauthParameters = new OAuth2Parameters()
                          {
                              ClientId = "<GOOGLE_CLIENT_ID>",
                              ClientSecret = "<GOOGLE_CLIENT_SECRET>",
                              RedirectUri = "urn:ietf:wg:oauth:2.0:oob"
                          };
 
-            OAuthParameters.Scope = "https://www.google.com/m8/feeds/";
-            OAuthParameters.ApprovalPrompt = "force";
+            oauthParameters.Scope = "https://www.google.com/m8/feeds/";
+            oauthParameters.ApprovalPrompt = "force";
             
-            OAuth2Parameters oauthParameters = OAuthParameters;
             AuthUrl = GoogleHelper.GetAuthorizationUrl(oauthParameters);
             OnPropertyChanged(() => AuthUrl);
 
