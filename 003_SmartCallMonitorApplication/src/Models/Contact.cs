@@ -118,8 +118,7 @@ namespace SmartCallMonitorApplication.Models
             newNumber.InternationalCode = pCall.CallInfo.InternationalPrefix;
             newNumber.AreaCode = pCall.CallInfo.LocalAreaCode;
             newNumber.LocalNumber = pCall.CallInfo.LocalCode;
-            PhoneNumber toAdd = newNumber;
-            ContactData.PhoneNumbers.Add(toAdd);
+            ContactData.PhoneNumbers.Add(newNumber);
             
         }
 
