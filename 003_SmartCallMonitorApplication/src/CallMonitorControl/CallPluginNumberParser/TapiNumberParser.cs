@@ -112,8 +112,8 @@ namespace SmartCallMonitorApplication.CallMonitorControl.CallPluginNumberParser
         /// </summary>
         public override Boolean ParseNumber(Call pCall)
         {
-            String vLocalAreaCode = String.Empty;
-            String vNumber = String.Empty;
+            String vRegionCodeAndLocalNumber = String.Empty;
+            String vInternationalPrefix = String.Empty;
             
             // resolve number before parsing (must not contain '(0)')
             pCall.CallInfo.CalledNumber = ResolveNumber(pCall.CallInfo.CalledNumber);
@@ -149,11 +149,11 @@ namespace SmartCallMonitorApplication.CallMonitorControl.CallPluginNumberParser
                     for (Int32 i = 0; i < countries.Length; i++)
                     {
                         Country vCountry = countries[i];
-                        // vNumber is overwritten for every country that is tried. If the search
-                        // ends without a match, or is cut short by an exception, vNumber holds the
-                        // last country code tried and is not empty. The configured-location
-                        // fallback below is then skipped.
-                        vNumber = vCountry.CountryCode.ToString();
+                        // vInternationalPrefix is overwritten for every country that is tried. If the
+                        // search ends without a match, or is cut short by an exception,
+                        // vInternationalPrefix holds the last country code tried and is not empty. The
+                        // configured-location fallback below is then skipped.
+                        vInternationalPrefix = vCountry.CountryCode.ToString();
 
                         //1 - 3 Stellen vom Number String holen und vergleichen
                         for (Int32 vCountryLength = 1; vCountryLength <= 3; vCountryLength++)
@@ -161,29 +161,29 @@ namespace SmartCallMonitorApplication.CallMonitorControl.CallPluginNumberParser
                             // Substring throws ArgumentOutOfRangeException when the number has
                             // fewer than vPos + vCountryLength characters. The outer catch handles
                             // this and ends the whole country search, so a short "00" number keeps
-                            // whatever vNumber was last set to.
-                            if (pCall.CallInfo.CalledNumber.Substring(vPos, vCountryLength) != vNumber)
+                            // whatever vInternationalPrefix was last set to.
+                            if (pCall.CallInfo.CalledNumber.Substring(vPos, vCountryLength) != vInternationalPrefix)
                             {
                                 continue;
                             }
 
                             //Restliche Nummer holen
-                            vLocalAreaCode = pCall.CallInfo.CalledNumber.Substring(vPos + vCountryLength);
+                            vRegionCodeAndLocalNumber = pCall.CallInfo.CalledNumber.Substring(vPos + vCountryLength);
 
                             // sond. US und CAN
-                            if (vNumber != "1")
+                            if (vInternationalPrefix != "1")
                             {
-                                if (!vLocalAreaCode.StartsWith("0"))
+                                if (!vRegionCodeAndLocalNumber.StartsWith("0"))
                                 {
                                     // Outside country code 1, the rest of the number gets a
                                     // leading national "0", so "00498912345" gives "08912345". The
                                     // numbers then match the national form that
                                     // HandleLocalAreaCodes expects.
-                                    vLocalAreaCode = "0" + vLocalAreaCode;
+                                    vRegionCodeAndLocalNumber = "0" + vRegionCodeAndLocalNumber;
                                 }
                             }
 
-                            DebugHelper.WriteLine("TapiNumberParser: Country with country code " + vNumber + " found.");
+                            DebugHelper.WriteLine("TapiNumberParser: Country with country code " + vInternationalPrefix + " found.");
                             vCountryFound = true;
                             break;
                         }
@@ -203,7 +203,7 @@ namespace SmartCallMonitorApplication.CallMonitorControl.CallPluginNumberParser
 
             // check configured location
             // skip if we already found a country code in the international check.
-            if (String.IsNullOrEmpty(vNumber))
+            if (String.IsNullOrEmpty(vInternationalPrefix))
             {
                 #region Identify calling location
                 Boolean vCurrentException = false;
@@ -214,7 +214,7 @@ namespace SmartCallMonitorApplication.CallMonitorControl.CallPluginNumberParser
                     // CurrentCallingLocation may be out of range. In that case the first calling
                     // location is tried, and after that the fixed code "49".
                     Int32 vCountryCode = MonitorControl.TapiManagerInstance.LocationInformation.CallingLocations[CurrentCallingLocation].Country.CountryCode;
-                    vNumber = vCountryCode.ToString();
+                    vInternationalPrefix = vCountryCode.ToString();
                 }
                 catch (Exception ex)
                 {
@@ -229,32 +229,32 @@ namespace SmartCallMonitorApplication.CallMonitorControl.CallPluginNumberParser
                     try
                     {
                         Int32 vCountryCode = MonitorControl.TapiManagerInstance.LocationInformation.CallingLocations[0].Country.CountryCode;
-                        vNumber = vCountryCode.ToString();
+                        vInternationalPrefix = vCountryCode.ToString();
                     }
                     catch (Exception ex2)
                     {
                         DebugHelper.WriteLine("TapiNumberParser: first location failed, using fix value");
-                        vNumber = "49"; // set Germany as default Location
+                        vInternationalPrefix = "49"; // set Germany as default Location
                     }
                 }
                 #endregion
 
-                DebugHelper.WriteLine("TapiNumberParser: Location: " + vNumber);
+                DebugHelper.WriteLine("TapiNumberParser: Location: " + vInternationalPrefix);
 
                 // handle national caller
-                vLocalAreaCode = pCall.CallInfo.CalledNumber;
+                vRegionCodeAndLocalNumber = pCall.CallInfo.CalledNumber;
                 // A number in "00" form whose country search failed still has its own country
                 // prefix removed here, but only when it matches the location's code. For example,
                 // with code 49, "00498912345" becomes "8912345".
-                if (vLocalAreaCode.StartsWith("00" + vNumber))
+                if (vRegionCodeAndLocalNumber.StartsWith("00" + vInternationalPrefix))
                 {
-                    vLocalAreaCode = vLocalAreaCode.Substring(2 + vNumber.Length);
+                    vRegionCodeAndLocalNumber = vRegionCodeAndLocalNumber.Substring(2 + vInternationalPrefix.Length);
                 }
             }
 
             // save country code, area code and number
-            pCall.CallInfo.InternationalPrefix = vNumber;
-            pCall.CallInfo.RegionCodeAndLocalNumber = vLocalAreaCode;
+            pCall.CallInfo.InternationalPrefix = vInternationalPrefix;
+            pCall.CallInfo.RegionCodeAndLocalNumber = vRegionCodeAndLocalNumber;
 
             // InternationalPrefix and RegionCodeAndLocalNumber must be stored before this call,
             // because HandleLocalAreaCodes reads both.
@@ -269,8 +269,8 @@ namespace SmartCallMonitorApplication.CallMonitorControl.CallPluginNumberParser
         /// </summary>
         public Boolean ParseNumber(PhoneNumber pNumber)
         {
-            String vLocalAreaCode = String.Empty;
-            String vNumber = String.Empty;
+            String vRegionCodeAndLocalNumber = String.Empty;
+            String vInternationalPrefix = String.Empty;
 
             // resolve number before parsing (must not contain '(0)')
             pNumber.Number = ResolveNumber(pNumber.Number);
@@ -301,29 +301,29 @@ namespace SmartCallMonitorApplication.CallMonitorControl.CallPluginNumberParser
                     for (Int32 i = 0; i < countries.Length; i++)
                     {
                         Country vCountry = countries[i];
-                        vNumber = vCountry.CountryCode.ToString();
+                        vInternationalPrefix = vCountry.CountryCode.ToString();
 
                         //1 - 3 Stellen vom Number String holen und vergleichen
                         for (Int32 vCountryLength = 1; vCountryLength <= 3; vCountryLength++)
                         {
-                            if (pNumber.Number.Substring(vPos, vCountryLength) != vNumber)
+                            if (pNumber.Number.Substring(vPos, vCountryLength) != vInternationalPrefix)
                             {
                                 continue;
                             }
 
                             //Restliche Nummer holen
-                            vLocalAreaCode = pNumber.Number.Substring(vPos + vCountryLength);
+                            vRegionCodeAndLocalNumber = pNumber.Number.Substring(vPos + vCountryLength);
 
                             // sond. US und CAN
-                            if (vNumber != "1")
+                            if (vInternationalPrefix != "1")
                             {
-                                if (!vLocalAreaCode.StartsWith("0"))
+                                if (!vRegionCodeAndLocalNumber.StartsWith("0"))
                                 {
-                                    vLocalAreaCode = "0" + vLocalAreaCode;
+                                    vRegionCodeAndLocalNumber = "0" + vRegionCodeAndLocalNumber;
                                 }
                             }
 
-                            DebugHelper.WriteLine("TapiNumberParser: Country with country code " + vNumber + " found.");
+                            DebugHelper.WriteLine("TapiNumberParser: Country with country code " + vInternationalPrefix + " found.");
                             vCountryFound = true;
                             break;
                         }
@@ -343,7 +343,7 @@ namespace SmartCallMonitorApplication.CallMonitorControl.CallPluginNumberParser
 
             // check configured location
             // skip if we already found a country code in the international check.
-            if (String.IsNullOrEmpty(vNumber))
+            if (String.IsNullOrEmpty(vInternationalPrefix))
             {
                 #region Identify calling location
                 Boolean vCurrentException = false;
@@ -352,7 +352,7 @@ namespace SmartCallMonitorApplication.CallMonitorControl.CallPluginNumberParser
                 try
                 {
                     Int32 vCountryCode = MonitorControl.TapiManagerInstance.LocationInformation.CallingLocations[CurrentCallingLocation].Country.CountryCode;
-                    vNumber = vCountryCode.ToString();
+                    vInternationalPrefix = vCountryCode.ToString();
                 }
                 catch (Exception ex)
                 {
@@ -367,40 +367,40 @@ namespace SmartCallMonitorApplication.CallMonitorControl.CallPluginNumberParser
                     try
                     {
                         Int32 vCountryCode = MonitorControl.TapiManagerInstance.LocationInformation.CallingLocations[0].Country.CountryCode;
-                        vNumber = vCountryCode.ToString();
+                        vInternationalPrefix = vCountryCode.ToString();
                     }
                     catch (Exception ex2)
                     {
                         DebugHelper.WriteLine("TapiNumberParser: first location failed, using fix value");
-                        vNumber = "49"; // set Germany as default Location
+                        vInternationalPrefix = "49"; // set Germany as default Location
                     }
                 }
                 #endregion
 
-                DebugHelper.WriteLine("TapiNumberParser: Location: " + vNumber);
+                DebugHelper.WriteLine("TapiNumberParser: Location: " + vInternationalPrefix);
 
                 // handle national caller
-                vLocalAreaCode = pNumber.Number;
-                if (vLocalAreaCode.StartsWith("00" + vNumber))
+                vRegionCodeAndLocalNumber = pNumber.Number;
+                if (vRegionCodeAndLocalNumber.StartsWith("00" + vInternationalPrefix))
                 {
-                    vLocalAreaCode = vLocalAreaCode.Substring(2 + vNumber.Length);
+                    vRegionCodeAndLocalNumber = vRegionCodeAndLocalNumber.Substring(2 + vInternationalPrefix.Length);
                 }
             }
 
             // save area code into number
-            pNumber.RegionCodeAndLocalNumber = vLocalAreaCode;
-            if (vLocalAreaCode.StartsWith("0"))
+            pNumber.RegionCodeAndLocalNumber = vRegionCodeAndLocalNumber;
+            if (vRegionCodeAndLocalNumber.StartsWith("0"))
             {
                 // When the stored value starts with "0", it is saved a second time without the
                 // national "0". For example, "08912345" gives "8912345".
-                pNumber.RegionCodeAndLocalNumberWithoutZero = vLocalAreaCode.Substring(1);
+                pNumber.RegionCodeAndLocalNumberWithoutZero = vRegionCodeAndLocalNumber.Substring(1);
             }
             else
             {
-                pNumber.RegionCodeAndLocalNumberWithoutZero = vLocalAreaCode;
+                pNumber.RegionCodeAndLocalNumberWithoutZero = vRegionCodeAndLocalNumber;
             }
 
-            pNumber.InternationalCode = vNumber;
+            pNumber.InternationalCode = vInternationalPrefix;
             HandleLocalAreaCodes(pNumber);
 
             return true;
@@ -450,21 +450,21 @@ namespace SmartCallMonitorApplication.CallMonitorControl.CallPluginNumberParser
                     {
                         break;
                     }
-                    Boolean vStartsWithZero = false; 
+                    Boolean vUseLocalAreaCode = false; 
                     LocalAreaInfo vLocalAreaInfo = LocalAreaHelper.GetLocalAreaInfo(pCall.CallInfo.RegionCodeAndLocalNumber, pCall.CallInfo.InternationalPrefix);
                     if (vLocalAreaInfo != null)
                     {
-                        vStartsWithZero = true;
+                        vUseLocalAreaCode = true;
                         // The area code is accepted only if what remains after it is longer than
                         // an internal extension number. This keeps a short local number from being
                         // read as an area code.
                         if (pCall.CallInfo.RegionCodeAndLocalNumber.Length - vLocalAreaInfo.LocalAreaCode.Length <= MaxLengthInternalNumbers)
                         {
-                            vStartsWithZero = false;
+                            vUseLocalAreaCode = false;
                         }
                     }
 
-                    if (vStartsWithZero)
+                    if (vUseLocalAreaCode)
                     {
                         pCall.CallInfo.LocalAreaCode = vLocalAreaInfo.LocalAreaCode;
                         pCall.CallInfo.LocalCode = pCall.CallInfo.RegionCodeAndLocalNumber.Substring(pCall.CallInfo.LocalAreaCode.Length);
@@ -569,18 +569,18 @@ namespace SmartCallMonitorApplication.CallMonitorControl.CallPluginNumberParser
                         break;
                     }
 
-                    Boolean vStartsWithZero = false;
+                    Boolean vUseLocalAreaCode = false;
                     vInfo = LocalAreaHelper.GetLocalAreaInfo(pNumber.RegionCodeAndLocalNumber, pNumber.InternationalCode);
                     if (vInfo != null)
                     {
-                        vStartsWithZero = true;
+                        vUseLocalAreaCode = true;
                         if (pNumber.RegionCodeAndLocalNumber.Length - vInfo.LocalAreaCode.Length <= MaxLengthInternalNumbers)
                         {
-                            vStartsWithZero = false;
+                            vUseLocalAreaCode = false;
                         }
                     }
                     
-                    if (vStartsWithZero)
+                    if (vUseLocalAreaCode)
                     {
                         pNumber.AreaCode = vInfo.LocalAreaCode;
                         pNumber.LocalNumber = pNumber.RegionCodeAndLocalNumber.Substring(pNumber.AreaCode.Length);
