@@ -173,6 +173,18 @@ namespace SmartCallMonitorApplication.CallMonitorControl
         }
 
         /// <summary>
+        /// Adds the items that were added while the list was sorted or filtered to the backup, so
+        /// restoring from the backup keeps them.
+        /// </summary>
+        private void AddItemsMissingFromOriginalList()
+        {
+            foreach (T lItem in this)
+            {
+                if (!m_OriginalList.Contains(lItem)) m_OriginalList.Add(lItem);
+            }
+        }
+
+        /// <summary>
         /// Restores the list to its unsorted state.
         /// </summary>
         protected override void RemoveSortCore()
@@ -182,10 +194,7 @@ namespace SmartCallMonitorApplication.CallMonitorControl
                 return;
             }
 
-            foreach (T lItem in this)
-            {
-                if (!m_OriginalList.Contains(lItem)) m_OriginalList.Add(lItem);
-            }
+            AddItemsMissingFromOriginalList();
 
             this.Clear();
             foreach (T lItem in m_OriginalList)
@@ -254,10 +263,7 @@ namespace SmartCallMonitorApplication.CallMonitorControl
             m_SortProperty     = null;
             m_SortDescriptions = null;
 
-            foreach (T lItem in this)
-            {
-                if (!m_OriginalList.Contains(lItem)) m_OriginalList.Add(lItem);
-            }
+            AddItemsMissingFromOriginalList();
 
             this.Clear();
 
@@ -302,10 +308,7 @@ namespace SmartCallMonitorApplication.CallMonitorControl
     {
         if (m_OriginalList.Count != 0)
         {
-            foreach (T lItem in this)
-            {
-                if (!m_OriginalList.Contains(lItem)) m_OriginalList.Add(lItem);
-            }
+            AddItemsMissingFromOriginalList();
 
             this.Clear();
 
