@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using Microsoft.Office.Interop.Outlook;
 using SmartCallMonitorApplication.Models;
 using SmartCallMonitorApplication.Models.ContactData;
@@ -29,11 +30,8 @@ namespace SmartCallMonitorApplication.DataAccess
                 m_App.GetNamespace("MAPI").GetDefaultFolder(OlDefaultFolders.olFolderContacts)
                     .Items;
             // Items that are not contacts, such as distribution lists, are skipped.
-            foreach (object item in outlookItems)
+            foreach (ContactItem contact in outlookItems.OfType<ContactItem>())
             {
-                var contact = item as ContactItem;
-                if (contact == null)
-                    continue;
                 // Matching is substring-based and case-sensitive, so "Ann" also matches "Anne"; a
                 // contact with a null first or last name throws here.
                 if (contact.LastName.Contains(pLastName)
@@ -54,11 +52,8 @@ namespace SmartCallMonitorApplication.DataAccess
                 m_App.GetNamespace("MAPI").GetDefaultFolder(OlDefaultFolders.olFolderContacts);
             Items outlookItems = contactFolder.Items;
             // Items that are not contacts, such as distribution lists, are skipped.
-            foreach (object item in outlookItems)
+            foreach (ContactItem contact in outlookItems.OfType<ContactItem>())
             {
-                var contact = item as ContactItem;
-                if (contact == null)
-                    continue;
                 var c = new Contact();
                 c.FirstName = contact.FirstName;
                 c.LastName = contact.LastName;
