@@ -110,6 +110,7 @@ namespace SmartCallMonitor.Tests
             {
                 HttpListenerContext context = listener.GetContext();
                 byte[] body = Encoding.GetEncoding("iso-8859-15").GetBytes(pPage);
+                context.Response.ContentLength64 = body.Length;
                 context.Response.OutputStream.Write(body, 0, body.Length);
                 context.Response.Close();
                 listener.Close();
