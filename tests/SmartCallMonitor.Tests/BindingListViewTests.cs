@@ -1,3 +1,7 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
 using SmartCallMonitorApplication.CallMonitorControl;
 using Xunit;
 
@@ -5,7 +9,7 @@ namespace SmartCallMonitor.Tests
 {
     /// <summary>
     /// The filtered binding list: a filter "Property='text'" shows the items whose property holds
-    /// the text, and removing the filter shows every item again.
+    /// the text, and removing the filter shows every item again. A binary journal loads its entries.
     /// </summary>
     public class BindingListViewTests
     {
@@ -14,9 +18,22 @@ namespace SmartCallMonitor.Tests
         /// <summary>
         /// An item with one text property to filter on.
         /// </summary>
+        [Serializable]
         public class Entry
         {
             public string Name { get; set; }
+
+            public object Tag { get; set; }
+        }
+
+        private static string WriteBinaryJournal(List<Entry> pEntries)
+        {
+            string lPath = Path.GetTempFileName();
+            using (var lFile = File.Create(lPath))
+            {
+                new BinaryFormatter().Serialize(lFile, pEntries);
+            }
+            return lPath;
         }
 
         #endregion
@@ -48,6 +65,27 @@ namespace SmartCallMonitor.Tests
             list.RemoveFilter();
 
             Assert.Equal(3, list.Count);
+        }
+
+        [Fact]
+        public void BinaryJournalLoadsItsEntriesButNotAFileThatNamesOtherTypes()
+        {
+            string journal = WriteBinaryJournal(new List<Entry> { new Entry { Name = "Muster", Tag = 1 } });
+            string other = WriteBinaryJournal(new List<Entry> { new Entry { Name = "Muster", Tag = new Version(1, 0) } });
+            try
+            {
+                var list = new BindingListView<Entry>();
+                list.LoadFromBinaryJournal(journal);
+                Assert.Equal("Muster", list[0].Name);
+
+                Assert.Throws<FileNotFoundException>(() => list.LoadFromBinaryJournal(other));
+                Assert.Empty(list);
+            }
+            finally
+            {
+                File.Delete(journal);
+                File.Delete(other);
+            }
         }
 
         #endregion

@@ -611,6 +611,7 @@ namespace SmartCallMonitorApplication.CallMonitorControl
         {
 
             var binFormatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+            binFormatter.Binder = new JournalTypeBinder();
 
             System.IO.FileStream file = new System.IO.FileStream(pFilename, System.IO.FileMode.Open);
 
@@ -641,6 +642,39 @@ namespace SmartCallMonitorApplication.CallMonitorControl
         }
     }
 
+
+    /// <summary>
+    /// Lets the binary journal create only the types a journal of T holds: the list, the types of
+    /// T's assembly, the framework's plain values, strings and lock objects. A file that names any
+    /// other type is not loaded.
+    /// </summary>
+    private sealed class JournalTypeBinder : System.Runtime.Serialization.SerializationBinder
+    {
+        public override Type BindToType(string pAssemblyName, string pTypeName)
+        {
+            Type lType = Type.GetType(pTypeName + ", " + pAssemblyName, true);
+            if (!IsJournalType(lType))
+            {
+                throw new System.Runtime.Serialization.SerializationException("Not a journal type: " + pTypeName);
+            }
+            return lType;
+        }
+
+        private static bool IsJournalType(Type pType)
+        {
+            if (pType.HasElementType)
+            {
+                return IsJournalType(pType.GetElementType());
+            }
+            if (pType.IsGenericType)
+            {
+                return (pType.GetGenericTypeDefinition() == typeof(List<>) || pType.Assembly == typeof(T).Assembly)
+                    && pType.GetGenericArguments().All(IsJournalType);
+            }
+            return pType.Assembly == typeof(T).Assembly || (pType.IsValueType && pType.Assembly == typeof(object).Assembly)
+                || pType == typeof(string) || pType == typeof(object);
+        }
+    }
 
     /// <summary>
     /// Loads the specified file with XML Serialisation
