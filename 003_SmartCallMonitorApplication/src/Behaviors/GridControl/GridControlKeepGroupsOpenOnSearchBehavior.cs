@@ -28,6 +28,16 @@ if (AssociatedObject.View.SearchString.IsNullOrEmpty())
 SaveGroups();
 }
 };
+// A group opened or closed by hand while no search text is set is saved too, so the next search keeps it.
+RowEventHandler lSaveManualExpansion = (pSender, pArgs) =>
+{
+if (AssociatedObject.View.SearchString.IsNullOrEmpty())
+{
+SaveGroups();
+}
+};
+AssociatedObject.GroupRowExpanded += lSaveManualExpansion;
+AssociatedObject.GroupRowCollapsed += lSaveManualExpansion;
 AssociatedObject.FilterChanged += (pSender, pArgs) => RestoreGroups();
 }
 
@@ -52,7 +62,8 @@ m_GroupInfoList.Add(new GridControlGroupInfo(rowHandle, AssociatedObject.IsGroup
 
 private void RestoreGroups()
 {
-foreach (var groupInfo in m_GroupInfoList)
+// A copy, since each expansion below may save the groups again.
+foreach (var groupInfo in m_GroupInfoList.ToArray())
 {
 if (groupInfo.Visible)
 {
