@@ -75,8 +75,11 @@ namespace SmartCallMonitor.Tests
             try
             {
                 var list = new BindingListView<Entry>();
+                int countAtLastChange = 0;
+                list.ListChanged += (sender, e) => countAtLastChange = list.Count;
                 list.LoadFromBinaryJournal(journal);
                 Assert.Equal("Muster", list[0].Name);
+                Assert.Equal(1, countAtLastChange);
 
                 Assert.Throws<FileNotFoundException>(() => list.LoadFromBinaryJournal(other));
                 Assert.Empty(list);

@@ -639,6 +639,8 @@ namespace SmartCallMonitorApplication.CallMonitorControl
                     file.Dispose();
                 }
             }
+
+            this.OnListChanged(new ListChangedEventArgs(ListChangedType.Reset, -1));
         }
     }
 
