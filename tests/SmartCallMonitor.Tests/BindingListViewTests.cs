@@ -9,14 +9,15 @@ namespace SmartCallMonitor.Tests
 {
     /// <summary>
     /// The filtered binding list: a filter "Property='text'" shows the items whose property holds
-    /// the text, and removing the filter shows every item again. A binary journal loads its entries.
+    /// the text, and removing the filter shows every item again. A binary journal loads its entries
+    /// and refuses a file that names other types.
     /// </summary>
     public class BindingListViewTests
     {
         #region Helpers
 
         /// <summary>
-        /// An item with one text property to filter on.
+        /// An item with a text property to filter on and a tag of any type for the binary journal.
         /// </summary>
         [Serializable]
         public class Entry
